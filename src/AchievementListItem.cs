@@ -1,0 +1,107 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Shows one achievement's localized name, description and progress; the GameObject's name is the
+/// localization key stem.
+/// </summary>
+public class AchievementListItem : MonoBehaviour
+{
+	public UILabel m_name;
+
+	public UILabel m_description;
+
+	public UILabel m_progress;
+
+	public UISprite m_icon;
+
+	public AchievementMenu m_menu;
+
+	private const string c_textName = "*";
+
+	private const string c_textDescriptionPre = "*_pre_earned";
+
+	private const string c_textDescriptionPost = "*_post_earned";
+
+	public EAchievement m_Achievement = EAchievement.BobbingForGarlic;
+
+	private void OnEnable()
+	{
+		this.UpdateAchievement();
+	}
+
+	public void UpdateAchievement()
+	{
+		// The object's name replaces "*", so an item named "X" uses key "X", then "X_pre_earned"
+		// or "X_post_earned".
+		this.SetName("*".Replace("*", base.name));
+		AchievementDefinition achievementDefinition = SocialManager.poGetAchievementDefinition(this.m_Achievement);
+		double num = PersistentData.m_AchievementProgress[(int)this.m_Achievement];
+		// Example: progress 3 against goal 10 gives 0.3, shown as "30%".
+		float num2 = (float)(num / achievementDefinition.m_Goal);
+		if (num < achievementDefinition.m_Goal)
+		{
+			this.SetDescription("*_pre_earned".Replace("*", base.name));
+			this.SetProgress(Mathf.RoundToInt(num2 * 100f));
+		}
+		else
+		{
+			this.SetDescription("*_post_earned".Replace("*", base.name));
+			this.SetProgress("Earned");
+		}
+	}
+
+	public void SetName(string name)
+	{
+		if (this.m_name)
+		{
+			UILocalize component;
+			// With a UILocalize present the string is a key to look up; otherwise it is shown as
+			// literal text.
+			if (component = this.m_name.GetComponent<UILocalize>())
+			{
+				component.key = name;
+			}
+			else
+			{
+				this.m_name.text = name;
+			}
+			this.m_name.MarkAsChanged();
+		}
+	}
+
+	public void SetDescription(string desc)
+	{
+		if (this.m_description)
+		{
+			UILocalize component;
+			if (component = this.m_description.GetComponent<UILocalize>())
+			{
+				component.key = desc;
+			}
+			else
+			{
+				this.m_description.text = desc;
+			}
+			this.m_description.MarkAsChanged();
+		}
+	}
+
+	public void SetProgress(string progress)
+	{
+		if (this.m_progress)
+		{
+			this.m_progress.text = progress;
+			this.m_progress.MarkAsChanged();
+		}
+	}
+
+	public void SetProgress(int progress)
+	{
+		if (this.m_progress)
+		{
+			this.m_progress.text = progress.ToString() + "%";
+			this.m_progress.MarkAsChanged();
+		}
+	}
+}
