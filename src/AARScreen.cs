@@ -259,12 +259,12 @@ public class AARScreen : MonoBehaviour
 
         switch (SocialManager.ePlatform)
         {
-            case SocialManager.ESocialPlatform.Android:
+            case SocialManager.ESocialPlatform.GooglePlay:
                 // All platforms build the same description, replacing the "<P>" token with the
                 // score.
                 sUrl += "description=" + Localization.instance.Get("FacebookPostDescription").Replace("<P>", strScore);
                 break;
-            case SocialManager.ESocialPlatform.Ios:
+            case SocialManager.ESocialPlatform.Local:
                 sUrl += "description=" + Localization.instance.Get("FacebookPostDescription").Replace("<P>", strScore);
                 break;
             default:

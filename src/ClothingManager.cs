@@ -12,6 +12,9 @@ public class ClothingManager : MonoBehaviour
     /// </summary>
     public static bool[] m_ClothesAvailable = new bool[10];
     public static bool[] m_SkinsAvailable = new bool[10];
+    public static int HatCount { get { return (int)EHatType.NumHats; } }
+    public static int ClothesColorCount { get { return (int)EClothesColor.NumClothesColors; } }
+    public static int SkinColorCount { get { return (int)ESkinColor.NumSkinColors; } }
 
     public static ClothingManager poGetInstance()
     {

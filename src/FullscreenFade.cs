@@ -50,7 +50,7 @@ public class FullscreenFade : MonoBehaviour
 	/// With no callback given, the end of the fade calls FadeFromBlackDefaultCallback on the fader,
 	/// so the screen fades back in by default.
 	/// </summary>
-	public static void FadeToBlack(string callWhenFinished, GameObject eventReceiver, float duration) {
+	public static void FadeToBlack(string callWhenFinished, GameObject eventReceiver, float duration = 0.0f) {
 		if (string.IsNullOrEmpty(callWhenFinished)) { 
 			callWhenFinished = "FadeFromBlackDefaultCallback"; 
 		}
@@ -77,7 +77,7 @@ public class FullscreenFade : MonoBehaviour
 		}
 	}
 	
-	public static void FadeFromBlack(string callWhenFinished, GameObject eventReceiver, float duration) {
+	public static void FadeFromBlack(string callWhenFinished = "", GameObject eventReceiver = null, float duration = 0.0f) {
 		FullscreenFade.FadeFrom( Color.black, duration, callWhenFinished, eventReceiver);
 	}
 

@@ -153,7 +153,7 @@ public class LeWurst : MonoBehaviour,
 	void vReset() {
 		// The pin timer starts at the UnderYourThumb goal and counts down while pinned; a positive
 		// remainder at death earns the achievement, so this reset must run on every enable.
-		m_PinTimer = SocialManager.fGetAchievementGoal(ref m_AchievementUnderYourThumb, EAchievement.UnderYourThumb);
+		m_PinTimer = (float)SocialManager.fGetAchievementGoal(ref m_AchievementUnderYourThumb, EAchievement.UnderYourThumb);
 		m_Attacked = false;
 		m_DropSoundPlayed = false;
 		m_FramesAlive = 0;

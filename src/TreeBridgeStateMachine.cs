@@ -83,17 +83,17 @@ internal class TreeBridgeStateMachine : StateMachine
 
     private void vFunction0000()
     {
-        gotoState(EStateMachineState.Done);
+        s(EStateMachineState.Done);
     }
 
     private void vFunction0001()
     {
-        gotoState(EStateMachineState.Success);
+        s(EStateMachineState.Success);
     }
 
     private void vFunction0002()
     {
-        gotoState(EStateMachineState.Fail);
+        s(EStateMachineState.Fail);
     }
 
     private const int c_nStates = 4;

@@ -296,7 +296,7 @@ public class MarshallFile
     /// and names in excludeFields are skipped. The same flags and exclusions must be passed to
     /// Unmarshall.
     /// </summary>
-    public bool Marshall( object obj, bool statics, string[] excludeFields )
+    public bool Marshall( object obj, bool statics = true, string[] excludeFields = null )
     {
         // Write a status byte: 0 if object is invalid, 1 if object is valid.
         byte[] bStatus = new byte[1];
@@ -540,7 +540,7 @@ public class MarshallFile
     /// Must mirror Marshall exactly: same statics flag, same exclusions and the same field layout,
     /// or the signature check fails.
     /// </summary>
-    public bool Unmarshall( System.Object obj, bool statics, string[] excludeFields )
+    public bool Unmarshall( System.Object obj, bool statics = true, string[] excludeFields = null )
     {
         if( m_eStreamType == StreamType.STREAM_OUT )
             return false;

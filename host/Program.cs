@@ -1,0 +1,19 @@
+// The start of the game outside the engine: the first scene, then the player's actions from standard input.
+using System;
+
+public static class Program
+{
+	public static int Main(string[] aszArgs)
+	{
+		Host.vStart();
+		string szLine;
+		while ((szLine = Console.ReadLine()) != null)
+		{
+			if (!Host.bRunCommand(szLine))
+			{
+				break;
+			}
+		}
+		return 0;
+	}
+}

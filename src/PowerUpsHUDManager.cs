@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// The power-up part of the HUD: its background, shown while a power-up runs (PowerUpManager) and hidden with the
+/// HUD.
+/// </summary>
+public class PowerUpsHUDManager : MonoBehaviour
+{
+	public GameObject m_Background;
+
+	private static PowerUpsHUDManager s_poSingleton = null;
+
+	public static PowerUpsHUDManager poGetInstance()
+	{
+		return s_poSingleton;
+	}
+
+	private void Awake()
+	{
+		s_poSingleton = this;
+		ShowBackground(PowerUpManager.bAnyPowerUpActive());
+	}
+
+	public void ShowBackground(bool bShow)
+	{
+		m_Background.SetActive(bShow);
+	}
+}

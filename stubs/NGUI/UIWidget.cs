@@ -1,0 +1,101 @@
+// Stand-in for NGUI 2.x's UIWidget: the base of labels and sprites (color, alpha, pivot, depth); nothing is drawn.
+using UnityEngine;
+
+public abstract class UIWidget : MonoBehaviour
+{
+	public enum Pivot
+	{
+		TopLeft,
+		Top,
+		TopRight,
+		Left,
+		Center,
+		Right,
+		BottomLeft,
+		Bottom,
+		BottomRight,
+	}
+
+	[SerializeField] Color m_colColor = Color.white;
+	[SerializeField] Pivot m_ePivot = Pivot.Center;
+	[SerializeField] int m_nDepth = 0;
+
+	Transform m_poTrans;
+
+	public Color color
+	{
+		get { return m_colColor; }
+		set { m_colColor = value; }
+	}
+
+	public float alpha
+	{
+		get { return m_colColor.a; }
+		set { m_colColor.a = value; }
+	}
+
+	public Pivot pivot
+	{
+		get { return m_ePivot; }
+		set { m_ePivot = value; }
+	}
+
+	public int depth
+	{
+		get { return m_nDepth; }
+		set { m_nDepth = value; }
+	}
+
+	public Transform cachedTransform
+	{
+		get
+		{
+			if (m_poTrans == null)
+			{
+				m_poTrans = transform;
+			}
+			return m_poTrans;
+		}
+	}
+
+	/// <summary>
+	/// Size of the widget in its own local units, before its transform's scale (NGUI 2.x: a sprite is 1x1 and is
+	/// sized by localScale; a label is measured in multiples of its font size).
+	/// </summary>
+	public virtual Vector2 relativeSize
+	{
+		get { return Vector2.one; }
+	}
+
+	/// <summary>
+	/// Where the origin sits inside the widget's box: x 0 = left edge, 1 = right edge; y 0 = bottom edge, 1 = top edge.
+	/// </summary>
+	public Vector2 pivotOffset
+	{
+		get
+		{
+			int nPivot = (int)m_ePivot;
+			float fX = (nPivot % 3) * 0.5f;
+			float fY = 1f - (nPivot / 3) * 0.5f;
+			return new Vector2(fX, fY);
+		}
+	}
+
+	/// <summary>
+	/// Nothing is rendered, so there is no geometry to rebuild.
+	/// </summary>
+	public virtual void MarkAsChanged()
+	{
+	}
+
+	/// <summary>
+	/// Rounds the local position to whole pixels, as NGUI does before sizing.
+	/// </summary>
+	public virtual void MakePixelPerfect()
+	{
+		Vector3 vecPos = cachedTransform.localPosition;
+		vecPos.x = Mathf.RoundToInt(vecPos.x);
+		vecPos.y = Mathf.RoundToInt(vecPos.y);
+		cachedTransform.localPosition = vecPos;
+	}
+}

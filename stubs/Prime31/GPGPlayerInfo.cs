@@ -1,0 +1,6 @@
+// Stand-in for Prime31's GPGPlayerInfo: the signed-in Play Game Services player (empty while nobody is signed in).
+public class GPGPlayerInfo
+{
+	public string playerId;
+	public string name;
+}

@@ -1,0 +1,16 @@
+// Stand-in glue for the engine reset: puts the statics of physics, audio, shaders, layers and Social back to their
+// start values (called by Engine.vReset()).
+namespace UnityEngine
+{
+	internal static class EngineSystems
+	{
+		internal static void vReset()
+		{
+			Physics.vReset();
+			LayerMask.vResetNames();
+			AudioListener.vReset();
+			Shader.vReset();
+			Social.vReset();
+		}
+	}
+}
