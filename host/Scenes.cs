@@ -2,24 +2,117 @@
 // components need, with their inspector values, then activates its root.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
 {
 	public const string c_szFirstScene = "Startup";
 
-	private static readonly Dictionary<string, Action> s_dictBuilders = new Dictionary<string, Action>();
+	private const string c_szBuilderPrefix = "vBuild";
 
+	/// <summary>
+	/// Every static method vBuild<Scene>() of this class builds the scene of that name.
+	/// </summary>
 	public static void vRegisterAll()
 	{
-		foreach (KeyValuePair<string, Action> kvScene in s_dictBuilders)
+		foreach (string szScene in aszGetNames())
 		{
-			Engine.vRegisterScene(kvScene.Key, kvScene.Value);
+			MethodInfo poMethod = typeof(Scenes).GetMethod(c_szBuilderPrefix + szScene, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			Engine.vRegisterScene(szScene, () => poMethod.Invoke(null, null));
 		}
 	}
 
-	public static IEnumerable<string> aszGetNames()
+	public static List<string> aszGetNames()
 	{
-		return s_dictBuilders.Keys;
+		List<string> aszNames = new List<string>();
+		foreach (MethodInfo poMethod in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			if (poMethod.Name.StartsWith(c_szBuilderPrefix) && poMethod.GetParameters().Length == 0)
+			{
+				aszNames.Add(poMethod.Name.Substring(c_szBuilderPrefix.Length));
+			}
+		}
+		return aszNames;
+	}
+
+	// Each area fills its own part of the scenes that others build (the hooks are called by the scene's builder):
+	// the managers' inspector data in the Startup scene's /PersistentObjects, and the Gameplay scene's parts.
+	static partial void vSetupStats(StatManager poManager);
+	static partial void vSetupRanks(RankManager poManager);
+	static partial void vSetupAchievements(SocialManager poManager);
+	static partial void vSetupMissions(MissionManager poManager);
+	static partial void vSetupUpgrades(UpgradeManager poManager);
+	static partial void vSetupCharmCurses(CharmCurseManager poManager);
+	static partial void vSetupAudio(AudioManager poManager);
+	static partial void vAddObstacles(List<Recycler.SpawnData> listSpawnData, GameObject poForegroundSpawnManager);
+	static partial void vAddHud(GameObject poGameplayRoot);
+
+	/// <summary>
+	/// The scene's root "Root_<Scene>" with its RootManager, inactive until the builder has set every field.
+	/// </summary>
+	public static GameObject poRoot(string szScene, params string[] aszScenesToLoad)
+	{
+		GameObject poRoot = new GameObject("Root_" + szScene);
+		poRoot.SetActive(false);
+		RootManager poManager = poRoot.AddComponent<RootManager>();
+		poManager.m_ScenesToLoadOnStartup = aszScenesToLoad;
+		poManager.m_ScenesToDisableOnDisable = new string[0];
+		return poRoot;
+	}
+
+	public static GameObject poChild(string szName, GameObject poParent)
+	{
+		GameObject poObject = new GameObject(szName);
+		if (poParent)
+		{
+			poObject.transform.parent = poParent.transform;
+			poObject.transform.localPosition = Vector3.zero;
+		}
+		return poObject;
+	}
+
+	public static T poAdd<T>(string szName, GameObject poParent) where T : Component
+	{
+		return poChild(szName, poParent).AddComponent<T>();
+	}
+
+	public static UILabel poLabel(string szName, GameObject poParent, string szText)
+	{
+		UILabel poLabel = poAdd<UILabel>(szName, poParent);
+		poLabel.text = szText;
+		return poLabel;
+	}
+
+	public static UISprite poSprite(string szName, GameObject poParent, string szSprite)
+	{
+		UISprite poSprite = poAdd<UISprite>(szName, poParent);
+		poSprite.spriteName = szSprite;
+		return poSprite;
+	}
+
+	/// <summary>
+	/// An NGUI button: a collider to be tapped, a UIButton, and a UIButtonMessage sending szFunction to poTarget.
+	/// </summary>
+	public static UIButton poButton(string szName, GameObject poParent, GameObject poTarget, string szFunction)
+	{
+		GameObject poObject = poChild(szName, poParent);
+		poObject.AddComponent<BoxCollider>();
+		UIButtonMessage poMessage = poObject.AddComponent<UIButtonMessage>();
+		poMessage.target = poTarget;
+		poMessage.functionName = szFunction;
+		poLabel("Label", poObject, szName);
+		return poObject.AddComponent<UIButton>();
+	}
+
+	/// <summary>
+	/// A placeholder clip with a name and a length, added to the object's Animation.
+	/// </summary>
+	public static AnimationClip poClip(GameObject poObject, string szName, float fLength)
+	{
+		Animation poAnimation = poObject.animation ? poObject.animation : poObject.AddComponent<Animation>();
+		AnimationClip poClip = new AnimationClip(szName, fLength);
+		poAnimation.AddClip(poClip, szName);
+		return poClip;
 	}
 }

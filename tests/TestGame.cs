@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	/// <summary>
+	/// Starts the game in this process as the host does, on a data folder of its own; a restart forgets every object and
+	/// every static of the game and its stand-ins, keeping the data folder, as a new process would.
+	/// </summary>
+	public static class TestGame
+	{
+		public static string s_szDataDir;
+
+		private static readonly Type[] s_aoAssemblyMarkers = { typeof(PersistentData), typeof(UILabel), typeof(GoogleIAB), typeof(FlurryAgent), typeof(UnityEngine.SocialPlatforms.PPrefs.PPrefsSocialPlatform), typeof(Host) };
+
+		public static void vStartFresh(int nFrames = 60)
+		{
+			s_szDataDir = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+			Directory.CreateDirectory(s_szDataDir);
+			vRestart(nFrames);
+		}
+
+		public static void vRestart(int nFrames = 60)
+		{
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", s_szDataDir);
+			Engine.vReset();
+			foreach (Type oMarker in s_aoAssemblyMarkers)
+			{
+				foreach (Type oType in oMarker.Assembly.GetTypes())
+				{
+					vResetStatics(oType.IsGenericTypeDefinition ? null : oType);
+				}
+			}
+			vResetStatics(typeof(Singleton<UnityEngine.SocialPlatforms.PPrefs.PPrefsSocialPlatform>));
+			Host.vStart();
+			Host.vRunFrames(nFrames);
+		}
+
+		private static void vResetStatics(Type oType)
+		{
+			if (oType == null)
+			{
+				return;
+			}
+			foreach (FieldInfo poField in oType.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!poField.IsLiteral && !poField.IsInitOnly)
+				{
+					poField.SetValue(null, poField.FieldType.IsValueType ? Activator.CreateInstance(poField.FieldType) : null);
+				}
+			}
+			if (oType.TypeInitializer != null)
+			{
+				oType.TypeInitializer.Invoke(null, null);
+			}
+		}
+
+		public static void vRun(params string[] aszCommands)
+		{
+			foreach (string szCommand in aszCommands)
+			{
+				Host.bRunCommand(szCommand);
+			}
+		}
+
+		public static bool bSceneEnabled(string szScene)
+		{
+			GameObject poRoot = GameObject.Find("/Root_" + szScene);
+			return poRoot && poRoot.activeInHierarchy;
+		}
+	}
+}
