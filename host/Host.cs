@@ -44,6 +44,10 @@ public static class Host
 			string[] aszXY = szArg.Split(' ');
 			vTap(new Vector2(float.Parse(aszXY[0], CultureInfo.InvariantCulture), float.Parse(aszXY[1], CultureInfo.InvariantCulture)));
 			break;
+		case "swipe":
+			float[] afXY = Array.ConvertAll(szArg.Split(' '), szValue => float.Parse(szValue, CultureInfo.InvariantCulture));
+			vSwipe(new Vector2(afXY[0], afXY[1]), new Vector2(afXY[2], afXY[3]));
+			break;
 		case "key":
 			Input.vQueueKey((KeyCode)Enum.Parse(typeof(KeyCode), szArg));
 			Engine.vRunFrame();
@@ -95,6 +99,20 @@ public static class Host
 		Input.vQueueTouch(vecPosition, TouchPhase.Began);
 		Engine.vRunFrame();
 		Input.vQueueTouch(vecPosition, TouchPhase.Ended);
+		Engine.vRunFrame();
+	}
+
+	/// <summary>
+	/// A finger drawn from one screen point to another: down, moved, up, a frame each.
+	/// </summary>
+	public static void vSwipe(Vector2 vecFrom, Vector2 vecTo)
+	{
+		UICamera.lastTouchPosition = vecFrom;
+		Input.vQueueTouch(vecFrom, TouchPhase.Began);
+		Engine.vRunFrame();
+		Input.vQueueTouch(vecTo, TouchPhase.Moved);
+		Engine.vRunFrame();
+		Input.vQueueTouch(vecTo, TouchPhase.Ended);
 		Engine.vRunFrame();
 	}
 

@@ -1,5 +1,6 @@
 // The start of the game outside the engine: the first scene, then the player's actions from standard input.
 using System;
+using UnityEngine;
 
 public static class Program
 {
@@ -14,6 +15,8 @@ public static class Program
 				break;
 			}
 		}
+		// Leaving the game loses the focus, as closing the app does on the phone.
+		Engine.vSendApplicationMessage("OnApplicationFocus", false);
 		return 0;
 	}
 }

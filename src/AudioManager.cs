@@ -501,7 +501,7 @@ public class AudioManager : MonoBehaviour
 				s_poSingleton.m_LoopingSFXVoice.volume = 0.12f;
 				s_poSingleton.m_LoopingSFXVoice.pan = -0.9f;
 				s_poSingleton.m_LoopingSFXVoice.clip = clipToPlay;
-				s_poSingleton.m_LoopingSFXVoice.PlayDelayed(9500);
+				s_poSingleton.m_LoopingSFXVoice.Play(9500);
 			}
 		}
 	}

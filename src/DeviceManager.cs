@@ -216,7 +216,7 @@ public class DeviceManager : MonoBehaviour
 						HUD.poGetInstance().PauseGame();
 					}
 				}
-				else
+				else if (HUD.poGetInstance())
 				{
 					HUD.poGetInstance().ReturnToMenu();
 				}

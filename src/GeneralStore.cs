@@ -110,10 +110,12 @@ public class GeneralStore : MonoBehaviour
 		// of the store.
 		LeCryptMenuScreen.m_PreviousPurchaseFailed = false;
 
+		GoogleIABManager.purchaseFailedEvent += purchaseFailed;
 		StartCoroutine( vInitialize() );
 	}
 	private void OnDisable()
 	{
+		GoogleIABManager.purchaseFailedEvent -= purchaseFailed;
 		CleanupListItems();
 	}
 

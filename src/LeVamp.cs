@@ -184,8 +184,9 @@ public class LeVamp : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The run is being left (restart or quit) before the Gameplay scene is disabled: what the run set outside the
-	/// scene ends (Livre Free and its coin magnet), and a drain under way is dropped.
+	/// The run is being left (its end, restart or quit) before the Gameplay scene is disabled: what the run set outside
+	/// the scene ends (Livre Free and its coin magnet), a drain under way is dropped, and each completed active mission
+	/// gives its reward (rank points) and makes room for a new one.
 	/// </summary>
 	public static void vOnPreDisable()
 	{
@@ -195,6 +196,14 @@ public class LeVamp : MonoBehaviour
 		{
 			s_poSingleton.m_bLivreFreeStarted = false;
 			s_poSingleton.m_DrainTarget = null;
+		}
+		for (int nSlot = 0; nSlot < MissionManager.poGetInstance().m_MaxActiveMissions; ++nSlot)
+		{
+			if (MissionManager.bComplete(nSlot))
+			{
+				RankManager.vAddPoints(MissionManager.nGetReward(nSlot));
+				MissionManager.vDeactivateMission(nSlot);
+			}
 		}
 	}
 

@@ -32,6 +32,7 @@ public class SessionData : MonoBehaviour
 	private static float s_fRealDeltaTime = 0.0f;
 	private static float s_fLastRealTime = 0.0f;
 	private static float s_fMultiplier = 1.0f;
+	private static int s_nStartCoins = 0;
 	private static Stat s_StatScore = null;
 
 	// Floating score text follows a transform, so it is placed at the position each entity gives.
@@ -66,6 +67,7 @@ public class SessionData : MonoBehaviour
 		s_fMultiplier = 1.0f;
 		s_fRealDeltaTime = 0.0f;
 		s_fLastRealTime = Time.realtimeSinceStartup;
+		s_nStartCoins = PersistentData.nCoins;
 
 		StatManager.vResetLevel();
 		MissionManager.vResetSessionMissions();
@@ -154,6 +156,12 @@ public class SessionData : MonoBehaviour
 	public static float fGetRealDeltaTime()
 	{
 		return s_fRealDeltaTime;
+	}
+
+	// The coins taken since the run started (the AAR's coin count)
+	public static int nGetRunCoins()
+	{
+		return PersistentData.nCoins - s_nStartCoins;
 	}
 
 	// Difficulty, 0 (easy) to 1 (hard)

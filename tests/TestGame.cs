@@ -56,7 +56,12 @@ namespace Tests
 			}
 			if (oType.TypeInitializer != null)
 			{
-				oType.TypeInitializer.Invoke(null, null);
+				// Invoke() does not run a type initializer again on .NET Core; a call emitted to it does.
+				System.Reflection.Emit.DynamicMethod poRerun = new System.Reflection.Emit.DynamicMethod("Rerun", null, Type.EmptyTypes, oType.Module, true);
+				System.Reflection.Emit.ILGenerator poIL = poRerun.GetILGenerator();
+				poIL.Emit(System.Reflection.Emit.OpCodes.Call, oType.TypeInitializer);
+				poIL.Emit(System.Reflection.Emit.OpCodes.Ret);
+				poRerun.Invoke(null, null);
 			}
 		}
 

@@ -114,9 +114,19 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 			return false;
 		}
 
+		// The platform's screens are the game's own scenes "LeaderboardMenu" and "AchievementsMenu", loaded once.
 		public void ShowLeaderboardUI()
 		{
 			Debug.Log("PPrefsSocial: show leaderboard UI");
+			vShowScene("LeaderboardMenu");
+		}
+
+		private static void vShowScene(string szScene)
+		{
+			if (GameObject.Find("/Root_" + szScene) == null)
+			{
+				Application.LoadLevelAdditive(szScene);
+			}
 		}
 
 		// The board's scores, best first (equal values: earlier first), ranked from 1.
@@ -219,6 +229,7 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 		public void ShowAchievementsUI()
 		{
 			Debug.Log("PPrefsSocial: show achievements UI");
+			vShowScene("AchievementsMenu");
 		}
 
 		private List<PPrefsAchievement> lstLoadAchievements()

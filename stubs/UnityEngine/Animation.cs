@@ -1,5 +1,6 @@
 // Stand-in for Unity 4's legacy animation: Animation, AnimationState, AnimationClip, AnimationCurve, Keyframe, WrapMode and
-// PlayMode. Playing states advance in time, fade their weights and end by their wrap mode; curves are kept but move nothing.
+// PlayMode. Playing states advance in time, fade their weights and end by their wrap mode; curves drive the
+// localPosition.x/y/z they name when the Animation is sampled (Sample).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -126,6 +127,8 @@ namespace UnityEngine
 		[SerializeField] private float m_fFrameRate = 60f;
 		[SerializeField] private WrapMode m_eWrapMode = WrapMode.Default;
 		[SerializeField] private List<AnimationCurve> m_aoCurves = new List<AnimationCurve>();
+		[SerializeField] private List<string> m_aszCurvePaths = new List<string>();
+		[SerializeField] private List<string> m_aszCurveProperties = new List<string>();
 
 		public AnimationClip()
 		{
@@ -143,7 +146,7 @@ namespace UnityEngine
 		public float frameRate { get { return m_fFrameRate; } set { m_fFrameRate = value; } }
 		public WrapMode wrapMode { get { return m_eWrapMode; } set { m_eWrapMode = value; } }
 
-		// The curve is kept and lengthens the clip to its last key; it drives nothing.
+		// The curve is kept and lengthens the clip to its last key; only localPosition.x/y/z curves drive something.
 		public void SetCurve(string szRelativePath, Type poType, string szPropertyName, AnimationCurve poCurve)
 		{
 			if (poCurve == null)
@@ -151,9 +154,26 @@ namespace UnityEngine
 				return;
 			}
 			m_aoCurves.Add(poCurve);
+			m_aszCurvePaths.Add(szRelativePath);
+			m_aszCurveProperties.Add(szPropertyName);
 			if (poCurve.length > 0)
 			{
 				m_fLength = Math.Max(m_fLength, poCurve.keys[poCurve.length - 1].time);
+			}
+		}
+
+		internal void vSample(Transform poRoot, float fTime)
+		{
+			for (int i = 0; i < m_aoCurves.Count; i++)
+			{
+				Transform poTarget = m_aszCurvePaths[i].Length == 0 ? poRoot : poRoot.Find(m_aszCurvePaths[i]);
+				string szProperty = m_aszCurveProperties[i];
+				if (poTarget != null && szProperty.StartsWith("localPosition."))
+				{
+					Vector3 vecPosition = poTarget.localPosition;
+					vecPosition["xyz".IndexOf(szProperty[szProperty.Length - 1])] = m_aoCurves[i].Evaluate(fTime);
+					poTarget.localPosition = vecPosition;
+				}
 			}
 		}
 	}
@@ -504,9 +524,16 @@ namespace UnityEngine
 			return poState && poState.enabled;
 		}
 
-		// Would apply the current frame to the transforms; clips here animate nothing.
+		// Applies the playing states' localPosition curves at their time to this object (path "") or the child on the path.
 		public void Sample()
 		{
+			foreach (AnimationState oState in m_aoStates)
+			{
+				if (oState.enabled)
+				{
+					oState.clip.vSample(transform, oState.time);
+				}
+			}
 		}
 
 		public IEnumerator GetEnumerator()

@@ -2,6 +2,7 @@
 // device); a playing source advances by real time * pitch and ends at its clip's length unless it loops.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -78,6 +79,12 @@ namespace UnityEngine
 			PlayDelayed(0f);
 		}
 
+		// Unity 4's older form: the delay in samples at 44.1 kHz.
+		public void Play(ulong nDelaySamples)
+		{
+			PlayDelayed(nDelaySamples / 44100f);
+		}
+
 		public void PlayDelayed(float fDelay)
 		{
 			if (m_Clip == null)
@@ -87,6 +94,7 @@ namespace UnityEngine
 			m_bPlaying = true;
 			m_fTime = 0f;
 			m_fDelay = fDelay;
+			vPrintPlay(m_Clip, m_fVolume, fDelay);
 		}
 
 		// Sounds the clip once beside the main clip, without touching it.
@@ -97,6 +105,13 @@ namespace UnityEngine
 				return;
 			}
 			m_afOneShotsLeft.Add(poClip.length);
+			vPrintPlay(poClip, m_fVolume * fVolumeScale, 0f);
+		}
+
+		// The start's output: one line per clip that a source starts, with its volume (no sound device).
+		private void vPrintPlay(AudioClip poClip, float fVolume, float fDelay)
+		{
+			Console.WriteLine("Audio: play " + poClip.name + " on " + gameObject.name + " vol " + fVolume.ToString("0.00", CultureInfo.InvariantCulture) + (fDelay > 0f ? " after " + fDelay.ToString("0.00", CultureInfo.InvariantCulture) + " s" : "") + (m_bMute ? " muted" : ""));
 		}
 
 		// Stops the clip and the one-shots, and rewinds.

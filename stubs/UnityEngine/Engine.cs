@@ -169,11 +169,13 @@ namespace UnityEngine
 			}
 		}
 
+		// As Unity, a behaviour enabled during a pass (Update, LateUpdate) is first called by the next frame's pass.
 		private static void vCallAll(string szMessage)
 		{
-			foreach (Component poComponent in s_listComponents.ToArray())
+			List<Component> listLive = s_listComponents.FindAll(poComponent => poComponent is MonoBehaviour && poComponent.m_bStarted && bIsLive(poComponent));
+			foreach (Component poComponent in listLive)
 			{
-				if (poComponent is MonoBehaviour && poComponent.m_bStarted && bIsLive(poComponent))
+				if (bIsLive(poComponent))
 				{
 					vCallMessage(poComponent, szMessage);
 				}
@@ -265,6 +267,13 @@ namespace UnityEngine
 
 		internal static void vQueueDestroy(Object poObject, float fDelay)
 		{
+			// A prefab (an asset, e.g. from Resources.Load) is not destroyed, as in Unity.
+			GameObject poPrefab = poObject as GameObject;
+			if (!ReferenceEquals(poPrefab, null) && poPrefab.m_bPrefab)
+			{
+				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+				return;
+			}
 			if (!ReferenceEquals(poObject, null) && !poObject.m_bDestroyed)
 			{
 				s_listDestroy.Add(new KeyValuePair<Object, float>(poObject, Time.time + fDelay));

@@ -1,5 +1,6 @@
 // Stand-in for Unity 4's UnityEngine.Physics, RaycastHit and LayerMask: ray and capsule queries against the colliders'
-// world bounds (axis-aligned boxes), and trigger enter/stay/exit messages between overlapping colliders, once a frame.
+// world bounds (axis-aligned boxes), and trigger enter/stay/exit messages between overlapping colliders, once a frame
+// (colliders on layers set to ignore each other, as in the project's collision matrix, do not meet).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -90,6 +91,14 @@ namespace UnityEngine
 
 		// Trigger pairs that overlapped last frame.
 		private static HashSet<ColliderPair> s_aoTouching = new HashSet<ColliderPair>();
+		// The project's layer collision matrix: bit n of entry m set when layers m and n do not meet.
+		private static int[] s_anIgnoredLayers = new int[32];
+
+		public static void IgnoreLayerCollision(int nLayer1, int nLayer2, bool bIgnore = true)
+		{
+			s_anIgnoredLayers[nLayer1] = bIgnore ? s_anIgnoredLayers[nLayer1] | (1 << nLayer2) : s_anIgnoredLayers[nLayer1] & ~(1 << nLayer2);
+			s_anIgnoredLayers[nLayer2] = bIgnore ? s_anIgnoredLayers[nLayer2] | (1 << nLayer1) : s_anIgnoredLayers[nLayer2] & ~(1 << nLayer1);
+		}
 
 		public static bool Raycast(Vector3 vecOrigin, Vector3 vecDirection, float fDistance = float.PositiveInfinity, int nLayerMask = DefaultRaycastLayers)
 		{
@@ -253,7 +262,7 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					if (!aoBounds[nA].Intersects(aoBounds[nB]))
+					if ((s_anIgnoredLayers[aoColliders[nA].gameObject.layer] & (1 << aoColliders[nB].gameObject.layer)) != 0 || !aoBounds[nA].Intersects(aoBounds[nB]))
 					{
 						continue;
 					}
@@ -289,6 +298,7 @@ namespace UnityEngine
 		internal static void vReset()
 		{
 			s_aoTouching = new HashSet<ColliderPair>();
+			s_anIgnoredLayers = new int[32];
 		}
 
 		// An unordered pair of colliders, compared by reference.

@@ -1,0 +1,195 @@
+// After a run: the stats, ranks and achievements of the Startup scene's managers, and the AAR scene.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	public const string c_szScoreBoard = "leaderboard_best_score";
+
+	// One Stat per EStat, with its Flurry counting (per unit, per purchase, or per run at the AAR); the best score's board.
+	static partial void vSetupStats(StatManager poManager)
+	{
+		EStat[] aeStats = (EStat[])System.Enum.GetValues(typeof(EStat));
+		poManager.m_Stats = new Stat[aeStats.Length];
+		for (int i = 0; i < aeStats.Length; i++)
+		{
+			Stat poStat = new Stat();
+			poStat.m_Stat = aeStats[i];
+			poManager.m_Stats[i] = poStat;
+			switch (aeStats[i])
+			{
+			case EStat.Score:
+				poStat.m_LeaderboardBest = "gamecircle_best_score";
+				poStat.m_LeaderboardBestGoogle = c_szScoreBoard;
+				break;
+			case EStat.MissionCompleted:
+				poStat.m_FlurryEach = true;
+				break;
+			case EStat.PurchasedCharm:
+			case EStat.PurchasedCurse:
+				poStat.m_FlurryEachWithParameter = true;
+				poStat.m_FlurryParameterEvent = "Purchase";
+				poStat.m_FlurryParameterCategory = "Item";
+				break;
+			case EStat.LeGourdeATroisSmashed:
+			case EStat.LeWurstKilled:
+			case EStat.TreeCut:
+				poStat.m_FlurrySession = true;
+				break;
+			}
+		}
+	}
+
+	// The ranks in order: each rank's missions are worth its mission values, and their sum raises the rank.
+	static partial void vSetupRanks(RankManager poManager)
+	{
+		string[] aszRanks = { "Valet", "Chevalier", "Baron", "Vicomte", "Comte", "Marquis", "Duc", "Prince" };
+		int[][] aanValues = { new int[] { 1, 1, 1 }, new int[] { 1, 1, 2 }, new int[] { 1, 2, 2 }, new int[] { 2, 2, 2 },
+			new int[] { 2, 2, 3 }, new int[] { 2, 3, 3 }, new int[] { 3, 3, 3 }, new int[] { 3, 3, 3, 3 } };
+		poManager.m_Ranks = new RankManager.Rank[aszRanks.Length];
+		for (int i = 0; i < aszRanks.Length; i++)
+		{
+			RankManager.Rank poRank = new RankManager.Rank();
+			poRank.m_Lookup = "Rank" + aszRanks[i];
+			poRank.m_MissionValues = aanValues[i];
+			poRank.m_Reward = 100 * (i + 1);
+			poManager.m_Ranks[i] = poRank;
+		}
+	}
+
+	// In EAchievement order; goals (m, trees, s) at most 100, as AchievementListItem compares them with the progress %.
+	static partial void vSetupAchievements(SocialManager poManager)
+	{
+		double[] afGoals = { 1.0, 100.0, 100.0, 3.0, 1.0 };
+		EAchievement[] aeAchievements = (EAchievement[])System.Enum.GetValues(typeof(EAchievement));
+		poManager.m_AchievementDefinitions = new AchievementDefinition[aeAchievements.Length];
+		for (int i = 0; i < aeAchievements.Length; i++)
+		{
+			AchievementDefinition poDefinition = new AchievementDefinition();
+			poDefinition.m_AchievementEnum = aeAchievements[i];
+			poDefinition.m_GameCircleID = "gamecircle_" + aeAchievements[i];
+			poDefinition.m_GooglePlayID = "achievement_" + aeAchievements[i];
+			poDefinition.m_Goal = afGoals[i];
+			poManager.m_AchievementDefinitions[i] = poDefinition;
+		}
+	}
+
+	// The after-action report; the end of its mission list's slide-in presents the store tutorial (first visit).
+	static void vBuildAAR()
+	{
+		GameObject poAARRoot = poRoot("AAR");
+		GameObject poScreen = poChild("AARScreen", poAARRoot);
+		AARScreen poAAR = poScreen.AddComponent<AARScreen>();
+		poAAR.m_SoundAARStart = new AudioClip("AARStart", 1.0f);
+		poAAR.m_possibleGroundedText = new string[] { "AAR_Grounded_01", "AAR_Grounded_02", "AAR_Grounded_03" };
+
+		UIFont poFont = s_poFont;
+		Score poScore = poAdd<Score>("Score", poScreen);
+		poScore.m_Label = poAddLabel("Label", poScore.gameObject, "0", poFont);
+		vAddCoinCount(poScreen);
+		poAAR.m_underScoreLabel = poAddLabel("UnderScoreLabel", poScreen, string.Empty, poFont).gameObject.AddComponent<UILocalize>();
+		AARStats poStats = poAdd<AARStats>("Stats", poScreen);
+		poStats.m_Stats = new EStat[] { EStat.DistanceTravelled, EStat.Score, EStat.LeWurstKilled, EStat.TreeCut, EStat.LeGourdeATroisSmashed };
+		poStats.m_Labels = new UILabel[poStats.m_Stats.Length];
+		for (int i = 0; i < poStats.m_Stats.Length; i++)
+		{
+			poStats.m_Labels[i] = poAddLabel(poStats.m_Stats[i].ToString(), poStats.gameObject, string.Empty, poFont);
+		}
+		poStats.m_RankLabel = poAddLabel("Rank", poStats.gameObject, string.Empty, poFont);
+		poStats.m_RankProgressLabel = poAddLabel("RankProgress", poStats.gameObject, string.Empty, poFont);
+		poStats.m_RankUp = poAddLabel("RankUp", poStats.gameObject, "AAR_RankUp", poFont).gameObject;
+		poStats.m_RankUp.AddComponent<UILocalize>();
+
+		GameObject poMissions = poChild("MissionList", poScreen);
+		poAAR.m_animMissionList = poAddSlideIn(poMissions, "AARMissionListIn");
+		MissionMenuManager poMissionMenu = poMissions.AddComponent<MissionMenuManager>();
+		poMissionMenu.m_Items = new MissionListItem[3];
+		for (int i = 0; i < poMissionMenu.m_Items.Length; i++)
+		{
+			MissionListItem poItem = poAdd<MissionListItem>("Mission" + i, poMissions);
+			poItem.m_Icon = poSprite("Icon", poItem.gameObject, string.Empty);
+			poItem.m_PointValueLabel = poAddLabel("Points", poItem.gameObject, string.Empty, poFont);
+			poItem.m_TextLabel = poAddLabel("Text", poItem.gameObject, string.Empty, poFont);
+			poItem.m_CompleteMark = poSprite("CompleteMark", poItem.gameObject, "MissionComplete").gameObject;
+			poMissionMenu.m_Items[i] = poItem;
+		}
+		AnimationEventList poEvents = poScreen.AddComponent<AnimationEventList>();
+		poEvents.m_AnimationComponentPath = "MissionList";
+		AnimationEventList.AnimationEvent poEvent = new AnimationEventList.AnimationEvent();
+		poEvent.m_AnimationClip = poAAR.m_animMissionList.clip;
+		poEvent.m_Frame = 24;
+		poEvent.m_Event = AnimationEventList.EAnimationEvent.SendMessage;
+		poEvent.m_Data = new string[] { "PresentMarketTutorial" };
+		poEvents.m_Events = new AnimationEventList.AnimationEvent[] { poEvent };
+
+		GameObject poBoard = poChild("Leaderboard", poScreen);
+		poAAR.m_animLeaderboard = poAddSlideIn(poBoard, "AARLeaderboardIn");
+		AARLeaderboard poLeaderboard = poBoard.AddComponent<AARLeaderboard>();
+		poLeaderboard.m_AARScreen = poAAR;
+		poLeaderboard.m_AddFriendsButton = poButton("AddFriendButton", poBoard, poScreen, "OnAddFriendActivate").gameObject;
+		poLeaderboard.m_FriendsList = poChild("FriendsList", poBoard);
+		poLeaderboard.m_leaderboardTableWidth = 1000;
+		UITable poTable = poLeaderboard.m_FriendsList.AddComponent<UITable>();
+		poTable.columns = 3;
+		poTable.padding = new Vector2(4.0f, 2.0f);
+		GameObject poEntry = new GameObject("Entry");
+		poAddLabel("Label", poEntry, string.Empty, poFont);
+		Engine.vMakePrefab(poEntry);
+		poLeaderboard.m_EntryPrefab = poEntry;
+
+		UIButton poRestart = poButton("RestartButton", poScreen, poScreen, "PrepareToRestartLevel");
+		UIButtonMessage poRestartMessage = poRestart.gameObject.AddComponent<UIButtonMessage>();
+		poRestartMessage.target = poScreen;
+		poRestartMessage.functionName = "RestartLevel";
+		poButton("LeCryptButton", poScreen, poScreen, "PrepareToOpenLeCryptMenu");
+		poButton("MainMenuButton", poScreen, poScreen, "PrepareToReturnToMainMenu");
+		poButton("ShareButton", poScreen, poScreen, "OnFBActivate");
+
+		vAddStoreTutorial(poFont);
+		poAARRoot.SetActive(true);
+	}
+
+	private static UILabel poAddLabel(string szName, GameObject poParent, string szText, UIFont poFont)
+	{
+		UILabel poNew = poLabel(szName, poParent, szText);
+		poNew.font = poFont;
+		poNew.MakePixelPerfect();
+		return poNew;
+	}
+
+	private static Animation poAddSlideIn(GameObject poObject, string szClip)
+	{
+		AnimationClip poNew = poClip(poObject, szClip, 1.0f);
+		poNew.wrapMode = WrapMode.Once;
+		poObject.animation.clip = poNew;
+		return poObject.animation;
+	}
+
+	// The store tutorial (a prompt pointing at the crypt, ended by a tap), given to TutorialManager unless it has one.
+	private static void vAddStoreTutorial(UIFont poFont)
+	{
+		Object[] apoManagers = Object.FindObjectsOfType(typeof(TutorialManager));
+		if (apoManagers.Length == 0)
+		{
+			return;
+		}
+		TutorialManager poManager = (TutorialManager)apoManagers[0];
+		foreach (TutorialManager.Tutorial poExisting in poManager.m_Tutorials)
+		{
+			if (poExisting.m_Object == ETutorialObject.Store)
+			{
+				return;
+			}
+		}
+		GameObject poPrompt = new GameObject("StoreTutorialPrompt");
+		poAddLabel("Label", poPrompt, "AAR_StoreTutorial", poFont).gameObject.AddComponent<UILocalize>();
+		Engine.vMakePrefab(poPrompt);
+		TutorialManager.Tutorial poTutorial = new TutorialManager.Tutorial();
+		poTutorial.m_Object = ETutorialObject.Store;
+		poTutorial.m_Prompt = poPrompt;
+		poTutorial.m_EndOnTap = true;
+		TutorialManager.Tutorial[] apoTutorials = new TutorialManager.Tutorial[poManager.m_Tutorials.Length + 1];
+		poManager.m_Tutorials.CopyTo(apoTutorials, 0);
+		apoTutorials[apoTutorials.Length - 1] = poTutorial;
+		poManager.m_Tutorials = apoTutorials;
+	}
+}

@@ -1,0 +1,257 @@
+using System;
+using UnityEngine;
+using UnityEngine.SocialPlatforms.PPrefs;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The menus from the start's clicks: the main menu, the crypt menu and what its buttons open, the achievements,
+	/// the leaderboard and the credits.
+	/// </summary>
+	public class MenuTests
+	{
+		private const string c_szCrypt = "/Root_LeCryptMenuScreen/LeCryptMenuScreen/";
+		private const string c_szProfile = "/Root_ProfileScreenWithClipping/Panel/";
+
+		private static void vStartInCrypt()
+		{
+			TestGame.vStartFresh(200);
+			TestGame.vRun("click LeCryptButton", "frames 2");
+			Assert.True(TestGame.bSceneEnabled("LeCryptMenuScreen"));
+		}
+
+		private static string szText(string szPath)
+		{
+			GameObject poLabel = GameObject.Find(szPath);
+			Assert.True(poLabel, szPath);
+			return poLabel.GetComponent<UILabel>().text;
+		}
+
+		private static bool bActive(string szPath)
+		{
+			return GameObject.Find(szPath) != null;
+		}
+
+		[Fact]
+		public void MainMenuStartsRunAndOpensCrypt()
+		{
+			TestGame.vStartFresh(200);
+			Assert.True(TestGame.bSceneEnabled("Frontend"));
+			TestGame.vRun("click LeCryptButton", "frames 2");
+			Assert.True(TestGame.bSceneEnabled("LeCryptMenuScreen"));
+			// No run while the crypt is open: the start button's collider is off.
+			Assert.False(GameObject.Find("StartButton").collider.enabled);
+			TestGame.vRun("click StartButton", "frames 2");
+			Assert.False(SceneManager.isSceneLoading("Gameplay") || SceneManager.isSceneLoaded("Gameplay"));
+			TestGame.vRun("click " + c_szCrypt + "ExitButton", "frames 2");
+			Assert.False(SceneManager.isSceneLoaded("LeCryptMenuScreen"));
+			TestGame.vRun("click StartButton", "frames 2");
+			Assert.True(SceneManager.isSceneLoading("Gameplay") || SceneManager.isSceneLoaded("Gameplay"));
+			Assert.False(GameObject.Find("StartButton") && GameObject.Find("StartButton").collider.enabled);
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
+		public void CryptStoreButtonsOpenTheirTabAndBadgesFollowFlags()
+		{
+			vStartInCrypt();
+			Assert.Equal("New!", szText(c_szCrypt + "ClothingButton/New"));
+			Assert.True(bActive(c_szCrypt + "CharmsButton/New"));
+			string[] aszButtons = { "CharmsButton", "ClothingButton", "BancButton", "PowerUpsButton", "UpgradesButton" };
+			GeneralStore.eStoreType[] aeTabs = { GeneralStore.eStoreType.Charms, GeneralStore.eStoreType.Clothes, GeneralStore.eStoreType.Bank, GeneralStore.eStoreType.PowerUps, GeneralStore.eStoreType.Upgrades };
+			for (int i = 0; i < aszButtons.Length; i++)
+			{
+				TestGame.vRun("click " + c_szCrypt + aszButtons[i], "frames 3");
+				Assert.Equal(aeTabs[i], LeCryptMenuScreen.selectedStore);
+				Assert.True(TestGame.bSceneEnabled("GeneralStoreWithClipping"), aszButtons[i]);
+				Assert.False(TestGame.bSceneEnabled("Frontend"));
+				Assert.False(TestGame.bSceneEnabled("LeCryptMenuScreen"));
+				GeneralStore poStore = (GeneralStore)UnityEngine.Object.FindObjectsOfType(typeof(GeneralStore))[0];
+				TestGame.vRun("click " + Host.szGetPath(poStore.ExitButton.transform), "frames 3");
+				Assert.True(TestGame.bSceneEnabled("LeCryptMenuScreen"), aszButtons[i]);
+				// Seeing the charms tab puts its badge away; the clothes badge goes once the clothes tab was seen.
+				Assert.False(bActive(c_szCrypt + "CharmsButton/New"));
+				Assert.Equal(i == 0, bActive(c_szCrypt + "ClothingButton/New"));
+			}
+			// The flags are kept: a new process shows no badge.
+			TestGame.vRestart(200);
+			TestGame.vRun("click LeCryptButton", "frames 2");
+			Assert.False(bActive(c_szCrypt + "ClothingButton/New") || bActive(c_szCrypt + "CharmsButton/New"));
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
+		public void CryptScreensFilmExitAndBackKey()
+		{
+			vStartInCrypt();
+			TestGame.vRun("click " + c_szCrypt + "ProfileButton", "frames 2");
+			Assert.True(TestGame.bSceneEnabled("ProfileScreenWithClipping"));
+			Assert.False(TestGame.bSceneEnabled("Frontend") || TestGame.bSceneEnabled("LeCryptMenuScreen"));
+			// The profile's exit goes back to the crypt and puts the profile away.
+			TestGame.vRun("click /Root_ProfileScreenWithClipping/ExitButton", "frames 2");
+			Assert.True(TestGame.bSceneEnabled("LeCryptMenuScreen") && TestGame.bSceneEnabled("Frontend"));
+			Assert.False(TestGame.bSceneEnabled("ProfileScreenWithClipping"));
+			TestGame.vRun("click " + c_szCrypt + "ProfileButton", "frames 2");
+			Assert.True(TestGame.bSceneEnabled("ProfileScreenWithClipping"));
+			TestGame.vRun("click /Root_ProfileScreenWithClipping/ExitButton", "frames 2");
+
+			TestGame.vRun("click " + c_szCrypt + "AchievementsButton", "frames 2");
+			Assert.True(TestGame.bSceneEnabled("AchievementsMenu"));
+			TestGame.vRun("click /Root_AchievementsMenu/ExitButton", "frames 2");
+			Assert.False(SceneManager.isSceneLoaded("AchievementsMenu"));
+			Assert.True(TestGame.bSceneEnabled("LeCryptMenuScreen"));
+
+			// The film: a fade, the intro again (a tap skips it), then the crypt.
+			TestGame.vRun("click " + c_szCrypt + "FilmButton", "frames 40");
+			Assert.True(TestGame.bSceneEnabled("IntroCinema"));
+			Assert.False(TestGame.bSceneEnabled("LeCryptMenuScreen"));
+			TestGame.vRun("tap 10 10", "frames 3");
+			Assert.False(SceneManager.isSceneLoaded("IntroCinema"));
+			Assert.True(TestGame.bSceneEnabled("LeCryptMenuScreen") && TestGame.bSceneEnabled("Frontend"));
+
+			// Exit, then the back key, close the crypt and give the start button back.
+			TestGame.vRun("click " + c_szCrypt + "ExitButton", "frames 2");
+			Assert.False(SceneManager.isSceneLoaded("LeCryptMenuScreen"));
+			Assert.True(GameObject.Find("StartButton").collider.enabled);
+			TestGame.vRun("click LeCryptButton", "frames 2");
+			Assert.False(GameObject.Find("StartButton").collider.enabled);
+			TestGame.vRun("key Escape", "frames 2");
+			Assert.False(SceneManager.isSceneLoaded("LeCryptMenuScreen"));
+			Assert.True(GameObject.Find("StartButton").collider.enabled);
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
+		public void AchievementsShowNameProgressAndEarnedState()
+		{
+			vStartInCrypt();
+			AchievementDefinition poTrees = null;
+			for (int i = 0; i < 25; i++)
+			{
+				SocialManager.vAddAchievementProgressTowardGoal(ref poTrees, EAchievement.LumberJaques, 1.0);
+			}
+			AchievementDefinition poMob = null;
+			SocialManager.vEarnAchievement(ref poMob, EAchievement.WhippingBoy);
+			TestGame.vRun("click " + c_szCrypt + "AchievementsButton", "frames 2");
+			string szTable = "/Root_AchievementsMenu/AchievementMenu/Table/";
+			Assert.Equal("Achievements", szText("/Root_AchievementsMenu/AchievementMenu/Title"));
+			Assert.Equal(Enum.GetValues(typeof(EAchievement)).Length, GameObject.Find(szTable.TrimEnd('/')).transform.childCount);
+			Assert.Equal("Lumber Jaques", szText(szTable + "LumberJaques/Name"));
+			Assert.Equal("Cut 100 trees.", szText(szTable + "LumberJaques/Description"));
+			Assert.Equal("25%", szText(szTable + "LumberJaques/Progress"));
+			Assert.Equal("Whipping Boy", szText(szTable + "WhippingBoy/Name"));
+			Assert.Equal("Every member of the mob has caught you.", szText(szTable + "WhippingBoy/Description"));
+			Assert.Equal("Earned", szText(szTable + "WhippingBoy/Progress"));
+			Assert.Equal("0%", szText(szTable + "BobbingForGarlic/Progress"));
+			// Rows are laid out one under the other.
+			Assert.True(GameObject.Find(szTable + "WhippingBoy").transform.localPosition.y < GameObject.Find(szTable + "BobbingForGarlic").transform.localPosition.y);
+			TestGame.vRun("click /Root_AchievementsMenu/ExitButton", "frames 2");
+			Assert.False(SceneManager.isSceneLoaded("AchievementsMenu"));
+			Assert.True(TestGame.bSceneEnabled("Frontend"));
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
+		public void LeaderboardListsLocalScoresBestFirst()
+		{
+			vStartInCrypt();
+			foreach (long nScore in new long[] { 300, 1200, 50 })
+			{
+				SocialManager.ReportScore(Scenes.c_szScoreBoard, nScore);
+			}
+			TestGame.vRun("click " + c_szCrypt + "ProfileButton", "frames 2");
+			Assert.True(Social.localUser.authenticated);
+			string szTable = c_szProfile + "LeaderboardMenu/Table/";
+			Assert.Equal("Best runs", szText(c_szProfile + "LeaderboardMenu/Title"));
+			Assert.Equal(3, GameObject.Find(szTable.TrimEnd('/')).transform.childCount);
+			string szToday = DateTime.Now.Month + "/" + DateTime.Now.Day + "/" + DateTime.Now.Year;
+			string[] aszScores = { "1200", "300", "50" };
+			for (int i = 0; i < 3; i++)
+			{
+				string szRow = szTable + "000" + (i + 1) + "/";
+				Assert.Equal((i + 1) + ".", szText(szRow + "Rank"));
+				Assert.Equal(aszScores[i], szText(szRow + "Score"));
+				Assert.Equal("LocalPlayer", szText(szRow + "Name"));
+				Assert.Equal(szToday, szText(szRow + "Date"));
+			}
+			Assert.True(GameObject.Find(szTable + "0003").transform.localPosition.y < GameObject.Find(szTable + "0001").transform.localPosition.y);
+			// Leaving drops the rows; coming back lists the scores again, a new one among them.
+			TestGame.vRun("click /Root_ProfileScreenWithClipping/ExitButton", "frames 2");
+			SocialManager.ReportScore(Scenes.c_szScoreBoard, 700);
+			TestGame.vRun("click " + c_szCrypt + "ProfileButton", "frames 2");
+			Assert.Equal(4, GameObject.Find(szTable.TrimEnd('/')).transform.childCount);
+			Assert.Equal("700", szText(szTable + "0002/Score"));
+
+			// The platform's own leaderboard screen: the same list; its exit returns to the main menu.
+			SocialManager.ShowLeaderboard();
+			Host.vRunFrames(2);
+			Assert.Equal("1200", szText("/Root_LeaderboardMenu/LeaderboardMenu/Table/0001/Score"));
+			TestGame.vRun("click /Root_LeaderboardMenu/ExitButton", "frames 2");
+			Assert.False(SceneManager.isSceneLoaded("LeaderboardMenu"));
+			Assert.True(TestGame.bSceneEnabled("Frontend"));
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
+		public void CreditsReadLanguageFileScrollAndStopOnPressAndDrag()
+		{
+			TestGame.vStartFresh(200);
+			SceneManager.LoadScene("CreditsScreen");
+			Host.vRunFrames(3);
+			Transform poTable = GameObject.Find("/Root_CreditsScreen/Credits/Table").transform;
+			// Comment line skipped; "+" headings; a line of dots is a blank spacer.
+			Assert.Equal(12, poTable.childCount);
+			Assert.Equal("The vampire", poTable.Find("10").GetComponent<UILabel>().text);
+			Assert.Equal(" ", poTable.Find("11").GetComponent<UILabel>().text);
+			Assert.Equal("Made with", poTable.Find("12").GetComponent<UILabel>().text);
+			Assert.Equal("Unity 4", poTable.Find("13").GetComponent<UILabel>().text);
+			Assert.StartsWith("Build 2.9.26.0 ", szText("/Root_CreditsScreen/BuildNumber"));
+
+			// After the slide in, the table scrolls up.
+			Host.vRunFrames(30);
+			float fY = poTable.localPosition.y;
+			Host.vRunFrames(10);
+			Assert.True(poTable.localPosition.y > fY);
+			// A press stops it; a second after the release it goes on.
+			TestGame.vRun("click /Root_CreditsScreen/Credits");
+			fY = poTable.localPosition.y;
+			Host.vRunFrames(20);
+			Assert.Equal(fY, poTable.localPosition.y);
+			Host.vRunFrames(20);
+			Assert.True(poTable.localPosition.y > fY);
+			// Held and dragged down, it scrolls back.
+			GameObject poCredits = GameObject.Find("/Root_CreditsScreen/Credits");
+			UICamera.lastTouchPosition = new Vector2(100f, 300f);
+			poCredits.SendMessage("OnPress", true);
+			Host.vRunFrames(1);
+			fY = poTable.localPosition.y;
+			UICamera.lastTouchPosition = new Vector2(100f, 200f);
+			poCredits.SendMessage("OnDrag", Vector2.zero);
+			Host.vRunFrames(1);
+			Assert.True(poTable.localPosition.y < fY);
+			Assert.Equal(0, Engine.s_nExceptionCount);
+
+			// Another language takes its own file.
+			SceneManager.UnloadScene("CreditsScreen");
+			Localization.instance.currentLanguage = "French";
+			SceneManager.LoadScene("CreditsScreen");
+			Host.vRunFrames(3);
+			Assert.Equal("Réalisé avec", GameObject.Find("/Root_CreditsScreen/Credits/Table/12").GetComponent<UILabel>().text);
+		}
+
+		[Fact]
+		public void MenuCameraFollowsItsTarget()
+		{
+			TestGame.vStartFresh(200);
+			BatsMenuCamera poCamera = GameObject.Find("Menu Camera").GetComponent<BatsMenuCamera>();
+			GameObject poTarget = new GameObject("Target");
+			poTarget.transform.position = new Vector3(5f, 7f, 9f);
+			poCamera.SetFollowTarget(poTarget.transform);
+			Host.vRunFrames(1);
+			Assert.Equal(5f, poCamera.transform.position.x);
+			Assert.Equal(7f, poCamera.transform.position.y);
+			Assert.NotEqual(9f, poCamera.transform.position.z);
+		}
+	}
+}

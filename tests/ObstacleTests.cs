@@ -1,0 +1,317 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The obstacles and creatures of a run, each through its owner and state machine in the real run: the spawners are
+	/// stopped and the object spawned from its bucket, then driven by the host's taps and swipes and by the runner.
+	/// </summary>
+	public class ObstacleTests
+	{
+		// A run on a level of one kind of segment after the start.
+		private static void vStartRun(string szSegment = "SegmentMeadow")
+		{
+			TestGame.vStartFresh(150);
+			TestGame.vRun("tap 640 360", "frames 60", "click StartButton");
+			vFramesUntil(() => LeVamp.eGetCurrentState() == EStateMachineState.Run, 300);
+			foreach (SpawnManager poManager in UnityEngine.Object.FindObjectsOfType(typeof(SpawnManager)))
+			{
+				poManager.enabled = false;
+			}
+			foreach (Transform poChild in poSpawned())
+			{
+				poChild.gameObject.SetActive(false);
+			}
+			BLSEnvironmentManager.poGetInstance().m_Scenes = new string[] { szSegment };
+			Host.vRunFrames(30);
+			LeVamp.poGetHealth().vSetHealth(3.0f);
+		}
+
+		private static Transform poSpawned()
+		{
+			return GameObject.Find("/Root_Gameplay/Treadmill/Spawned").transform;
+		}
+
+		// Spawned from its bucket on the spawn line, as the foreground spawner does.
+		private static T poSpawn<T>(string szType) where T : Component
+		{
+			SpawnManager poManager = GameObject.Find("/Root_Gameplay/GameplayAnchor/SpawnManagerForeground").GetComponent<SpawnManager>();
+			poManager.poGetBucket(szType).vSpawn(poSpawned());
+			T poSpawn = null;
+			foreach (Transform poChild in poSpawned())
+			{
+				if (poChild.name == szType && poChild.gameObject.activeSelf && (!poSpawn || poChild.position.x > poSpawn.transform.position.x))
+				{
+					poSpawn = poChild.GetComponent<T>();
+				}
+			}
+			return poSpawn;
+		}
+
+		private static void vFramesUntil(Func<bool> fnDone, int nMaxFrames)
+		{
+			for (int i = 0; i < nMaxFrames && !fnDone(); ++i)
+			{
+				Host.vRunFrames(1);
+			}
+			Assert.True(fnDone());
+		}
+
+		// Back in the pool, or destroyed when the pool is full.
+		private static bool bGone(Component poObject)
+		{
+			return !poObject || !poObject.gameObject.activeInHierarchy;
+		}
+
+		private static float fAhead(Component poObject)
+		{
+			return poObject.transform.position.x - LeVamp.poGetTransform().position.x;
+		}
+
+		private static string szPoint(Vector3 vecWorld, float fDX = 0.0f, float fDY = 0.0f)
+		{
+			Vector3 vecScreen = Camera.main.WorldToScreenPoint(vecWorld);
+			return (vecScreen.x + fDX).ToString(CultureInfo.InvariantCulture) + " " + (vecScreen.y + fDY).ToString(CultureInfo.InvariantCulture);
+		}
+
+		private static Vector3 vecCenter(Component poObject, string szChild)
+		{
+			return (szChild == null ? poObject.transform : poObject.transform.Find(szChild)).GetComponent<Collider>().bounds.center;
+		}
+
+		private static EStateMachineState eState(Component poOwner)
+		{
+			return poOwner.GetComponent<StateMachine>().eGetCurrentState();
+		}
+
+		private static float fStat(EStat eStat)
+		{
+			Stat poStat = null;
+			return StatManager.fGetStatSession(ref poStat, eStat);
+		}
+
+		[Fact]
+		public void CliffBoulderBreaksUnderThreeTapsTripsTheRunnerAndGivesWayToTheBat()
+		{
+			vStartRun();
+			CliffBoulder poBoulder = poSpawn<CliffBoulder>("CliffBoulder");
+			vFramesUntil(() => fAhead(poBoulder) < 12.0f, 200);
+			float fScore = fStat(EStat.Score);
+			TestGame.vRun("tap " + szPoint(vecCenter(poBoulder, "TouchA")));
+			Assert.Equal(EStateMachineState.HitOne, eState(poBoulder));
+			Assert.False(poBoulder.transform.Find("PartA").gameObject.activeSelf);
+			Transform poEffect = GameObject.Find("/Root_Gameplay/GameplayAnchor/VFXPumpkinBreak").transform;
+			// The top gourd's collider is gone: a tap there hits nothing; the next two gourds smash it.
+			TestGame.vRun("tap " + szPoint(vecCenter(poBoulder, "TouchA")));
+			Assert.Equal(EStateMachineState.HitOne, eState(poBoulder));
+			TestGame.vRun("tap " + szPoint(vecCenter(poBoulder, "TouchB")), "tap " + szPoint(vecCenter(poBoulder, "TouchC")));
+			Assert.Equal(EStateMachineState.Success, eState(poBoulder));
+			Assert.Equal(fScore + 100.0f, fStat(EStat.Score));
+			Assert.Equal(1.0f, fStat(EStat.LeGourdeATroisSmashed));
+			vFramesUntil(() => fAhead(poBoulder) < -2.0f, 100);
+			Assert.Equal(3.0f, LeVamp.poGetHealth().fGetHealth());
+			// The break effect has gone back to the pool once its particles were done.
+			Assert.Equal("Recycler", poEffect.parent.name);
+			Assert.False(poEffect.gameObject.activeSelf);
+
+			// In bat form the runner attacks it on reaching it, unhurt.
+			PowerUpManager.vAddPowerUp(EPowerUp.Bat);
+			CliffBoulder poSecond = poSpawn<CliffBoulder>("CliffBoulder");
+			vFramesUntil(() => eState(poSecond) == EStateMachineState.Success, 300);
+			Assert.Equal(EStateMachineState.Attack, LeVamp.eGetCurrentState());
+			Assert.Equal(fScore + 300.0f, fStat(EStat.Score));
+			vFramesUntil(() => !PowerUpManager.bPowerUpActive(EPowerUp.Bat), 300);
+
+			// Reached whole, it trips him: its damage comes off his health.
+			CliffBoulder poThird = poSpawn<CliffBoulder>("CliffBoulder");
+			vFramesUntil(() => eState(poThird) == EStateMachineState.TripLeVamp, 300);
+			Assert.True(fAhead(poThird) > 0.0f);
+			Assert.Equal(2.0f, LeVamp.poGetHealth().fGetHealth());
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
+		public void TreeCutInTimeBridgesTheStreamLateItFallsInAndTheRunnerSwims()
+		{
+			vStartRun("SegmentStream");
+			Func<TreeBridge> fnNextTree = () =>
+			{
+				foreach (TreeBridge poTree in UnityEngine.Object.FindObjectsOfType(typeof(TreeBridge)))
+				{
+					if (fAhead(poTree) > 10.0f && fAhead(poTree) < 16.0f)
+					{
+						return poTree;
+					}
+				}
+				return null;
+			};
+			Func<TreeBridge, Pig> fnPigBefore = (poTree) => Recycler.poGetObject("GarlicPig", poTree.transform.position - new Vector3(3.0f, 0.0f, 0.0f), Quaternion.identity, poSpawned()).GetComponent<Pig>();
+			vFramesUntil(() => fnNextTree() != null, 6000);
+			TreeBridge poFirst = fnNextTree();
+			Pig poPig = fnPigBefore(poFirst);
+			float fScore = fStat(EStat.Score);
+			Assert.Equal(EStateMachineState.Idle, eState(poFirst));
+			TestGame.vRun("swipe " + szPoint(vecCenter(poFirst, null)) + " " + szPoint(vecCenter(poFirst, null), 200.0f));
+			Assert.Equal(EStateMachineState.Success, eState(poFirst));
+			Assert.True(poFirst.transform.Find("BridgeCollision").gameObject.activeSelf);
+			Assert.Equal(1.0f, fStat(EStat.TreeCut));
+			// The pig flees over the bridge, he runs across: the points once he is over.
+			bool bDrowned = false;
+			vFramesUntil(() => { bDrowned |= LeVamp.eGetCurrentState() == EStateMachineState.Drown || poPig.eGetCurrentState() == EStateMachineState.Drown; return fAhead(poFirst) < -8.0f; }, 200);
+			Assert.False(bDrowned);
+			Assert.True(poPig.bHasMoved());
+			Assert.Equal(fScore + 200.0f, fStat(EStat.Score));
+
+			// Not cut in time: the fleeing pig drowns, a late cut drops the tree in the water (its splash by animation
+			// event), and he falls in: hurt, he swims on.
+			vFramesUntil(() => fnNextTree() != null, 6000);
+			TreeBridge poSecond = fnNextTree();
+			Pig poDrowning = fnPigBefore(poSecond);
+			vFramesUntil(() => poDrowning.eGetCurrentState() == EStateMachineState.Drown, 200);
+			vFramesUntil(() => fAhead(poSecond) < -0.5f, 200);
+			TestGame.vRun("swipe " + szPoint(vecCenter(poSecond, null)) + " " + szPoint(vecCenter(poSecond, null), 200.0f));
+			Assert.Equal(EStateMachineState.Fail, eState(poSecond));
+			Assert.Equal(2.0f, fStat(EStat.TreeCut));
+			Assert.Equal(1.0, SocialManager.poGetAchievementDefinition(EAchievement.LumberJaques).fGetProgress(), 3);
+			vFramesUntil(() => LeVamp.eGetCurrentState() == EStateMachineState.Drown, 30);
+			Assert.Equal(2.0f, LeVamp.poGetHealth().fGetHealth());
+			Host.vRunFrames(30);
+			Assert.True(poSecond.GetComponent<AudioSource>().isPlaying);
+			Assert.True(bGone(poDrowning));
+			Assert.Equal(fScore + 200.0f, fStat(EStat.Score));
+			vFramesUntil(() => LeVamp.eGetCurrentState() == EStateMachineState.Run, 200);
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
+		public void PastryPileScoresOnceForATap()
+		{
+			vStartRun();
+			PastryPile poPile = poSpawn<PastryPile>("PastryPile");
+			vFramesUntil(() => fAhead(poPile) < 12.0f, 200);
+			float fScore = fStat(EStat.Score);
+			string szTap = "tap " + szPoint(vecCenter(poPile, null));
+			TestGame.vRun(szTap);
+			Assert.Equal(EStateMachineState.Success, eState(poPile));
+			TestGame.vRun(szTap);
+			Assert.Equal(fScore + 50.0f, fStat(EStat.Score));
+			vFramesUntil(() => eState(poPile) == EStateMachineState.Done, 60);
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
+		public void LeWurstPinnedOrHypnotisedIsDrainedOtherwiseHisBlowLandsMidAttack()
+		{
+			vStartRun();
+			LeVamp.poGetHealth().vSetHealth(2.0f);
+			LeWurst poPinned = poSpawn<LeWurst>("LeWurst");
+			vFramesUntil(() => fAhead(poPinned) < 12.0f, 200);
+			float fScore = fStat(EStat.Score);
+			// A tap does not pin him; a swipe down does (squish effect, back to the pool after its time).
+			TestGame.vRun("tap " + szPoint(vecCenter(poPinned, "Collider_Touch")));
+			Assert.Equal(EStateMachineState.Idle, eState(poPinned));
+			TestGame.vRun("swipe " + szPoint(vecCenter(poPinned, "Collider_Touch")) + " " + szPoint(vecCenter(poPinned, "Collider_Touch"), 0.0f, -200.0f));
+			Assert.Equal(EStateMachineState.Pinned, eState(poPinned));
+			Transform poSquish = GameObject.Find("/Root_Gameplay/GameplayAnchor/VFXSquish").transform;
+			vFramesUntil(() => eState(poPinned) == EStateMachineState.WaitForDie, 100);
+			Assert.Equal(EStateMachineState.Attack, LeVamp.eGetCurrentState());
+			vFramesUntil(() => eState(poPinned) == EStateMachineState.Die, 30);
+			Assert.Equal(3.0f, LeVamp.poGetHealth().fGetHealth());
+			Assert.Equal(fScore + 150.0f, fStat(EStat.Score));
+			Assert.Equal(1.0f, fStat(EStat.LeWurstKilled));
+			Assert.Equal(100.0, SocialManager.poGetAchievementDefinition(EAchievement.UnderYourThumb).fGetProgress(), 3);
+			Assert.False(poSquish.gameObject.activeSelf);
+
+			// Left alone he attacks; the blow lands half way through the clip (its animation event).
+			LeWurst poAttacker = poSpawn<LeWurst>("LeWurst");
+			vFramesUntil(() => eState(poAttacker) == EStateMachineState.Attack, 300);
+			Host.vRunFrames(10);
+			Assert.Equal(3.0f, LeVamp.poGetHealth().fGetHealth());
+			Host.vRunFrames(10);
+			Assert.Equal(2.0f, LeVamp.poGetHealth().fGetHealth());
+
+			// Under the Hypnosis power-up he stands hypnotised (his effects on), and the runner drains him.
+			PowerUpManager.vAddPowerUp(EPowerUp.Hypnosis);
+			LeWurst poHypnotised = poSpawn<LeWurst>("LeWurst");
+			vFramesUntil(() => eState(poHypnotised) == EStateMachineState.Hypnosis, 10);
+			Transform poSpiral = poHypnotised.transform.Find("Mesh/Head/VFXHypnosis");
+			Assert.True(poSpiral.gameObject.activeInHierarchy);
+			vFramesUntil(() => eState(poHypnotised) == EStateMachineState.Die, 300);
+			Assert.Equal(2.0f, fStat(EStat.LeWurstKilled));
+			Assert.Equal("Recycler", poSpiral.parent.name);
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
+		public void PigsAndClovisRunTheirStates()
+		{
+			vStartRun();
+			// A pig flees the runner, is caught and eaten, and goes back to the pool.
+			Pig poBloodPig = poSpawn<Pig>("BloodPig");
+			vFramesUntil(() => poBloodPig.eGetCurrentState() == EStateMachineState.Flee, 300);
+			vFramesUntil(() => poBloodPig.eGetCurrentState() == EStateMachineState.Eat, 300);
+			vFramesUntil(() => bGone(poBloodPig), 60);
+
+			// Flicked back into a boulder it explodes.
+			CliffBoulder poBoulder = poSpawn<CliffBoulder>("CliffBoulder");
+			Host.vRunFrames(15);
+			Pig poGarlicPig = poSpawn<Pig>("GarlicPig");
+			vFramesUntil(() => fAhead(poGarlicPig) < 14.0f, 200);
+			TestGame.vRun("swipe " + szPoint(vecCenter(poGarlicPig, null)) + " " + szPoint(vecCenter(poGarlicPig, null), -200.0f));
+			vFramesUntil(() => poGarlicPig.eGetCurrentState() == EStateMachineState.Explode, 30);
+			vFramesUntil(() => eState(poBoulder) == EStateMachineState.TripLeVamp, 300);
+			Assert.Equal(2.0f, LeVamp.poGetHealth().fGetHealth());
+
+			// Clovis, with his Spudzy, comes up, runs at the runner and hits him, then dies and goes back to the pool.
+			Clovis poClovis = poSpawn<Clovis>("Clovis");
+			Host.vRunFrames(1);
+			Assert.Equal(poClovis, poClovis.poGetSpudzy().poGetClovis());
+			Assert.Equal(EStateMachineState.IdleBelow, poClovis.eGetCurrentState());
+			vFramesUntil(() => poClovis.eGetCurrentState() == EStateMachineState.Yank, 300);
+			vFramesUntil(() => poClovis.eGetCurrentState() == EStateMachineState.Run, 60);
+			vFramesUntil(() => poClovis.eGetCurrentState() == EStateMachineState.Attack, 120);
+			Assert.Equal(1.0f, LeVamp.poGetHealth().fGetHealth());
+			vFramesUntil(() => bGone(poClovis), 120);
+
+			// Hypnosis holds a running Clovis and an idle pig.
+			Clovis poRunner = poSpawn<Clovis>("Clovis");
+			vFramesUntil(() => poRunner.eGetCurrentState() == EStateMachineState.Run, 300);
+			PowerUpManager.vAddPowerUp(EPowerUp.Hypnosis);
+			Pig poHeld = poSpawn<Pig>("GarlicPig");
+			Host.vRunFrames(5);
+			Assert.Equal(EStateMachineState.Hypnosis, poRunner.eGetCurrentState());
+			Assert.Equal(EStateMachineState.Hypnosis, poHeld.eGetCurrentState());
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
+		public void ATouchReachesTheTouchableAboveTheColliderItPressesOn()
+		{
+			vStartRun();
+			LeWurst poWurst = poSpawn<LeWurst>("LeWurst");
+			Host.vRunFrames(10);
+			CliffBoulder poBoulder = poSpawn<CliffBoulder>("CliffBoulder");
+			TouchRaycast poTouch = (TouchRaycast)UnityEngine.Object.FindObjectsOfType(typeof(TouchRaycast))[0];
+			// Trigger zones are out of the touch mask: a swipe down on LeWurst's attack zone does not pin him.
+			vFramesUntil(() => fAhead(poWurst) < 12.0f, 200);
+			Vector3 vecZone = poWurst.transform.position + new Vector3(-2.25f, 1.0f, 0.0f);
+			TestGame.vRun("swipe " + szPoint(vecZone) + " " + szPoint(vecZone, 0.0f, -200.0f));
+			Assert.Equal(EStateMachineState.Idle, eState(poWurst));
+			// A finger sliding onto the boulder enters without a press.
+			TestGame.vRun("swipe " + szPoint(vecCenter(poBoulder, "TouchA"), -200.0f) + " " + szPoint(vecCenter(poBoulder, "TouchA")));
+			Assert.Equal(EStateMachineState.Idle, eState(poBoulder));
+			// Restricted to another object, a tap on the boulder is ignored.
+			poTouch.theOnlyAllowedTransform = LeVamp.poGetTransform();
+			TestGame.vRun("tap " + szPoint(vecCenter(poBoulder, "TouchA")));
+			Assert.Equal(EStateMachineState.Idle, eState(poBoulder));
+			// A press on a gourd's collider reaches the boulder above it.
+			poTouch.theOnlyAllowedTransform = null;
+			TestGame.vRun("tap " + szPoint(vecCenter(poBoulder, "TouchA")));
+			Assert.Equal(EStateMachineState.HitOne, eState(poBoulder));
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+	}
+}
