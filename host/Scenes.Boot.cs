@@ -45,10 +45,11 @@ public static partial class Scenes
 		return poAdd<T>(typeof(T).Name + " " + szName, poParent);
 	}
 
-	// Startup: the root that loads Init, and "/PersistentObjects" with the managers, filled by the areas' hooks.
+	// Startup: the root that loads Init and, behind the intro and the menu, Gameplay; "/PersistentObjects" with the
+	// managers, filled by the areas' hooks.
 	private static void vBuildStartup()
 	{
-		GameObject poRootObject = poRoot("Startup", "Init");
+		GameObject poRootObject = poRoot("Startup", "Init", "Gameplay");
 		GameObject poObjects = poChild("PersistentObjects", null);
 		poObjects.SetActive(false);
 

@@ -46,7 +46,7 @@ public static partial class Scenes
 		poRootObject.SetActive(true);
 	}
 
-	// Gameplay: the run, entered from the main menu's start button.
+	// Gameplay: the run, loaded at the start behind the intro and the menu; the menu's start button enables it.
 	private static void vBuildGameplay()
 	{
 		LayerMask.vSetLayerName(c_nGroundLayer, "Ground");
@@ -142,6 +142,14 @@ public static partial class Scenes
 		poVamp.gameObject.AddComponent<Shadow>().m_ShadowPrefab = poShadow;
 		poRunSpawnable("Sound_SFXObjectNormal", null, listSpawnData, 4).AddComponent<AudioSource>().playOnAwake = false;
 		poRecycler.m_SpawnList = listSpawnData.ToArray();
+		// Loaded behind the menu, the scene lays its level and fills its pools (a quarter second a kind, then a frame an
+		// object), then disables itself until the start button enables it.
+		RootManager poPreload = poRootObject.GetComponent<RootManager>();
+		poPreload.m_DisableOnAwake = true;
+		foreach (Recycler.SpawnData poData in poRecycler.m_SpawnList)
+		{
+			poPreload.m_DisableAfterFrames += Mathf.CeilToInt(0.25f / Engine.s_fFrameStep) + 1 + poData.m_Count;
+		}
 
 		// Behind him, the zone that hands back whatever has scrolled past.
 		poRunZone<RecycleTrigger>("RecycleZone", poAnchor, new Vector3(c_fRecycleX, 10.1f, 5.0f), new Vector3(4.0f, 20.0f, 40.0f));
@@ -290,10 +298,12 @@ public static partial class Scenes
 
 	/// <summary>
 	/// A pooled prefab listed with its pool size; with a model, a trigger on the spawned layer and a copy of that model.
+	/// Its Recycled records the prefab's pose, also in a copy made when the pool runs dry (or before it is filled).
 	/// </summary>
 	private static GameObject poRunSpawnable(string szName, string szModel, List<Recycler.SpawnData> listSpawnData, int nCount)
 	{
 		GameObject poPrefab = poRunPrefab(szName);
+		poPrefab.AddComponent<Recycled>();
 		if (szModel != null)
 		{
 			poPrefab.layer = c_nSpawnedLayer;

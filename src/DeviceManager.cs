@@ -216,7 +216,7 @@ public class DeviceManager : MonoBehaviour
 						HUD.poGetInstance().PauseGame();
 					}
 				}
-				else if (HUD.poGetInstance())
+				else if (SceneManager.CurrentScene == SceneManager.EScene.Gameplay)
 				{
 					HUD.poGetInstance().ReturnToMenu();
 				}

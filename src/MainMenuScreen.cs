@@ -93,6 +93,13 @@ public class MainMenuScreen : MonoBehaviour
 	{
 		if (SceneManager.isSceneLoaded(c_szGameplayScene))
 		{
+			// While it loads behind the menu it is active until its RootManager disables it; enabling it before that
+			// would cut short what its objects load as they start.
+			GameObject poRoot = GameObject.Find("/Root_" + c_szGameplayScene);
+			while (poRoot && poRoot.activeInHierarchy && poRoot.GetComponent<RootManager>().m_DisableOnAwake)
+			{
+				yield return null;
+			}
 			SceneManager.EnableScene(c_szGameplayScene);
 		}
 		else

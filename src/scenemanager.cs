@@ -23,7 +23,7 @@ public class SceneManager : MonoBehaviour {
 		//Scenes NOT loadable by this manager
 		Nil = -1,
     }
-    public static EScene CurrentScene { get; private set; }
+    public static EScene CurrentScene { get; private set; } = EScene.Nil;
 
     private static List<GameObject>              m_LoadedEnvironments = new List<GameObject>();
     private static Dictionary<string, RootManager> m_LoadedScenes = new Dictionary<string, RootManager>();

@@ -160,8 +160,9 @@ namespace Tests
 		{
 			TestGame.vStartFresh(10);
 			Assert.True(TestGame.bSceneEnabled("IntroCinema"));
+			// Leaving and coming back keeps the intro on, the menu not loaded over it.
 			TestGame.vRun("focus false", "focus true", "frames 5");
-			Assert.True(TestGame.bSceneEnabled("IntroCinema"));
+			Assert.True(TestGame.bSceneEnabled("IntroCinema") && !SceneManager.isSceneLoaded("Frontend"));
 
 			TestGame.vRun("tap 640 360", "frames 2");
 			Assert.True(TestGame.bSceneEnabled("Frontend"));

@@ -42,13 +42,24 @@ namespace Tests
 			Assert.True(TestGame.bSceneEnabled("LeCryptMenuScreen"));
 			// No run while the crypt is open: the start button's collider is off.
 			Assert.False(GameObject.Find("StartButton").collider.enabled);
+			// The run, loaded behind the menu from the start, waits disabled.
 			TestGame.vRun("click StartButton", "frames 2");
-			Assert.False(SceneManager.isSceneLoading("Gameplay") || SceneManager.isSceneLoaded("Gameplay"));
+			Assert.True(SceneManager.isSceneLoaded("Gameplay") && !TestGame.bSceneEnabled("Gameplay"));
 			TestGame.vRun("click " + c_szCrypt + "ExitButton", "frames 2");
 			Assert.False(SceneManager.isSceneLoaded("LeCryptMenuScreen"));
 			TestGame.vRun("click StartButton", "frames 2");
-			Assert.True(SceneManager.isSceneLoading("Gameplay") || SceneManager.isSceneLoaded("Gameplay"));
+			Assert.True(TestGame.bSceneEnabled("Gameplay"));
 			Assert.False(GameObject.Find("StartButton") && GameObject.Find("StartButton").collider.enabled);
+
+			// A later start has no intro: pressed while the run still loads behind the menu, the start waits for it, so
+			// its pools are filled (an effect's pool has no other way to fill).
+			TestGame.vRun("focus false");
+			TestGame.vRestart(5);
+			TestGame.vRun("click StartButton", "frames 100");
+			Assert.True(TestGame.bSceneEnabled("Frontend"));
+			TestGame.vRun("frames 100");
+			Assert.True(TestGame.bSceneEnabled("Gameplay") && !TestGame.bSceneEnabled("Frontend"));
+			Assert.NotNull(Recycler.poGetObject("VFXTouchSwipe"));
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 

@@ -179,7 +179,7 @@ namespace Tests
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
-		[Fact(Skip = "Gameplay is not yet loaded behind the menu")]
+		[Fact]
 		public void TheEquippedItemIsWhatTheVampireWears()
 		{
 			vStart(20000);
