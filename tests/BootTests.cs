@@ -173,5 +173,23 @@ namespace Tests
 			TestGame.vRestart(30);
 			vAssertAtFrontendWithoutIntro();
 		}
+
+		[Fact]
+		public void ABuildThatIsNotGenuineLoadsNoScene()
+		{
+			Application.s_bGenuineCheckAvailable = true;
+			Application.s_bGenuine = false;
+			try
+			{
+				TestGame.vStartFresh(60);
+				Assert.True(DeviceManager.genuineTestDone && !DeviceManager.isGenuine);
+				Assert.False(SceneManager.isSceneLoaded("Init") || SceneManager.isSceneLoaded("IntroCinema") || SceneManager.isSceneLoaded("Frontend"));
+			}
+			finally
+			{
+				Application.s_bGenuineCheckAvailable = false;
+				Application.s_bGenuine = true;
+			}
+		}
 	}
 }
