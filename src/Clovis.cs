@@ -11,7 +11,7 @@ using System.Collections;
 /// m_OtherClovis), recycled together with him.
 /// </summary>
 [RequireComponent(typeof(ClovisStateMachine))]
-public class Clovis : MonoBehaviour, IStateMachineOwner
+public class Clovis : PathCreature
 {
 	public Spudzy m_Spudzy;
 	public Clovis m_OtherClovis;
@@ -23,33 +23,13 @@ public class Clovis : MonoBehaviour, IStateMachineOwner
 	/// </summary>
 	public float m_AttackDistanceX = 1.0f;
 	public float m_Damage = 1.0f;
-	/// <summary>
-	/// Length of a timed state whose clip is missing.
-	/// </summary>
-	public float m_StateTime = 0.5f;
-	public float m_CrossFadeTime = 0.1f;
-
-	private Transform m_Transform;
-	private ClovisStateMachine m_StateMachine;
-	private BatsCharacterMotor m_Motor;
-	private Model m_Model;
-	private Animation m_Animation;
-	private AnimationEventList m_AnimationEventList;
-	private bool m_bStarted;
-	private bool m_bHasRun;
-	private float m_fStateTime;
-
-	public EStateMachineState eGetCurrentState()
-	{
-		return m_StateMachine.eGetCurrentState();
-	}
 
 	/// <summary>
 	/// Whether he has come up and run since he was spawned.
 	/// </summary>
 	public bool bGetHasRun()
 	{
-		return m_bHasRun;
+		return m_bHasMoved;
 	}
 
 	public bool bIsSuperClovis()
@@ -72,58 +52,29 @@ public class Clovis : MonoBehaviour, IStateMachineOwner
 		return transform;
 	}
 
-	#region MonoBehaviour
-	private void Awake()
+	#region PathCreature
+	protected override StateMachine poGetStateMachine()
 	{
-		m_Transform = transform;
-		m_StateMachine = GetComponent<ClovisStateMachine>();
-		m_StateMachine.vSetOwner(this, this);
-		m_Motor = GetComponent<BatsCharacterMotor>();
-		m_Model = GetComponent<Model>();
-		m_AnimationEventList = GetComponent<AnimationEventList>();
+		return GetComponent<ClovisStateMachine>();
 	}
 
-	private void OnEnable()
+	protected override float fGetContactDistanceX()
 	{
-		m_bStarted = false;
-		m_bHasRun = false;
-		StartCoroutine(vGetReady());
+		return m_AttackDistanceX;
 	}
 
-	private IEnumerator vGetReady()
+	protected override bool bLoopState(EStateMachineState eState)
 	{
-		while (m_Model && !m_Model.bReady())
-		{
-			yield return true;
-		}
-		if (!m_Animation)
-		{
-			m_Animation = GetComponentInChildren<Animation>();
-		}
-		while (!LeVamp.poGetInstance() || !SessionData.bGameReady())
-		{
-			yield return true;
-		}
-		m_StateMachine.vBegin();
-		m_bStarted = true;
+		return eState == EStateMachineState.IdleBelow || eState == EStateMachineState.Run || eState == EStateMachineState.Hypnosis;
 	}
 
-	private void Update()
+	protected override bool bMovingState(EStateMachineState eState)
 	{
-		float fDeltaTime = Time.deltaTime;
-		if (!m_bStarted || fDeltaTime <= 0.0f || !SessionData.bGameReady())
-		{
-			return;
-		}
-		m_fStateTime += fDeltaTime;
+		return eState == EStateMachineState.Run;
+	}
 
-		EStateMachineState eState = m_StateMachine.eGetCurrentState();
-		bool bHypnosis = PowerUpManager.bPowerUpActive(EPowerUp.Hypnosis);
-		if (bHypnosis && eState != EStateMachineState.Hypnosis && m_StateMachine.bProcessEvent(EStateMachineEvent.Hypnosis))
-		{
-			return;
-		}
-
+	protected override void vUpdateState(EStateMachineState eState, bool bHypnosis, float fDeltaTime)
+	{
 		switch (eState)
 		{
 		case EStateMachineState.IdleBelow:
@@ -155,54 +106,28 @@ public class Clovis : MonoBehaviour, IStateMachineOwner
 			break;
 		}
 	}
-	#endregion
 
-	#region IStateMachineOwner
-	public void vStateInit(EStateMachineState eState)
+	protected override void vOnStateInit(EStateMachineState eState)
 	{
-		m_fStateTime = 0.0f;
-		bool bLoop = (eState == EStateMachineState.IdleBelow || eState == EStateMachineState.Run || eState == EStateMachineState.Hypnosis);
-		if (m_Animation)
+		if (eState == EStateMachineState.Attack)
 		{
-			AnimationFunctions.bPlay(m_Animation, m_Animation.GetClip(eState.ToString()), m_AnimationEventList, bLoop ? WrapMode.Loop : WrapMode.Once, m_CrossFadeTime);
-		}
-
-		switch (eState)
-		{
-		case EStateMachineState.Run:
-			m_bHasRun = true;
-			break;
-		case EStateMachineState.Attack:
 			vHurtVamp();
-			break;
 		}
-	}
-
-	public void vStateExit(EStateMachineState eState)
-	{
 	}
 	#endregion
 
 	#region Private
 	private void vUpdateRun(float fDeltaTime)
 	{
-		Vector3 vecPosition = m_Transform.position;
-		vecPosition.x -= m_RunSpeed * fDeltaTime;
-		m_Transform.position = vecPosition;
-
+		vMoveX(-m_RunSpeed * fDeltaTime);
 		if (bVampWithin(m_AttackDistanceX))
 		{
 			m_StateMachine.bProcessEvent(EStateMachineEvent.Attack);
 			return;
 		}
-		if (m_Motor)
+		if (bDrownOffGround())
 		{
-			m_Motor.vComputeGround();
-			if (!m_Motor.poGetLastComputedGroundCollider())
-			{
-				m_StateMachine.bProcessEvent(EStateMachineEvent.Drown);
-				return;
-			}
+			return;
 		}
 		if (m_fStateTime >= m_RunTime)
 		{
@@ -222,31 +147,6 @@ public class Clovis : MonoBehaviour, IStateMachineOwner
 		oDamageInfo.m_poAttackerObject = gameObject;
 		oDamageInfo.m_poAttackerComponent = this;
 		poHealth.bGetHurt(oDamageInfo);
-	}
-
-	/// <summary>
-	/// Whether LeVamp, alive and in Clovis's plane, is at most fDistanceX behind him (or at most m_AttackDistanceX past
-	/// him) in x.
-	/// </summary>
-	private bool bVampWithin(float fDistanceX)
-	{
-		Transform poVamp = LeVamp.poGetTransform();
-		if (!poVamp || !LeVamp.poGetHealth().bAlive() || !LeVamp.bInFrontPlane(m_Transform))
-		{
-			return false;
-		}
-		float fDeltaX = m_Transform.position.x - poVamp.position.x;
-		return fDeltaX <= fDistanceX && fDeltaX >= -m_AttackDistanceX;
-	}
-
-	private bool bStateClipDone()
-	{
-		string szClip = m_StateMachine.eGetCurrentState().ToString();
-		if (m_Animation && m_Animation.GetClip(szClip))
-		{
-			return !m_Animation.IsPlaying(szClip);
-		}
-		return m_fStateTime >= m_StateTime;
 	}
 	#endregion
 }

@@ -11,7 +11,7 @@ using System.Collections;
 /// Eat, Explode and Drown the pig goes back to the Recycler.
 /// </summary>
 [RequireComponent(typeof(PigStateMachine))]
-public class Pig : MonoBehaviour, IStateMachineOwner, ITouchable
+public class Pig : PathCreature, ITouchable
 {
 	public bool m_BloodPig = false;
 	public float m_FleeDistanceX = 8.0f;
@@ -22,21 +22,7 @@ public class Pig : MonoBehaviour, IStateMachineOwner, ITouchable
 	/// LeVamp eats the pig when he is this close to it in x.
 	/// </summary>
 	public float m_EatDistanceX = 1.0f;
-	/// <summary>
-	/// Length of a timed state whose clip is missing.
-	/// </summary>
-	public float m_StateTime = 0.5f;
-	public float m_CrossFadeTime = 0.1f;
 
-	private Transform m_Transform;
-	private PigStateMachine m_StateMachine;
-	private BatsCharacterMotor m_Motor;
-	private Model m_Model;
-	private Animation m_Animation;
-	private AnimationEventList m_AnimationEventList;
-	private bool m_bStarted;
-	private bool m_bHasMoved;
-	private float m_fStateTime;
 	private float m_fFlickDirection = 1.0f;
 
 	public bool bIsBloodPig()
@@ -52,67 +38,34 @@ public class Pig : MonoBehaviour, IStateMachineOwner, ITouchable
 		return m_bHasMoved;
 	}
 
-	public EStateMachineState eGetCurrentState()
-	{
-		return m_StateMachine.eGetCurrentState();
-	}
-
 	public bool bProcessEvent(EStateMachineEvent eEvent)
 	{
 		return m_StateMachine.bProcessEvent(eEvent);
 	}
 
-	#region MonoBehaviour
-	private void Awake()
+	#region PathCreature
+	protected override StateMachine poGetStateMachine()
 	{
-		m_Transform = transform;
-		m_StateMachine = GetComponent<PigStateMachine>();
-		m_StateMachine.vSetOwner(this, this);
-		m_Motor = GetComponent<BatsCharacterMotor>();
-		m_Model = GetComponent<Model>();
-		m_AnimationEventList = GetComponent<AnimationEventList>();
+		return GetComponent<PigStateMachine>();
 	}
 
-	private void OnEnable()
+	protected override float fGetContactDistanceX()
 	{
-		m_bStarted = false;
-		m_bHasMoved = false;
-		StartCoroutine(vGetReady());
+		return m_EatDistanceX;
 	}
 
-	private IEnumerator vGetReady()
+	protected override bool bLoopState(EStateMachineState eState)
 	{
-		while (m_Model && !m_Model.bReady())
-		{
-			yield return true;
-		}
-		if (!m_Animation)
-		{
-			m_Animation = GetComponentInChildren<Animation>();
-		}
-		while (!LeVamp.poGetInstance() || !SessionData.bGameReady())
-		{
-			yield return true;
-		}
-		m_StateMachine.vBegin();
-		m_bStarted = true;
+		return eState == EStateMachineState.Idle || eState == EStateMachineState.Hypnosis || eState == EStateMachineState.Flee;
 	}
 
-	private void Update()
+	protected override bool bMovingState(EStateMachineState eState)
 	{
-		float fDeltaTime = Time.deltaTime;
-		if (!m_bStarted || fDeltaTime <= 0.0f || !SessionData.bGameReady())
-		{
-			return;
-		}
-		m_fStateTime += fDeltaTime;
+		return eState == EStateMachineState.Flee || eState == EStateMachineState.Flick;
+	}
 
-		EStateMachineState eState = m_StateMachine.eGetCurrentState();
-		bool bHypnosis = PowerUpManager.bPowerUpActive(EPowerUp.Hypnosis);
-		if (bHypnosis && eState != EStateMachineState.Hypnosis && m_StateMachine.bProcessEvent(EStateMachineEvent.Hypnosis))
-		{
-			return;
-		}
+	protected override void vUpdateState(EStateMachineState eState, bool bHypnosis, float fDeltaTime)
+	{
 		if (bVampWithin(m_EatDistanceX) && m_StateMachine.bProcessEvent(EStateMachineEvent.Eat))
 		{
 			return;
@@ -156,26 +109,6 @@ public class Pig : MonoBehaviour, IStateMachineOwner, ITouchable
 	}
 	#endregion
 
-	#region IStateMachineOwner
-	public void vStateInit(EStateMachineState eState)
-	{
-		m_fStateTime = 0.0f;
-		if (eState == EStateMachineState.Flee || eState == EStateMachineState.Flick)
-		{
-			m_bHasMoved = true;
-		}
-		bool bLoop = (eState == EStateMachineState.Idle || eState == EStateMachineState.Hypnosis || eState == EStateMachineState.Flee);
-		if (m_Animation)
-		{
-			AnimationFunctions.bPlay(m_Animation, m_Animation.GetClip(eState.ToString()), m_AnimationEventList, bLoop ? WrapMode.Loop : WrapMode.Once, m_CrossFadeTime);
-		}
-	}
-
-	public void vStateExit(EStateMachineState eState)
-	{
-	}
-	#endregion
-
 	#region ITouchable
 	public void vOnFingerEnter(RaycastHit oRaycastHit)
 	{
@@ -209,51 +142,19 @@ public class Pig : MonoBehaviour, IStateMachineOwner, ITouchable
 
 	#region Private
 	/// <summary>
-	/// Whether LeVamp, alive and in the pig's plane, is at most fDistanceX behind it (or at most m_EatDistanceX past it).
-	/// </summary>
-	private bool bVampWithin(float fDistanceX)
-	{
-		Transform poVamp = LeVamp.poGetTransform();
-		if (!poVamp || !LeVamp.poGetHealth().bAlive() || !LeVamp.bInFrontPlane(m_Transform))
-		{
-			return false;
-		}
-		float fDeltaX = m_Transform.position.x - poVamp.position.x;
-		return fDeltaX <= fDistanceX && fDeltaX >= -m_EatDistanceX;
-	}
-
-	/// <summary>
 	/// Moves along x; with no ground under it the pig drowns, else bDone ends the state with Done.
 	/// </summary>
 	private void vMove(float fDeltaX, bool bDone)
 	{
-		Vector3 vecPosition = m_Transform.position;
-		vecPosition.x += fDeltaX;
-		m_Transform.position = vecPosition;
-
-		if (m_Motor)
+		vMoveX(fDeltaX);
+		if (bDrownOffGround())
 		{
-			m_Motor.vComputeGround();
-			if (!m_Motor.poGetLastComputedGroundCollider())
-			{
-				m_StateMachine.bProcessEvent(EStateMachineEvent.Drown);
-				return;
-			}
+			return;
 		}
 		if (bDone)
 		{
 			m_StateMachine.bProcessEvent(EStateMachineEvent.Done);
 		}
-	}
-
-	private bool bStateClipDone()
-	{
-		string szClip = m_StateMachine.eGetCurrentState().ToString();
-		if (m_Animation && m_Animation.GetClip(szClip))
-		{
-			return !m_Animation.IsPlaying(szClip);
-		}
-		return m_fStateTime >= m_StateTime;
 	}
 	#endregion
 }
