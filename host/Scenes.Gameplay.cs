@@ -49,10 +49,6 @@ public static partial class Scenes
 	// Gameplay: the run, loaded at the start behind the intro and the menu; the menu's start button enables it.
 	private static void vBuildGameplay()
 	{
-		LayerMask.vSetLayerName(c_nGroundLayer, "Ground");
-		LayerMask.vSetLayerName(c_nZoneLayer, "RecycleZone");
-		LayerMask.vSetLayerName(c_nSpawnedLayer, "Spawned");
-		LayerMask.vSetLayerName(c_nPlayerLayer, "Player");
 		int nGroundMask = 1 << c_nGroundLayer;
 
 		GameObject poRootObject = poRoot("Gameplay", "Models");

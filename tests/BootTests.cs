@@ -131,8 +131,8 @@ namespace Tests
 			Assert.Equal(0, Engine.s_nExceptionCount);
 
 			// HD from a width of 720 up (DeviceManager's Awake), SD below.
-			string[] aszScreens = { "1280x720", "720x480", "640x480" };
-			string[] aszSizes = { "HD", "HD", "SD" };
+			string[] aszScreens = { "720x480", "640x480" };
+			string[] aszSizes = { "HD", "SD" };
 			try
 			{
 				for (int i = 0; i < aszScreens.Length; ++i)

@@ -9,20 +9,11 @@ namespace Tests
 	/// </summary>
 	public class InRunTests
 	{
-		private static void vUntil(Func<bool> fnDone, int nMaxFrames)
-		{
-			for (int i = 0; i < nMaxFrames && !fnDone(); i++)
-			{
-				Engine.vRunFrame();
-			}
-			Assert.True(fnDone());
-		}
-
 		// From the main menu's start button to the run under way.
 		private static void vStartRun()
 		{
 			TestGame.vRun("click StartButton");
-			vUntil(() => LeVamp.bIntroComplete() && Treadmill.poGetInstance().fGetTotalDistance() > 0.0f, 300);
+			TestGame.vRunUntil(() => LeVamp.bIntroComplete() && Treadmill.poGetInstance().fGetTotalDistance() > 0.0f, 300);
 		}
 
 		// Frames in which the vampire keeps his health (so that a long check is not ended by a hit).
@@ -34,17 +25,6 @@ namespace Tests
 				poHealth.vSetHealth(poHealth.fGetMaxHealth());
 				Engine.vRunFrame();
 			}
-		}
-
-		private static bool bActive(string szPath)
-		{
-			GameObject poObject = GameObject.Find(szPath);
-			return poObject && poObject.activeInHierarchy;
-		}
-
-		private static string szText(string szPath)
-		{
-			return GameObject.Find(szPath).GetComponent<UILabel>().text;
 		}
 
 		private const string c_szHud = "/Root_Gameplay/HUD Camera/HUD";
@@ -63,23 +43,23 @@ namespace Tests
 			GameObject.Find("/Root_Gameplay/GameplayAnchor/SpawnManagerPowerUps").SetActive(false);
 			poHud.CharmCurseMenuMaxDistance = 6.0f;
 			LeVamp.poGetInstance().m_LivreFreeTime = 4.0f;
-			vUntil(() => LeVamp.bIntroComplete(), 300);
+			TestGame.vRunUntil(() => LeVamp.bIntroComplete(), 300);
 			TestGame.vRun("frames 20");
 
 			// The counters follow the run.
-			Assert.Equal((int)Treadmill.poGetInstance().fGetTotalDistance() + " m", szText(c_szHud + "/Distance/Label"));
-			Assert.Equal("0", szText(c_szHud + "/Score/Label"));
+			Assert.Equal((int)Treadmill.poGetInstance().fGetTotalDistance() + " m", TestGame.szText(c_szHud + "/Distance/Label"));
+			Assert.Equal("0", TestGame.szText(c_szHud + "/Score/Label"));
 			PersistentData.vAdjustCoins(7);
 			TestGame.vRun("frames 1");
-			Assert.Equal(PersistentData.nCoins.ToString(), szText(c_szHud + "/Coins/Label"));
+			Assert.Equal(PersistentData.nCoins.ToString(), TestGame.szText(c_szHud + "/Coins/Label"));
 
 			// The pick opens at the start, offering what is owned.
 			Assert.True(poHud.CharmCurseTween.factor > 0.0f && poHud.CharmCurseTween.direction == AnimationOrTween.Direction.Forward);
-			Assert.True(bActive("PickArmoredHeart") && bActive("PickLivreFree") && bActive("PickCurse2"));
-			Assert.False(bActive("PickMaxCharm") || bActive("PickCurse1"));
+			Assert.True(TestGame.bActive("PickArmoredHeart") && TestGame.bActive("PickLivreFree") && TestGame.bActive("PickCurse2"));
+			Assert.False(TestGame.bActive("PickMaxCharm") || TestGame.bActive("PickCurse1"));
 			TestGame.vRun("click PickArmoredHeart", "click PickCurse2", "click PickLivreFree", "click PickLivreFree");
 			Assert.Equal(0, CharmCurseManager.nGetCount(ECharmCurse.LivreFree));
-			Assert.True(bActive(c_szHud + "/ActiveCharms/ActiveArmoredHeart") && bActive(c_szHud + "/ActiveCharms/ActiveCurse2"));
+			Assert.True(TestGame.bActive(c_szHud + "/ActiveCharms/ActiveArmoredHeart") && TestGame.bActive(c_szHud + "/ActiveCharms/ActiveCurse2"));
 			Assert.False(LeVamp.DoesLivreFree);
 			Assert.Equal(1.0f, poHud.LivreFreeFlash.alpha);
 			Assert.False(LeVamp.poGetHealth().bGetHurt(new SDamageInfo { m_fDamage = 1.0f }));
@@ -95,7 +75,7 @@ namespace Tests
 			SessionData.vEntitySetScore(10.0f, Vector3.zero);
 			Assert.Equal(fScore + 15.0f, StatManager.fGetStatSession(ref poScore, EStat.Score));
 			TestGame.vRun("frames 1");
-			Assert.Equal(((int)(fScore + 15.0f)).ToString(), szText(c_szHud + "/Score/Label"));
+			Assert.Equal(((int)(fScore + 15.0f)).ToString(), TestGame.szText(c_szHud + "/Score/Label"));
 			vFramesAlive(45);
 			Assert.True(poHud.LivreFreeFlash.enabled && poHud.LivreFreeFlash.alpha < 1.0f);
 			vFramesAlive(90);
@@ -105,16 +85,16 @@ namespace Tests
 			// power-up lasts its time (game time).
 			Transform poVamp = LeVamp.poGetTransform();
 			Recycler.poGetObject("PowerupJitterbean", poVamp.position + new Vector3(3.0f, 1.0f, 0.0f), Quaternion.identity, poVamp.parent);
-			vUntil(() => Array.Exists(poHud.m_jitterbeanButtons, poBean => poBean.gameObject.activeSelf && poBean.collider.enabled), 30);
+			TestGame.vRunUntil(() => Array.Exists(poHud.m_jitterbeanButtons, poBean => poBean.gameObject.activeSelf && poBean.collider.enabled), 30);
 			UIButton poShown = Array.Find(poHud.m_jitterbeanButtons, poBean => poBean.gameObject.activeSelf);
 			TestGame.vRun("click " + poShown.name, "click " + poShown.name);
 			Assert.True(PowerUpManager.bPowerUpActive(EPowerUp.Jitterbean));
-			Assert.True(bActive(c_szHud + "/PowerUps/Background"));
+			Assert.True(TestGame.bActive(c_szHud + "/PowerUps/Background"));
 			vFramesAlive(90);
 			Assert.False(poShown.gameObject.activeSelf);
 			vFramesAlive(100);
 			Assert.False(PowerUpManager.bPowerUpActive(EPowerUp.Jitterbean));
-			Assert.False(bActive(c_szHud + "/PowerUps/Background"));
+			Assert.False(TestGame.bActive(c_szHud + "/PowerUps/Background"));
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
@@ -123,22 +103,40 @@ namespace Tests
 		{
 			TestGame.vStartFresh(200);
 			vStartRun();
+			PowerUpManager.vAddPowerUp(EPowerUp.Bat);
+			TestGame.vRun("frames 10");
 
-			// Pause: the game stands still under the menu; resume, by button or back key.
+			// Pause: the game stands still under the menu: no game time, no gameplay time, no power-up time, sound held;
+			// resume, by button or back key, and all of it runs again.
 			TestGame.vRun("click PauseButton", "frames 1");
-			Assert.True(bActive(c_szPause) && !bActive(c_szHud));
-			Assert.Equal(0.0f, Time.timeScale);
+			Assert.True(TestGame.bActive(c_szPause) && !TestGame.bActive(c_szHud));
 			float fDistance = Treadmill.poGetInstance().fGetTotalDistance();
-			TestGame.vRun("frames 20");
+			float fGameplay = SessionData.fGetGameplayTime();
+			float fWorld = SessionData.fGetTotalGameWorldTime();
+			TestGame.vRun("frames 300");
+			Assert.True(Time.timeScale == 0.0f && AudioListener.pause);
 			Assert.Equal(fDistance, Treadmill.poGetInstance().fGetTotalDistance());
+			Assert.Equal(fGameplay, SessionData.fGetGameplayTime());
+			Assert.Equal(fWorld, SessionData.fGetTotalGameWorldTime());
+			Assert.True(PowerUpManager.bPowerUpActive(EPowerUp.Bat));
 			TestGame.vRun("click PauseResume", "frames 5");
-			Assert.True(!bActive(c_szPause) && bActive(c_szHud));
-			Assert.Equal(1.0f, Time.timeScale);
+			Assert.True(!TestGame.bActive(c_szPause) && TestGame.bActive(c_szHud));
+			Assert.True(Time.timeScale == 1.0f && !AudioListener.pause);
 			Assert.True(Treadmill.poGetInstance().fGetTotalDistance() > fDistance);
+			Assert.True(SessionData.fGetGameplayTime() > fGameplay && SessionData.fGetTotalGameWorldTime() > fWorld);
+			vFramesAlive(250);
+			Assert.False(PowerUpManager.bPowerUpActive(EPowerUp.Bat));
+
+			// Not in a run (the game not ready), the pause button does nothing.
+			SessionData.vSetGameReady(false);
+			TestGame.vRun("click PauseButton");
+			Assert.False(SessionData.bGetPauseMenuActive() || TestGame.bActive(c_szPause));
+			Assert.Equal(1.0f, Time.timeScale);
+			SessionData.vSetGameReady(true);
 			TestGame.vRun("key Escape", "frames 2");
-			Assert.True(bActive(c_szPause));
+			Assert.True(TestGame.bActive(c_szPause));
 			TestGame.vRun("key Escape", "frames 2");
-			Assert.True(!bActive(c_szPause) && Time.timeScale == 1.0f);
+			Assert.True(!TestGame.bActive(c_szPause) && Time.timeScale == 1.0f);
 
 			// Sound and music off (checked), kept by a restart: the run begins again.
 			TestGame.vRun("click PauseButton", "click PauseSound", "click PauseMusic");
@@ -147,19 +145,21 @@ namespace Tests
 			Assert.True(poMenu.m_SoundCheckbox.isChecked && poMenu.m_MusicCheckbox.isChecked);
 			vFramesAlive(5);
 			TestGame.vRun("click PauseRestart", "frames 2");
-			Assert.True(bActive(c_szHud) && Time.timeScale == 1.0f);
+			Assert.True(TestGame.bActive(c_szHud) && Time.timeScale == 1.0f);
 			Assert.True(Treadmill.poGetInstance().fGetTotalDistance() < 1.0f);
 			vFramesAlive(90);
 			TestGame.vRun("click PauseButton");
 			Assert.True(poMenu.m_SoundCheckbox.isChecked && poMenu.m_MusicCheckbox.isChecked && !AudioManager.getSoundEnabledState());
-			TestGame.vRun("click PauseSound", "click PauseResume");
+			// Sound back on is heard.
+			string szOut = TestGame.szOutput(() => TestGame.vRun("click PauseSound", "click PauseResume"));
 			Assert.True(AudioManager.getSoundEnabledState() && !poMenu.m_SoundCheckbox.isChecked);
+			Assert.Matches("Audio: play ToggleSoundOn on UISoundVoice vol 0\\.32\\r?\\n", szOut);
 
 			// Losing focus, or coming back from the background, pauses a live run.
 			TestGame.vRun("focus false");
-			Assert.True(bActive(c_szPause) && Time.timeScale == 0.0f);
+			Assert.True(TestGame.bActive(c_szPause) && Time.timeScale == 0.0f);
 			TestGame.vRun("focus true", "click PauseResume", "pause true", "pause false");
-			Assert.True(bActive(c_szPause) && AudioListener.pause);
+			Assert.True(TestGame.bActive(c_szPause) && AudioListener.pause);
 
 			// Quit: a fade to black, then the main menu.
 			TestGame.vRun("click PauseQuit", "frames 60");
@@ -190,7 +190,7 @@ namespace Tests
 
 			// A run's distance (on his last heart) is its progress, kept across a restart (leaving the game saves).
 			vStartRun();
-			vUntil(() => poMission.fGetProgress() > 4.0f, 60);
+			TestGame.vRunUntil(() => poMission.fGetProgress() > 4.0f, 60);
 			Assert.False(poMission.bComplete());
 			TestGame.vRun("click PauseButton", "click PauseQuit", "frames 60", "focus false");
 			float fProgress = poMission.fGetProgress();
@@ -203,13 +203,13 @@ namespace Tests
 			// Completed in the next run: the popup shows it, then hides (in real time, even paused).
 			vStartRun();
 			Assert.True(poMission.fGetProgress() >= fProgress);
-			vUntil(() => poMission.bComplete(), 90);
+			TestGame.vRunUntil(() => poMission.bComplete(), 90);
 			TestGame.vRun("click PauseButton");
 			MissionListItem poDetails = MissionManager.poGetInstance().m_missionCompletePopup.m_missionDetails;
 			Assert.True(poDetails.gameObject.activeInHierarchy);
 			Assert.Equal(poMission.szGetText(), poDetails.m_TextLabel.text);
 			Assert.StartsWith("Run 12 m on your last heart", poDetails.m_TextLabel.text);
-			Assert.True(bActive(c_szPause + "/Missions/Mission0/CompleteMark"));
+			Assert.True(TestGame.bActive(c_szPause + "/Missions/Mission0/CompleteMark"));
 			TestGame.vRun("frames 150");
 			Assert.False(poDetails.gameObject.activeInHierarchy);
 
@@ -310,39 +310,6 @@ namespace Tests
 			poMission.vSetProgress(poMission.m_Goal + 3.0f);
 			Assert.Equal(1.0f, StatManager.fGetStatSession(ref poCompleted, EStat.MissionCompleted));
 
-			Assert.Equal(0, Engine.s_nExceptionCount);
-		}
-
-		[Fact]
-		public void PausingAndResumingRestoreTime()
-		{
-			TestGame.vStartFresh(200);
-			vStartRun();
-			PowerUpManager.vAddPowerUp(EPowerUp.Bat);
-			TestGame.vRun("frames 10");
-
-			// Paused: no game time, no gameplay time, no power-up time, sound held.
-			TestGame.vRun("click PauseButton");
-			float fGameplay = SessionData.fGetGameplayTime();
-			float fWorld = SessionData.fGetTotalGameWorldTime();
-			TestGame.vRun("frames 300");
-			Assert.True(Time.timeScale == 0.0f && AudioListener.pause);
-			Assert.Equal(fGameplay, SessionData.fGetGameplayTime());
-			Assert.Equal(fWorld, SessionData.fGetTotalGameWorldTime());
-			Assert.True(PowerUpManager.bPowerUpActive(EPowerUp.Bat));
-
-			// Resumed, all of it runs again.
-			TestGame.vRun("click PauseResume", "frames 10");
-			Assert.True(Time.timeScale == 1.0f && !AudioListener.pause);
-			Assert.True(SessionData.fGetGameplayTime() > fGameplay && SessionData.fGetTotalGameWorldTime() > fWorld);
-			vFramesAlive(250);
-			Assert.False(PowerUpManager.bPowerUpActive(EPowerUp.Bat));
-
-			// Not in a run (before the game is ready), the pause button does nothing.
-			SessionData.vSetGameReady(false);
-			TestGame.vRun("click PauseButton");
-			Assert.False(SessionData.bGetPauseMenuActive() || bActive(c_szPause));
-			Assert.Equal(1.0f, Time.timeScale);
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 	}

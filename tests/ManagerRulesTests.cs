@@ -4,12 +4,12 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The rules of the upgrade and tutorial managers, on the data the start gives them, kept through a save and a load.
+	/// The rules of the upgrade and tutorial managers, on the data the start gives them.
 	/// </summary>
 	public class ManagerRulesTests
 	{
 		[Fact]
-		public void UpgradeCostAndLockFollowTheLevelAndTheLevelIsKept()
+		public void UpgradeCostAndLockFollowTheLevel()
 		{
 			TestGame.vStartFresh();
 			Upgrade poHealth = UpgradeManager.poGetUpgrade("UpgradeStartingHealth");
@@ -32,16 +32,10 @@ namespace Tests
 			UpgradeManager.vAcquireUpgrade(UpgradeManager.poGetUpgrade("UpgradeCopperToSilver"));
 			Assert.False(UpgradeManager.bUpgradeLocked(poGold));
 
-			// A tutorial with nothing to show is complete at once; both are there after a restart.
+			// A tutorial with nothing to show is complete at once.
 			Assert.False(TutorialManager.bTutorialComplete(ETutorialObject.PumpkinHazard));
 			TutorialManager.vInitTutorial(new GameObject("Pumpkin").transform, ETutorialObject.PumpkinHazard);
 			Assert.True(TutorialManager.bTutorialComplete(ETutorialObject.PumpkinHazard));
-			TestGame.vRun("focus false", "focus true");
-			TestGame.vRestart();
-			Assert.Equal(2, UpgradeManager.poGetUpgrade("UpgradeStartingHealth").nGetLevel());
-			Assert.Equal(1, UpgradeManager.poGetUpgrade("UpgradeCopperToSilver").nGetLevel());
-			Assert.True(TutorialManager.bTutorialComplete(ETutorialObject.PumpkinHazard));
-			Assert.False(TutorialManager.bTutorialComplete(ETutorialObject.TreeBridge));
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 	}

@@ -21,18 +21,6 @@ namespace Tests
 			Assert.True(TestGame.bSceneEnabled("LeCryptMenuScreen"));
 		}
 
-		private static string szText(string szPath)
-		{
-			GameObject poLabel = GameObject.Find(szPath);
-			Assert.True(poLabel, szPath);
-			return poLabel.GetComponent<UILabel>().text;
-		}
-
-		private static bool bActive(string szPath)
-		{
-			return GameObject.Find(szPath) != null;
-		}
-
 		[Fact]
 		public void MainMenuStartsRunAndOpensCrypt()
 		{
@@ -67,8 +55,8 @@ namespace Tests
 		public void CryptStoreButtonsOpenTheirTabAndBadgesFollowFlags()
 		{
 			vStartInCrypt();
-			Assert.Equal("New!", szText(c_szCrypt + "ClothingButton/New"));
-			Assert.True(bActive(c_szCrypt + "CharmsButton/New"));
+			Assert.Equal("New!", TestGame.szText(c_szCrypt + "ClothingButton/New"));
+			Assert.True(TestGame.bActive(c_szCrypt + "CharmsButton/New"));
 			string[] aszButtons = { "CharmsButton", "ClothingButton", "BancButton", "PowerUpsButton", "UpgradesButton" };
 			GeneralStore.eStoreType[] aeTabs = { GeneralStore.eStoreType.Charms, GeneralStore.eStoreType.Clothes, GeneralStore.eStoreType.Bank, GeneralStore.eStoreType.PowerUps, GeneralStore.eStoreType.Upgrades };
 			for (int i = 0; i < aszButtons.Length; i++)
@@ -80,20 +68,21 @@ namespace Tests
 				Assert.False(TestGame.bSceneEnabled("LeCryptMenuScreen"));
 				GeneralStore poStore = (GeneralStore)UnityEngine.Object.FindObjectsOfType(typeof(GeneralStore))[0];
 				TestGame.vRun("click " + Host.szGetPath(poStore.ExitButton.transform), "frames 3");
-				Assert.True(TestGame.bSceneEnabled("LeCryptMenuScreen"), aszButtons[i]);
+				Assert.True(TestGame.bSceneEnabled("LeCryptMenuScreen") && TestGame.bSceneEnabled("Frontend"), aszButtons[i]);
+				Assert.False(SceneManager.isSceneLoaded("GeneralStoreWithClipping"));
 				// Seeing the charms tab puts its badge away; the clothes badge goes once the clothes tab was seen.
-				Assert.False(bActive(c_szCrypt + "CharmsButton/New"));
-				Assert.Equal(i == 0, bActive(c_szCrypt + "ClothingButton/New"));
+				Assert.False(TestGame.bActive(c_szCrypt + "CharmsButton/New"));
+				Assert.Equal(i == 0, TestGame.bActive(c_szCrypt + "ClothingButton/New"));
 			}
 			// The flags are kept: a new process shows no badge.
 			TestGame.vRestart(200);
 			TestGame.vRun("click LeCryptButton", "frames 2");
-			Assert.False(bActive(c_szCrypt + "ClothingButton/New") || bActive(c_szCrypt + "CharmsButton/New"));
+			Assert.False(TestGame.bActive(c_szCrypt + "ClothingButton/New") || TestGame.bActive(c_szCrypt + "CharmsButton/New"));
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
 		[Fact]
-		public void CryptScreensFilmExitAndBackKey()
+		public void CryptScreensFilmAndBackKey()
 		{
 			vStartInCrypt();
 			TestGame.vRun("click " + c_szCrypt + "ProfileButton", "frames 2");
@@ -103,15 +92,6 @@ namespace Tests
 			TestGame.vRun("click /Root_ProfileScreenWithClipping/ExitButton", "frames 2");
 			Assert.True(TestGame.bSceneEnabled("LeCryptMenuScreen") && TestGame.bSceneEnabled("Frontend"));
 			Assert.False(TestGame.bSceneEnabled("ProfileScreenWithClipping"));
-			TestGame.vRun("click " + c_szCrypt + "ProfileButton", "frames 2");
-			Assert.True(TestGame.bSceneEnabled("ProfileScreenWithClipping"));
-			TestGame.vRun("click /Root_ProfileScreenWithClipping/ExitButton", "frames 2");
-
-			TestGame.vRun("click " + c_szCrypt + "AchievementsButton", "frames 2");
-			Assert.True(TestGame.bSceneEnabled("AchievementsMenu"));
-			TestGame.vRun("click /Root_AchievementsMenu/ExitButton", "frames 2");
-			Assert.False(SceneManager.isSceneLoaded("AchievementsMenu"));
-			Assert.True(TestGame.bSceneEnabled("LeCryptMenuScreen"));
 
 			// The film: a fade, the intro again (a tap skips it), then the crypt.
 			TestGame.vRun("click " + c_szCrypt + "FilmButton", "frames 40");
@@ -121,12 +101,7 @@ namespace Tests
 			Assert.False(SceneManager.isSceneLoaded("IntroCinema"));
 			Assert.True(TestGame.bSceneEnabled("LeCryptMenuScreen") && TestGame.bSceneEnabled("Frontend"));
 
-			// Exit, then the back key, close the crypt and give the start button back.
-			TestGame.vRun("click " + c_szCrypt + "ExitButton", "frames 2");
-			Assert.False(SceneManager.isSceneLoaded("LeCryptMenuScreen"));
-			Assert.True(GameObject.Find("StartButton").collider.enabled);
-			TestGame.vRun("click LeCryptButton", "frames 2");
-			Assert.False(GameObject.Find("StartButton").collider.enabled);
+			// The back key closes the crypt and gives the start button back.
 			TestGame.vRun("key Escape", "frames 2");
 			Assert.False(SceneManager.isSceneLoaded("LeCryptMenuScreen"));
 			Assert.True(GameObject.Find("StartButton").collider.enabled);
@@ -138,28 +113,25 @@ namespace Tests
 		{
 			vStartInCrypt();
 			AchievementDefinition poTrees = null;
-			for (int i = 0; i < 25; i++)
-			{
-				SocialManager.vAddAchievementProgressTowardGoal(ref poTrees, EAchievement.LumberJaques, 1.0);
-			}
+			SocialManager.vAddAchievementProgressTowardGoal(ref poTrees, EAchievement.LumberJaques, 25.0);
 			AchievementDefinition poMob = null;
 			SocialManager.vEarnAchievement(ref poMob, EAchievement.WhippingBoy);
 			TestGame.vRun("click " + c_szCrypt + "AchievementsButton", "frames 2");
 			string szTable = "/Root_AchievementsMenu/AchievementMenu/Table/";
-			Assert.Equal("Achievements", szText("/Root_AchievementsMenu/AchievementMenu/Title"));
+			Assert.Equal("Achievements", TestGame.szText("/Root_AchievementsMenu/AchievementMenu/Title"));
 			Assert.Equal(Enum.GetValues(typeof(EAchievement)).Length, GameObject.Find(szTable.TrimEnd('/')).transform.childCount);
-			Assert.Equal("Lumber Jaques", szText(szTable + "LumberJaques/Name"));
-			Assert.Equal("Cut 100 trees.", szText(szTable + "LumberJaques/Description"));
-			Assert.Equal("25%", szText(szTable + "LumberJaques/Progress"));
-			Assert.Equal("Whipping Boy", szText(szTable + "WhippingBoy/Name"));
-			Assert.Equal("Every member of the mob has caught you.", szText(szTable + "WhippingBoy/Description"));
-			Assert.Equal("Earned", szText(szTable + "WhippingBoy/Progress"));
-			Assert.Equal("0%", szText(szTable + "BobbingForGarlic/Progress"));
+			Assert.Equal("Lumber Jaques", TestGame.szText(szTable + "LumberJaques/Name"));
+			Assert.Equal("Cut 100 trees.", TestGame.szText(szTable + "LumberJaques/Description"));
+			Assert.Equal("25%", TestGame.szText(szTable + "LumberJaques/Progress"));
+			Assert.Equal("Whipping Boy", TestGame.szText(szTable + "WhippingBoy/Name"));
+			Assert.Equal("Every member of the mob has caught you.", TestGame.szText(szTable + "WhippingBoy/Description"));
+			Assert.Equal("Earned", TestGame.szText(szTable + "WhippingBoy/Progress"));
+			Assert.Equal("0%", TestGame.szText(szTable + "BobbingForGarlic/Progress"));
 			// Rows are laid out one under the other.
 			Assert.True(GameObject.Find(szTable + "WhippingBoy").transform.localPosition.y < GameObject.Find(szTable + "BobbingForGarlic").transform.localPosition.y);
 			TestGame.vRun("click /Root_AchievementsMenu/ExitButton", "frames 2");
 			Assert.False(SceneManager.isSceneLoaded("AchievementsMenu"));
-			Assert.True(TestGame.bSceneEnabled("Frontend"));
+			Assert.True(TestGame.bSceneEnabled("Frontend") && TestGame.bSceneEnabled("LeCryptMenuScreen"));
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
@@ -174,17 +146,17 @@ namespace Tests
 			TestGame.vRun("click " + c_szCrypt + "ProfileButton", "frames 2");
 			Assert.True(Social.localUser.authenticated);
 			string szTable = c_szProfile + "LeaderboardMenu/Table/";
-			Assert.Equal("Best runs", szText(c_szProfile + "LeaderboardMenu/Title"));
+			Assert.Equal("Best runs", TestGame.szText(c_szProfile + "LeaderboardMenu/Title"));
 			Assert.Equal(3, GameObject.Find(szTable.TrimEnd('/')).transform.childCount);
 			string szToday = DateTime.Now.Month + "/" + DateTime.Now.Day + "/" + DateTime.Now.Year;
 			string[] aszScores = { "1200", "300", "50" };
 			for (int i = 0; i < 3; i++)
 			{
 				string szRow = szTable + "000" + (i + 1) + "/";
-				Assert.Equal((i + 1) + ".", szText(szRow + "Rank"));
-				Assert.Equal(aszScores[i], szText(szRow + "Score"));
-				Assert.Equal("LocalPlayer", szText(szRow + "Name"));
-				Assert.Equal(szToday, szText(szRow + "Date"));
+				Assert.Equal((i + 1) + ".", TestGame.szText(szRow + "Rank"));
+				Assert.Equal(aszScores[i], TestGame.szText(szRow + "Score"));
+				Assert.Equal("LocalPlayer", TestGame.szText(szRow + "Name"));
+				Assert.Equal(szToday, TestGame.szText(szRow + "Date"));
 			}
 			Assert.True(GameObject.Find(szTable + "0003").transform.localPosition.y < GameObject.Find(szTable + "0001").transform.localPosition.y);
 			// Leaving drops the rows; coming back lists the scores again, a new one among them.
@@ -192,12 +164,12 @@ namespace Tests
 			SocialManager.ReportScore(Scenes.c_szScoreBoard, 700);
 			TestGame.vRun("click " + c_szCrypt + "ProfileButton", "frames 2");
 			Assert.Equal(4, GameObject.Find(szTable.TrimEnd('/')).transform.childCount);
-			Assert.Equal("700", szText(szTable + "0002/Score"));
+			Assert.Equal("700", TestGame.szText(szTable + "0002/Score"));
 
 			// The platform's own leaderboard screen: the same list; its exit returns to the main menu.
 			SocialManager.ShowLeaderboard();
 			Host.vRunFrames(2);
-			Assert.Equal("1200", szText("/Root_LeaderboardMenu/LeaderboardMenu/Table/0001/Score"));
+			Assert.Equal("1200", TestGame.szText("/Root_LeaderboardMenu/LeaderboardMenu/Table/0001/Score"));
 			TestGame.vRun("click /Root_LeaderboardMenu/ExitButton", "frames 2");
 			Assert.False(SceneManager.isSceneLoaded("LeaderboardMenu"));
 			Assert.True(TestGame.bSceneEnabled("Frontend"));
@@ -217,7 +189,7 @@ namespace Tests
 			Assert.Equal(" ", poTable.Find("11").GetComponent<UILabel>().text);
 			Assert.Equal("Made with", poTable.Find("12").GetComponent<UILabel>().text);
 			Assert.Equal("Unity 4", poTable.Find("13").GetComponent<UILabel>().text);
-			Assert.StartsWith("Build 2.9.26.0 ", szText("/Root_CreditsScreen/BuildNumber"));
+			Assert.StartsWith("Build 2.9.26.0 ", TestGame.szText("/Root_CreditsScreen/BuildNumber"));
 
 			// After the slide in, the table scrolls up.
 			Host.vRunFrames(30);

@@ -16,7 +16,7 @@ namespace Tests
 		{
 			TestGame.vStartFresh(150);
 			TestGame.vRun("tap 640 360", "frames 60", "click StartButton");
-			vFramesUntil(() => LeVamp.eGetCurrentState() == EStateMachineState.Run, 300);
+			TestGame.vRunUntil(() => LeVamp.eGetCurrentState() == EStateMachineState.Run, 300);
 			foreach (SpawnManager poManager in UnityEngine.Object.FindObjectsOfType(typeof(SpawnManager)))
 			{
 				poManager.enabled = false;
@@ -49,15 +49,6 @@ namespace Tests
 				}
 			}
 			return poSpawn;
-		}
-
-		private static void vFramesUntil(Func<bool> fnDone, int nMaxFrames)
-		{
-			for (int i = 0; i < nMaxFrames && !fnDone(); ++i)
-			{
-				Host.vRunFrames(1);
-			}
-			Assert.True(fnDone());
 		}
 
 		// Back in the pool, or destroyed when the pool is full.
@@ -98,7 +89,7 @@ namespace Tests
 		{
 			vStartRun();
 			CliffBoulder poBoulder = poSpawn<CliffBoulder>("CliffBoulder");
-			vFramesUntil(() => fAhead(poBoulder) < 12.0f, 200);
+			TestGame.vRunUntil(() => fAhead(poBoulder) < 12.0f, 200);
 			float fScore = fStat(EStat.Score);
 			TestGame.vRun("tap " + szPoint(vecCenter(poBoulder, "TouchA")));
 			Assert.Equal(EStateMachineState.HitOne, eState(poBoulder));
@@ -111,7 +102,7 @@ namespace Tests
 			Assert.Equal(EStateMachineState.Success, eState(poBoulder));
 			Assert.Equal(fScore + 100.0f, fStat(EStat.Score));
 			Assert.Equal(1.0f, fStat(EStat.LeGourdeATroisSmashed));
-			vFramesUntil(() => fAhead(poBoulder) < -2.0f, 100);
+			TestGame.vRunUntil(() => fAhead(poBoulder) < -2.0f, 100);
 			Assert.Equal(3.0f, LeVamp.poGetHealth().fGetHealth());
 			// The break effect has gone back to the pool once its particles were done.
 			Assert.Equal("Recycler", poEffect.parent.name);
@@ -120,14 +111,14 @@ namespace Tests
 			// In bat form the runner attacks it on reaching it, unhurt.
 			PowerUpManager.vAddPowerUp(EPowerUp.Bat);
 			CliffBoulder poSecond = poSpawn<CliffBoulder>("CliffBoulder");
-			vFramesUntil(() => eState(poSecond) == EStateMachineState.Success, 300);
+			TestGame.vRunUntil(() => eState(poSecond) == EStateMachineState.Success, 300);
 			Assert.Equal(EStateMachineState.Attack, LeVamp.eGetCurrentState());
 			Assert.Equal(fScore + 300.0f, fStat(EStat.Score));
-			vFramesUntil(() => !PowerUpManager.bPowerUpActive(EPowerUp.Bat), 300);
+			TestGame.vRunUntil(() => !PowerUpManager.bPowerUpActive(EPowerUp.Bat), 300);
 
 			// Reached whole, it trips him: its damage comes off his health.
 			CliffBoulder poThird = poSpawn<CliffBoulder>("CliffBoulder");
-			vFramesUntil(() => eState(poThird) == EStateMachineState.TripLeVamp, 300);
+			TestGame.vRunUntil(() => eState(poThird) == EStateMachineState.TripLeVamp, 300);
 			Assert.True(fAhead(poThird) > 0.0f);
 			Assert.Equal(2.0f, LeVamp.poGetHealth().fGetHealth());
 			Assert.Equal(0, Engine.s_nExceptionCount);
@@ -149,7 +140,7 @@ namespace Tests
 				return null;
 			};
 			Func<TreeBridge, Pig> fnPigBefore = (poTree) => Recycler.poGetObject("GarlicPig", poTree.transform.position - new Vector3(3.0f, 0.0f, 0.0f), Quaternion.identity, poSpawned()).GetComponent<Pig>();
-			vFramesUntil(() => fnNextTree() != null, 6000);
+			TestGame.vRunUntil(() => fnNextTree() != null, 6000);
 			TreeBridge poFirst = fnNextTree();
 			Pig poPig = fnPigBefore(poFirst);
 			float fScore = fStat(EStat.Score);
@@ -160,29 +151,29 @@ namespace Tests
 			Assert.Equal(1.0f, fStat(EStat.TreeCut));
 			// The pig flees over the bridge, he runs across: the points once he is over.
 			bool bDrowned = false;
-			vFramesUntil(() => { bDrowned |= LeVamp.eGetCurrentState() == EStateMachineState.Drown || poPig.eGetCurrentState() == EStateMachineState.Drown; return fAhead(poFirst) < -8.0f; }, 200);
+			TestGame.vRunUntil(() => { bDrowned |= LeVamp.eGetCurrentState() == EStateMachineState.Drown || poPig.eGetCurrentState() == EStateMachineState.Drown; return fAhead(poFirst) < -8.0f; }, 200);
 			Assert.False(bDrowned);
 			Assert.True(poPig.bHasMoved());
 			Assert.Equal(fScore + 200.0f, fStat(EStat.Score));
 
 			// Not cut in time: the fleeing pig drowns, a late cut drops the tree in the water (its splash by animation
 			// event), and he falls in: hurt, he swims on.
-			vFramesUntil(() => fnNextTree() != null, 6000);
+			TestGame.vRunUntil(() => fnNextTree() != null, 6000);
 			TreeBridge poSecond = fnNextTree();
 			Pig poDrowning = fnPigBefore(poSecond);
-			vFramesUntil(() => poDrowning.eGetCurrentState() == EStateMachineState.Drown, 200);
-			vFramesUntil(() => fAhead(poSecond) < -0.5f, 200);
+			TestGame.vRunUntil(() => poDrowning.eGetCurrentState() == EStateMachineState.Drown, 200);
+			TestGame.vRunUntil(() => fAhead(poSecond) < -0.5f, 200);
 			TestGame.vRun("swipe " + szPoint(vecCenter(poSecond, null)) + " " + szPoint(vecCenter(poSecond, null), 200.0f));
 			Assert.Equal(EStateMachineState.Fail, eState(poSecond));
 			Assert.Equal(2.0f, fStat(EStat.TreeCut));
 			Assert.Equal(1.0, SocialManager.poGetAchievementDefinition(EAchievement.LumberJaques).fGetProgress(), 3);
-			vFramesUntil(() => LeVamp.eGetCurrentState() == EStateMachineState.Drown, 30);
+			TestGame.vRunUntil(() => LeVamp.eGetCurrentState() == EStateMachineState.Drown, 30);
 			Assert.Equal(2.0f, LeVamp.poGetHealth().fGetHealth());
 			Host.vRunFrames(30);
 			Assert.True(poSecond.GetComponent<AudioSource>().isPlaying);
 			Assert.True(bGone(poDrowning));
 			Assert.Equal(fScore + 200.0f, fStat(EStat.Score));
-			vFramesUntil(() => LeVamp.eGetCurrentState() == EStateMachineState.Run, 200);
+			TestGame.vRunUntil(() => LeVamp.eGetCurrentState() == EStateMachineState.Run, 200);
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
@@ -191,14 +182,14 @@ namespace Tests
 		{
 			vStartRun();
 			PastryPile poPile = poSpawn<PastryPile>("PastryPile");
-			vFramesUntil(() => fAhead(poPile) < 12.0f, 200);
+			TestGame.vRunUntil(() => fAhead(poPile) < 12.0f, 200);
 			float fScore = fStat(EStat.Score);
 			string szTap = "tap " + szPoint(vecCenter(poPile, null));
 			TestGame.vRun(szTap);
 			Assert.Equal(EStateMachineState.Success, eState(poPile));
 			TestGame.vRun(szTap);
 			Assert.Equal(fScore + 50.0f, fStat(EStat.Score));
-			vFramesUntil(() => eState(poPile) == EStateMachineState.Done, 60);
+			TestGame.vRunUntil(() => eState(poPile) == EStateMachineState.Done, 60);
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
@@ -208,7 +199,7 @@ namespace Tests
 			vStartRun();
 			LeVamp.poGetHealth().vSetHealth(2.0f);
 			LeWurst poPinned = poSpawn<LeWurst>("LeWurst");
-			vFramesUntil(() => fAhead(poPinned) < 12.0f, 200);
+			TestGame.vRunUntil(() => fAhead(poPinned) < 12.0f, 200);
 			float fScore = fStat(EStat.Score);
 			// A tap does not pin him; a swipe down does (squish effect, back to the pool after its time).
 			TestGame.vRun("tap " + szPoint(vecCenter(poPinned, "Collider_Touch")));
@@ -216,9 +207,9 @@ namespace Tests
 			TestGame.vRun("swipe " + szPoint(vecCenter(poPinned, "Collider_Touch")) + " " + szPoint(vecCenter(poPinned, "Collider_Touch"), 0.0f, -200.0f));
 			Assert.Equal(EStateMachineState.Pinned, eState(poPinned));
 			Transform poSquish = GameObject.Find("/Root_Gameplay/GameplayAnchor/VFXSquish").transform;
-			vFramesUntil(() => eState(poPinned) == EStateMachineState.WaitForDie, 100);
+			TestGame.vRunUntil(() => eState(poPinned) == EStateMachineState.WaitForDie, 100);
 			Assert.Equal(EStateMachineState.Attack, LeVamp.eGetCurrentState());
-			vFramesUntil(() => eState(poPinned) == EStateMachineState.Die, 30);
+			TestGame.vRunUntil(() => eState(poPinned) == EStateMachineState.Die, 30);
 			Assert.Equal(3.0f, LeVamp.poGetHealth().fGetHealth());
 			Assert.Equal(fScore + 150.0f, fStat(EStat.Score));
 			Assert.Equal(1.0f, fStat(EStat.LeWurstKilled));
@@ -227,7 +218,7 @@ namespace Tests
 
 			// Left alone he attacks; the blow lands half way through the clip (its animation event).
 			LeWurst poAttacker = poSpawn<LeWurst>("LeWurst");
-			vFramesUntil(() => eState(poAttacker) == EStateMachineState.Attack, 300);
+			TestGame.vRunUntil(() => eState(poAttacker) == EStateMachineState.Attack, 300);
 			Host.vRunFrames(10);
 			Assert.Equal(3.0f, LeVamp.poGetHealth().fGetHealth());
 			Host.vRunFrames(10);
@@ -236,10 +227,10 @@ namespace Tests
 			// Under the Hypnosis power-up he stands hypnotised (his effects on), and the runner drains him.
 			PowerUpManager.vAddPowerUp(EPowerUp.Hypnosis);
 			LeWurst poHypnotised = poSpawn<LeWurst>("LeWurst");
-			vFramesUntil(() => eState(poHypnotised) == EStateMachineState.Hypnosis, 10);
+			TestGame.vRunUntil(() => eState(poHypnotised) == EStateMachineState.Hypnosis, 10);
 			Transform poSpiral = poHypnotised.transform.Find("Mesh/Head/VFXHypnosis");
 			Assert.True(poSpiral.gameObject.activeInHierarchy);
-			vFramesUntil(() => eState(poHypnotised) == EStateMachineState.Die, 300);
+			TestGame.vRunUntil(() => eState(poHypnotised) == EStateMachineState.Die, 300);
 			Assert.Equal(2.0f, fStat(EStat.LeWurstKilled));
 			Assert.Equal("Recycler", poSpiral.parent.name);
 			Assert.Equal(0, Engine.s_nExceptionCount);
@@ -251,18 +242,18 @@ namespace Tests
 			vStartRun();
 			// A pig flees the runner, is caught and eaten, and goes back to the pool.
 			Pig poBloodPig = poSpawn<Pig>("BloodPig");
-			vFramesUntil(() => poBloodPig.eGetCurrentState() == EStateMachineState.Flee, 300);
-			vFramesUntil(() => poBloodPig.eGetCurrentState() == EStateMachineState.Eat, 300);
-			vFramesUntil(() => bGone(poBloodPig), 60);
+			TestGame.vRunUntil(() => poBloodPig.eGetCurrentState() == EStateMachineState.Flee, 300);
+			TestGame.vRunUntil(() => poBloodPig.eGetCurrentState() == EStateMachineState.Eat, 300);
+			TestGame.vRunUntil(() => bGone(poBloodPig), 60);
 
 			// Flicked back into a boulder it explodes.
 			CliffBoulder poBoulder = poSpawn<CliffBoulder>("CliffBoulder");
 			Host.vRunFrames(15);
 			Pig poGarlicPig = poSpawn<Pig>("GarlicPig");
-			vFramesUntil(() => fAhead(poGarlicPig) < 14.0f, 200);
+			TestGame.vRunUntil(() => fAhead(poGarlicPig) < 14.0f, 200);
 			TestGame.vRun("swipe " + szPoint(vecCenter(poGarlicPig, null)) + " " + szPoint(vecCenter(poGarlicPig, null), -200.0f));
-			vFramesUntil(() => poGarlicPig.eGetCurrentState() == EStateMachineState.Explode, 30);
-			vFramesUntil(() => eState(poBoulder) == EStateMachineState.TripLeVamp, 300);
+			TestGame.vRunUntil(() => poGarlicPig.eGetCurrentState() == EStateMachineState.Explode, 30);
+			TestGame.vRunUntil(() => eState(poBoulder) == EStateMachineState.TripLeVamp, 300);
 			Assert.Equal(2.0f, LeVamp.poGetHealth().fGetHealth());
 
 			// Clovis, with his Spudzy, comes up, runs at the runner and hits him, then dies and goes back to the pool.
@@ -270,15 +261,15 @@ namespace Tests
 			Host.vRunFrames(1);
 			Assert.Equal(poClovis, poClovis.poGetSpudzy().poGetClovis());
 			Assert.Equal(EStateMachineState.IdleBelow, poClovis.eGetCurrentState());
-			vFramesUntil(() => poClovis.eGetCurrentState() == EStateMachineState.Yank, 300);
-			vFramesUntil(() => poClovis.eGetCurrentState() == EStateMachineState.Run, 60);
-			vFramesUntil(() => poClovis.eGetCurrentState() == EStateMachineState.Attack, 120);
+			TestGame.vRunUntil(() => poClovis.eGetCurrentState() == EStateMachineState.Yank, 300);
+			TestGame.vRunUntil(() => poClovis.eGetCurrentState() == EStateMachineState.Run, 60);
+			TestGame.vRunUntil(() => poClovis.eGetCurrentState() == EStateMachineState.Attack, 120);
 			Assert.Equal(1.0f, LeVamp.poGetHealth().fGetHealth());
-			vFramesUntil(() => bGone(poClovis), 120);
+			TestGame.vRunUntil(() => bGone(poClovis), 120);
 
 			// Hypnosis holds a running Clovis and an idle pig.
 			Clovis poRunner = poSpawn<Clovis>("Clovis");
-			vFramesUntil(() => poRunner.eGetCurrentState() == EStateMachineState.Run, 300);
+			TestGame.vRunUntil(() => poRunner.eGetCurrentState() == EStateMachineState.Run, 300);
 			PowerUpManager.vAddPowerUp(EPowerUp.Hypnosis);
 			Pig poHeld = poSpawn<Pig>("GarlicPig");
 			Host.vRunFrames(5);
@@ -296,7 +287,7 @@ namespace Tests
 			CliffBoulder poBoulder = poSpawn<CliffBoulder>("CliffBoulder");
 			TouchRaycast poTouch = (TouchRaycast)UnityEngine.Object.FindObjectsOfType(typeof(TouchRaycast))[0];
 			// Trigger zones are out of the touch mask: a swipe down on LeWurst's attack zone does not pin him.
-			vFramesUntil(() => fAhead(poWurst) < 12.0f, 200);
+			TestGame.vRunUntil(() => fAhead(poWurst) < 12.0f, 200);
 			Vector3 vecZone = poWurst.transform.position + new Vector3(-2.25f, 1.0f, 0.0f);
 			TestGame.vRun("swipe " + szPoint(vecZone) + " " + szPoint(vecZone, 0.0f, -200.0f));
 			Assert.Equal(EStateMachineState.Idle, eState(poWurst));

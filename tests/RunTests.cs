@@ -6,8 +6,9 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// A run, begun from the main menu's start button: the vampire runs, the level scrolls and fills, the mob chases
-	/// and the run ends; and the rules under it: the pool, the spawner, the treadmill and the level's segments.
+	/// A run, begun from the main menu's start button: the vampire runs at the difficulty's speed, the level scrolls and
+	/// fills, the mob chases, armour takes a hit and the run ends; and the rules under it: the pool, the spawner, the
+	/// treadmill and the level's segments.
 	/// </summary>
 	public class RunTests : IDisposable
 	{
@@ -73,6 +74,15 @@ namespace Tests
 			vRunAlive(90, () => Assert.InRange(LeVamp.poGetTransform().position.x, -0.01f, 0.5f));
 			float fExpected = LeVamp.poGetInstance().m_WalkSpeedEasy * 90 * Engine.s_fFrameStep;
 			Assert.InRange(fDistance() - fBefore, fExpected * 0.99f, fExpected * 1.05f);
+
+			// At the hardest the treadmill moves him at his hard speed.
+			SessionData.poGetInstance().m_SecondsToMaxDifficulty = 0.01f;
+			vRunAlive(1, null);
+			Assert.Equal(1.0f, SessionData.fGetBaseDifficulty());
+			fBefore = Treadmill.poGetInstance().fGetTotalDistance();
+			vRunAlive(30, null);
+			fExpected = LeVamp.poGetInstance().m_WalkSpeedHard * 30 * Engine.s_fFrameStep;
+			Assert.InRange(Treadmill.poGetInstance().fGetTotalDistance() - fBefore, fExpected * 0.95f, fExpected * 1.05f);
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
@@ -139,7 +149,15 @@ namespace Tests
 				Assert.Equal(poMob.m_FollowDistances[(int)fHealth] * fAspect, poMob.transform.position.x, 1);
 			}
 
-			poHealth.vSetHealth(0.0f);
+			// Armour takes one hit; the hit on his last point ends the run.
+			SDamageInfo oHit = new SDamageInfo();
+			oHit.m_fDamage = 1.0f;
+			poHealth.vGiveArmor();
+			poHealth.bGetHurt(oHit);
+			Assert.Equal(1.0f, poHealth.fGetHealth());
+			Assert.True(poHealth.bAlive());
+			poHealth.bGetHurt(oHit);
+			Assert.False(poHealth.bAlive());
 			Assert.Equal(EStateMachineState.Dead, LeVamp.eGetCurrentState());
 			// The step he took before he fell counts; he goes no further.
 			Engine.vRunFrame();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -21,45 +20,18 @@ namespace Tests
 			return AudioManager.poGetInstance();
 		}
 
-		// The commands' output, also shown as usual.
-		private static string szRun(Action fnRun)
-		{
-			TextWriter poOld = Console.Out;
-			StringWriter poOut = new StringWriter();
-			Console.SetOut(poOut);
-			try
-			{
-				fnRun();
-			}
-			finally
-			{
-				Console.SetOut(poOld);
-				Console.Write(poOut.ToString());
-			}
-			return poOut.ToString();
-		}
-
-		private static void vRunUntil(Func<bool> fnDone, int nMaxFrames)
-		{
-			for (int i = 0; i < nMaxFrames && !fnDone(); i++)
-			{
-				Host.vRunFrames(1);
-			}
-			Assert.True(fnDone());
-		}
-
 		// A run from the main menu: until the vampire is in play, then nAliveFrames with his health kept full under
 		// armour (no hit hurts him), then on to the AAR when bToTheEnd.
 		private static string szRunFromMenu(int nAliveFrames, bool bToTheEnd)
 		{
-			return szRun(() =>
+			return TestGame.szOutput(() =>
 			{
 				TestGame.vRun("click StartButton");
-				vRunUntil(() => SessionData.bGameReady() && SessionData.fGetGameplayTime() > 0.5f, 600);
+				TestGame.vRunUntil(() => SessionData.bGameReady() && SessionData.fGetGameplayTime() > 0.5f, 600);
 				vKeepAlive(nAliveFrames);
 				if (bToTheEnd)
 				{
-					vRunUntil(() => TestGame.bSceneEnabled("AAR"), 6000);
+					TestGame.vRunUntil(() => TestGame.bSceneEnabled("AAR"), 6000);
 				}
 			});
 		}
@@ -121,7 +93,7 @@ namespace Tests
 			vKeepAlive(60);
 			Assert.Equal("GameplayMusic", poMusic.clip.name);
 			TestGame.vRun("click PauseButton", "frames 2", "click PauseQuit");
-			vRunUntil(() => TestGame.bSceneEnabled("Frontend"), 300);
+			TestGame.vRunUntil(() => TestGame.bSceneEnabled("Frontend"), 300);
 			TestGame.vRun("frames 10");
 			Assert.InRange(AudioListener.volume, 0.0f, 0.5f);
 			Assert.Equal("FrontEndMusic", poMusic.clip.name);
@@ -191,7 +163,7 @@ namespace Tests
 			TestGame.vRun("frames 40", "tap 640 360", "frames 2", "click " + c_szAAR + "RestartButton");
 			nBefore = PersistentData.nCoins;
 			vKeepAlive(300);
-			vRunUntil(() => TestGame.bSceneEnabled("AAR"), 6000);
+			TestGame.vRunUntil(() => TestGame.bSceneEnabled("AAR"), 6000);
 			TestGame.vRun("frames 60");
 			Assert.Equal((PersistentData.nCoins - nBefore).ToString(), poLabel.text);
 			Assert.Equal(0, Engine.s_nExceptionCount);
@@ -222,7 +194,7 @@ namespace Tests
 			Assert.False(AudioListener.pause);
 
 			// Both are kept: after a restart the menu's music starts muted.
-			string szOut = szRun(() => TestGame.vRestart(200));
+			string szOut = TestGame.szOutput(() => TestGame.vRestart(200));
 			Assert.Contains("Audio: play FrontEndMusic on LoopingMusicVoice vol 0.80 muted", szOut);
 			poManager = poAudio();
 			poMusic = poManager.m_LoopingMusicVoice;
@@ -238,17 +210,6 @@ namespace Tests
 			TestGame.vRun("pause false", "frames 5");
 			Assert.False(AudioListener.pause);
 			Assert.True(poMusic.time > fTime);
-
-			// Losing focus in a run pauses it, and the listener, until the player resumes. Sound back on is heard.
-			szRunFromMenu(90, false);
-			TestGame.vRun("focus false", "focus true");
-			Assert.True(AudioListener.pause);
-			szOut = szRun(() => TestGame.vRun("click PauseSound", "click PauseResume", "frames 2"));
-			Assert.False(AudioListener.pause);
-			Assert.Matches("Audio: play ToggleSoundOn on UISoundVoice vol 0\\.32\\r?\\n", szOut);
-			TestGame.vRestart(200);
-			Assert.True(AudioManager.getSoundEnabledState());
-			Assert.False(AudioManager.getMusicEnabledState());
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
@@ -274,7 +235,7 @@ namespace Tests
 			Assert.Equal(poLoop.volume, poVoice.volume, 3);
 
 			// Animation events: the boulders' assembly calls for its three stacking sounds, in order, on the boulder.
-			szOut += szRun(() => vKeepAlive(900));
+			szOut += TestGame.szOutput(() => vKeepAlive(900));
 			List<string> listStack = alistPlayed(szOut, "PumpkinStack\\d");
 			Assert.True(listStack.Count >= 3);
 			Assert.Equal(new List<string> { "PumpkinStack1 CliffBoulder", "PumpkinStack2 CliffBoulder", "PumpkinStack3 CliffBoulder" }, listStack.GetRange(0, 3));

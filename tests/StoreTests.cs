@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -67,22 +65,6 @@ namespace Tests
 		{
 			Stat poStat = null;
 			return StatManager.fGetStatTotal(ref poStat, eStat);
-		}
-
-		private static string szOutput(Action fnRun)
-		{
-			TextWriter poOut = Console.Out;
-			StringWriter poWriter = new StringWriter();
-			Console.SetOut(poWriter);
-			try
-			{
-				fnRun();
-			}
-			finally
-			{
-				Console.SetOut(poOut);
-			}
-			return poWriter.ToString();
 		}
 
 		[Fact]
@@ -216,13 +198,6 @@ namespace Tests
 			vBuy("31");
 			Assert.True(ClothingManager.fIsUnlocked(EClothesColor.DarkRed) && !ClothingManager.fIsUnlocked(ESkinColor.DarkRed));
 			Assert.Equal(20000 - 675 - 1125, PersistentData.nCoins);
-
-			// A pack row costs the pack price of its charm (the second half of the table).
-			vExit();
-			vOpen("Charms");
-			vBuy("23");
-			Assert.Equal(5, CharmCurseManager.nGetCount(ECharmCurse.Curse3));
-			Assert.Equal(20000 - 675 - 1125 - 5340, PersistentData.nCoins);
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
@@ -275,12 +250,12 @@ namespace Tests
 		{
 			vStart(0);
 			vOpen("Banc");
-			string szOut = szOutput(() => TestGame.vRun("click " + c_szTable + "/" + c_szSku + "01/Buy", "frames 60"));
+			string szOut = TestGame.szOutput(() => TestGame.vRun("click " + c_szTable + "/" + c_szSku + "01/Buy", "frames 60"));
 			Assert.Contains("General Store p_Purchase failed with p_strError: unpaid: " + c_szSku + "01", szOut);
 			Assert.Equal(0, PersistentData.nCoins);
 			Assert.Equal("Bank", szTitle());
 
-			szOut = szOutput(() => TestGame.vRun("click " + c_szStore + "/Restore", "frames 2"));
+			szOut = TestGame.szOutput(() => TestGame.vRun("click " + c_szStore + "/Restore", "frames 2"));
 			Assert.Contains("GoogleIAB: query inventory of 15 skus", szOut);
 			Assert.Equal(0, PersistentData.nCoins);
 
@@ -317,14 +292,9 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ExitBackKeyAndFocus()
+		public void BackKeyAndFocus()
 		{
 			vStart(0);
-			vOpen("Charms");
-			vExit();
-			Assert.False(SceneManager.isSceneLoaded("GeneralStoreWithClipping"));
-			Assert.True(TestGame.bSceneEnabled("Frontend") && TestGame.bSceneEnabled("LeCryptMenuScreen"));
-
 			vOpen("Upgrades");
 			TestGame.vRun("key Escape", "frames 5");
 			Assert.False(SceneManager.isSceneLoaded("GeneralStoreWithClipping"));

@@ -78,5 +78,44 @@ namespace Tests
 			GameObject poRoot = GameObject.Find("/Root_" + szScene);
 			return poRoot && poRoot.activeInHierarchy;
 		}
+
+		// GameObject.Find finds active objects only.
+		public static bool bActive(string szPath)
+		{
+			return GameObject.Find(szPath) != null;
+		}
+
+		public static string szText(string szPath)
+		{
+			GameObject poLabel = GameObject.Find(szPath);
+			Assert.True(poLabel, szPath);
+			return poLabel.GetComponent<UILabel>().text;
+		}
+
+		public static void vRunUntil(Func<bool> fnDone, int nMaxFrames)
+		{
+			for (int i = 0; i < nMaxFrames && !fnDone(); i++)
+			{
+				Engine.vRunFrame();
+			}
+			Assert.True(fnDone());
+		}
+
+		// What fnRun prints.
+		public static string szOutput(Action fnRun)
+		{
+			TextWriter poOld = Console.Out;
+			StringWriter poOut = new StringWriter();
+			Console.SetOut(poOut);
+			try
+			{
+				fnRun();
+			}
+			finally
+			{
+				Console.SetOut(poOld);
+			}
+			return poOut.ToString();
+		}
 	}
 }

@@ -12,48 +12,7 @@ public class ActiveAnimation : IgnoreTimeScale
 
 	Animation m_poAnim;
 	Direction m_eLastDirection = Direction.Toggle;
-	Direction m_eDisableDirection = Direction.Toggle;
 	bool m_bNotify = false;
-
-	/// <summary>
-	/// Whether a played state has not yet reached its end (its length forward, 0 in reverse).
-	/// </summary>
-	public bool isPlaying
-	{
-		get
-		{
-			if (m_poAnim == null)
-			{
-				return false;
-			}
-			foreach (AnimationState poState in m_poAnim)
-			{
-				if (!m_poAnim.IsPlaying(poState.name))
-				{
-					continue;
-				}
-				if (m_eLastDirection == Direction.Forward)
-				{
-					if (poState.time < poState.length)
-					{
-						return true;
-					}
-				}
-				else if (m_eLastDirection == Direction.Reverse)
-				{
-					if (poState.time > 0f)
-					{
-						return true;
-					}
-				}
-				else
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-	}
 
 	/// <summary>
 	/// Rewinds the states to the start of the last direction (0 forward, the end in reverse).
@@ -138,10 +97,6 @@ public class ActiveAnimation : IgnoreTimeScale
 			{
 				eventReceiver.SendMessage(callWhenFinished, SendMessageOptions.DontRequireReceiver);
 			}
-			if (m_eDisableDirection != Direction.Toggle && m_eLastDirection == m_eDisableDirection)
-			{
-				NGUITools.SetActive(gameObject, false);
-			}
 		}
 	}
 
@@ -149,10 +104,6 @@ public class ActiveAnimation : IgnoreTimeScale
 	{
 		enabled = true;
 		m_poAnim.enabled = false;
-		if (ePlayDirection == Direction.Toggle)
-		{
-			ePlayDirection = (m_eLastDirection != Direction.Forward) ? Direction.Forward : Direction.Reverse;
-		}
 		bool bNoName = string.IsNullOrEmpty(szClipName);
 		if (bNoName)
 		{
@@ -187,19 +138,14 @@ public class ActiveAnimation : IgnoreTimeScale
 	}
 
 	/// <summary>
-	/// Plays the clip (all clips when null or empty) on the Animation's object, which is activated first only with
-	/// EnableThenPlay (else an inactive object plays nothing and null is returned). The object is deactivated at the
-	/// end when the disable condition matches the direction. Clears eventReceiver and callWhenFinished.
+	/// Plays the clip (all clips when null or empty) on the Animation's object; an inactive object plays nothing and
+	/// null is returned. Clears eventReceiver and callWhenFinished.
 	/// </summary>
-	public static ActiveAnimation Play(Animation poAnim, string szClipName, Direction ePlayDirection, EnableCondition eEnableBeforePlay, DisableCondition eDisableCondition)
+	public static ActiveAnimation Play(Animation poAnim, string szClipName, Direction ePlayDirection)
 	{
 		if (!NGUITools.GetActive(poAnim.gameObject))
 		{
-			if (eEnableBeforePlay != EnableCondition.EnableThenPlay)
-			{
-				return null;
-			}
-			NGUITools.SetActive(poAnim.gameObject, true);
+			return null;
 		}
 		ActiveAnimation poActive = poAnim.GetComponent<ActiveAnimation>();
 		if (poActive == null)
@@ -207,15 +153,9 @@ public class ActiveAnimation : IgnoreTimeScale
 			poActive = poAnim.gameObject.AddComponent<ActiveAnimation>();
 		}
 		poActive.m_poAnim = poAnim;
-		poActive.m_eDisableDirection = (Direction)(int)eDisableCondition;
 		poActive.eventReceiver = null;
 		poActive.callWhenFinished = null;
 		poActive.vPlay(szClipName, ePlayDirection);
 		return poActive;
-	}
-
-	public static ActiveAnimation Play(Animation poAnim, string szClipName, Direction ePlayDirection)
-	{
-		return Play(poAnim, szClipName, ePlayDirection, EnableCondition.DoNothing, DisableCondition.DoNotDisable);
 	}
 }

@@ -1,14 +1,6 @@
-// Stand-in for NGUI 2.x's AnimationOrTween namespace: the play/enable/disable/trigger enums shared by tweens and animations.
+// Stand-in for NGUI 2.x's AnimationOrTween namespace: the play direction and enable condition enums shared by tweens and animations.
 namespace AnimationOrTween
 {
-	public enum Trigger
-	{
-		OnClick,
-		OnPress,
-		OnPressTrue,
-		OnPressFalse,
-	}
-
 	public enum Direction
 	{
 		Reverse = -1,
@@ -20,13 +12,5 @@ namespace AnimationOrTween
 	{
 		DoNothing = 0,
 		EnableThenPlay,
-		IgnoreDisabledState,
-	}
-
-	public enum DisableCondition
-	{
-		DisableAfterReverse = -1,
-		DoNotDisable = 0,
-		DisableAfterForward = 1,
 	}
 }

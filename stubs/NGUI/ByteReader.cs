@@ -8,29 +8,13 @@ public class ByteReader
 	byte[] m_abyBuffer;
 	int m_nOffset = 0;
 
-	public ByteReader(byte[] abyBytes)
-	{
-		m_abyBuffer = abyBytes;
-		vSkipBom();
-	}
-
 	public ByteReader(TextAsset poAsset)
 	{
 		m_abyBuffer = (poAsset != null) ? poAsset.bytes : null;
-		vSkipBom();
-	}
-
-	void vSkipBom()
-	{
 		if (m_abyBuffer != null && m_abyBuffer.Length >= 3 && m_abyBuffer[0] == 0xEF && m_abyBuffer[1] == 0xBB && m_abyBuffer[2] == 0xBF)
 		{
 			m_nOffset = 3;
 		}
-	}
-
-	public bool canRead
-	{
-		get { return m_abyBuffer != null && m_nOffset < m_abyBuffer.Length; }
 	}
 
 	/// <summary>
@@ -71,13 +55,9 @@ public class ByteReader
 	{
 		Dictionary<string, string> dictResult = new Dictionary<string, string>();
 		char[] achSeparator = new char[] { '=' };
-		while (canRead)
+		string szLine;
+		while ((szLine = ReadLine()) != null)
 		{
-			string szLine = ReadLine();
-			if (szLine == null)
-			{
-				break;
-			}
 			if (szLine.StartsWith("//"))
 			{
 				continue;

@@ -7,14 +7,6 @@ public class IgnoreTimeScale : MonoBehaviour
 	float m_fTimeDelta = 0f;
 	bool m_bTimeStarted = false;
 
-	/// <summary>
-	/// Real time that passed between the last two calls of UpdateRealTimeDelta.
-	/// </summary>
-	public float realTimeDelta
-	{
-		get { return m_fTimeDelta; }
-	}
-
 	protected virtual void OnEnable()
 	{
 		m_bTimeStarted = true;

@@ -1,5 +1,4 @@
-// Stand-in for NGUI 2.x's inventory example InvBaseItem: an item template of a database (slot, level range, stats, icon).
-using System.Collections.Generic;
+// Stand-in for NGUI 2.x's inventory example InvBaseItem: an item template of a database (slot, level range).
 using UnityEngine;
 
 [System.Serializable]
@@ -10,11 +9,6 @@ public class InvBaseItem
 		None,
 		Weapon,
 		Shield,
-		Body,
-		Shoulder,
-		Bracers,
-		Boots,
-		Trinket,
 		_LastDoNotUse,
 	}
 
@@ -26,12 +20,4 @@ public class InvBaseItem
 	public Slot slot = Slot.None;
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
-	public List<InvStat> stats = new List<InvStat>();
-	/// <summary>
-	/// Object shown when the item is equipped (kept as data here).
-	/// </summary>
-	public GameObject attachment;
-	public Color color = Color.white;
-	public UIAtlas iconAtlas;
-	public string iconName = "";
 }

@@ -62,21 +62,4 @@ public class InvDatabase : MonoBehaviour
 		}
 		return null;
 	}
-
-	public static InvBaseItem FindByName(string szName)
-	{
-		InvDatabase[] apoList = list;
-		for (int i = 0; i < apoList.Length; ++i)
-		{
-			List<InvBaseItem> listItems = apoList[i].items;
-			for (int j = 0; j < listItems.Count; ++j)
-			{
-				if (listItems[j].name == szName)
-				{
-					return listItems[j];
-				}
-			}
-		}
-		return null;
-	}
 }

@@ -6,14 +6,6 @@ public class InvEquipment : MonoBehaviour
 	InvGameItem[] m_apoItems;
 
 	/// <summary>
-	/// Index (slot - 1); null until something is equipped.
-	/// </summary>
-	public InvGameItem[] equippedItems
-	{
-		get { return m_apoItems; }
-	}
-
-	/// <summary>
 	/// Puts the item in the slot and returns the one it replaces. An item made for another slot is refused and
 	/// returned unchanged; Slot.None takes nothing.
 	/// </summary>
@@ -56,30 +48,6 @@ public class InvEquipment : MonoBehaviour
 			Debug.LogWarning("Can't resolve the item ID of " + poItem.baseItemID);
 		}
 		return poItem;
-	}
-
-	public InvGameItem Unequip(InvGameItem poItem)
-	{
-		if (poItem != null && poItem.baseItem != null)
-		{
-			return Replace(poItem.baseItem.slot, null);
-		}
-		return poItem;
-	}
-
-	public bool HasEquipped(InvGameItem poItem)
-	{
-		if (m_apoItems != null)
-		{
-			for (int i = 0; i < m_apoItems.Length; ++i)
-			{
-				if (m_apoItems[i] == poItem)
-				{
-					return true;
-				}
-			}
-		}
-		return false;
 	}
 
 	public InvGameItem GetItem(InvBaseItem.Slot eSlot)

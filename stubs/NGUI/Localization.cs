@@ -9,11 +9,7 @@ public class Localization : MonoBehaviour
 	/// <summary>
 	/// Language loaded at Awake when PlayerPrefs has no "Language".
 	/// </summary>
-	public string startingLanguage = "English";
-	/// <summary>
-	/// Language files looked up by asset name before Resources.
-	/// </summary>
-	public TextAsset[] languages;
+	const string c_szStartingLanguage = "English";
 
 	Dictionary<string, string> m_dictValues = new Dictionary<string, string>();
 	string m_szLanguage;
@@ -36,8 +32,8 @@ public class Localization : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Setting a language loads the TextAsset of that name (from languages, else Resources.Load(name)), stores it
-	/// in PlayerPrefs "Language" and re-localizes every enabled UILocalize. With no such file the table empties.
+	/// Setting a language loads the TextAsset of that name (Resources.Load(name)), stores it in PlayerPrefs
+	/// "Language" and re-localizes every enabled UILocalize. With no such file the table empties.
 	/// </summary>
 	public string currentLanguage
 	{
@@ -48,21 +44,8 @@ public class Localization : MonoBehaviour
 			{
 				return;
 			}
-			startingLanguage = value;
 			if (!string.IsNullOrEmpty(value))
 			{
-				if (languages != null)
-				{
-					for (int i = 0; i < languages.Length; ++i)
-					{
-						TextAsset poAsset = languages[i];
-						if (poAsset != null && poAsset.name == value)
-						{
-							vLoad(poAsset);
-							return;
-						}
-					}
-				}
 				TextAsset poLoaded = Resources.Load(value, typeof(TextAsset)) as TextAsset;
 				if (poLoaded != null)
 				{
@@ -83,11 +66,7 @@ public class Localization : MonoBehaviour
 		{
 			s_poInstance = this;
 			DontDestroyOnLoad(gameObject);
-			currentLanguage = PlayerPrefs.GetString("Language", startingLanguage);
-			if (string.IsNullOrEmpty(m_szLanguage) && languages != null && languages.Length > 0 && languages[0] != null)
-			{
-				currentLanguage = languages[0].name;
-			}
+			currentLanguage = PlayerPrefs.GetString("Language", c_szStartingLanguage);
 		}
 		else
 		{

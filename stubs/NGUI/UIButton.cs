@@ -1,68 +1,25 @@
-// Stand-in for NGUI 2.x's UIButton: enabling/disabling a button (its collider) and tinting its target widget.
+// Stand-in for NGUI 2.x's UIButton: tinting a button's widget as enabled or disabled (by its collider).
 using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-	/// <summary>
-	/// Object whose widget gets tinted; this object when null.
-	/// </summary>
-	public GameObject tweenTarget;
-	public Color disabledColor = new Color(0.5f, 0.5f, 0.5f, 1f);
-	public float duration = 0.2f;
+	const float c_fDuration = 0.2f;
+	static readonly Color s_colDisabled = new Color(0.5f, 0.5f, 0.5f, 1f);
 
 	Color m_colDefault = Color.white;
 	bool m_bColorInit = false;
 
 	/// <summary>
-	/// Color of the target widget when enabled (read from the widget the first time it is needed).
+	/// A button is enabled when its collider is, so a disabled button receives no taps and starts tinted.
 	/// </summary>
-	public Color defaultColor
-	{
-		get
-		{
-			vInitColor();
-			return m_colDefault;
-		}
-		set
-		{
-			vInitColor();
-			m_colDefault = value;
-		}
-	}
-
-	/// <summary>
-	/// A button is enabled when its collider is, so a disabled button receives no taps.
-	/// </summary>
-	public bool isEnabled
-	{
-		get
-		{
-			Collider poCollider = collider;
-			return poCollider != null && poCollider.enabled;
-		}
-		set
-		{
-			Collider poCollider = collider;
-			if (poCollider != null && poCollider.enabled != value)
-			{
-				poCollider.enabled = value;
-				UpdateColor(value, false);
-			}
-		}
-	}
-
 	void Start()
 	{
 		vInitColor();
-		if (!isEnabled)
+		Collider poCollider = collider;
+		if (poCollider == null || !poCollider.enabled)
 		{
 			UpdateColor(false, true);
 		}
-	}
-
-	GameObject poGetTarget()
-	{
-		return (tweenTarget != null) ? tweenTarget : gameObject;
 	}
 
 	void vInitColor()
@@ -70,7 +27,7 @@ public class UIButton : MonoBehaviour
 		if (!m_bColorInit)
 		{
 			m_bColorInit = true;
-			UIWidget poWidget = poGetTarget().GetComponent<UIWidget>();
+			UIWidget poWidget = GetComponent<UIWidget>();
 			if (poWidget != null)
 			{
 				m_colDefault = poWidget.color;
@@ -79,18 +36,17 @@ public class UIButton : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Tints the target widget with the default color (enabled) or the disabled color, at once or over the duration.
+	/// Tints the widget with its first color (enabled) or grey (disabled), at once or over the duration.
 	/// </summary>
 	public void UpdateColor(bool bShouldBeEnabled, bool bImmediate)
 	{
 		vInitColor();
-		GameObject poTarget = poGetTarget();
-		if (poTarget.GetComponent<UIWidget>() == null)
+		if (GetComponent<UIWidget>() == null)
 		{
 			return;
 		}
-		Color colColor = bShouldBeEnabled ? m_colDefault : disabledColor;
-		TweenColor poTween = TweenColor.Begin(poTarget, bImmediate ? 0f : duration, colColor);
+		Color colColor = bShouldBeEnabled ? m_colDefault : s_colDisabled;
+		TweenColor poTween = TweenColor.Begin(gameObject, bImmediate ? 0f : c_fDuration, colColor);
 		if (bImmediate)
 		{
 			poTween.color = colColor;

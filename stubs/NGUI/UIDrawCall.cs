@@ -6,8 +6,6 @@ public class UIDrawCall : MonoBehaviour
 	public enum Clipping
 	{
 		None,
-		HardClip,
-		AlphaClip,
 		SoftClip,
 	}
 }

@@ -7,12 +7,11 @@ public class UIFollowTarget : MonoBehaviour
 	/// <summary>
 	/// Camera that sees the target (found by the target's layer, else Camera.main).
 	/// </summary>
-	public Camera gameCamera;
+	Camera m_poGameCamera;
 	/// <summary>
 	/// Camera that draws this object (found by this object's layer).
 	/// </summary>
-	public Camera uiCamera;
-	public bool disableIfInvisible = true;
+	Camera m_poUiCamera;
 
 	bool m_bIsVisible = true;
 
@@ -24,18 +23,12 @@ public class UIFollowTarget : MonoBehaviour
 			enabled = false;
 			return;
 		}
-		if (gameCamera == null)
+		m_poGameCamera = poFindCameraForLayer(target.gameObject.layer);
+		if (m_poGameCamera == null)
 		{
-			gameCamera = poFindCameraForLayer(target.gameObject.layer);
-			if (gameCamera == null)
-			{
-				gameCamera = Camera.main;
-			}
+			m_poGameCamera = Camera.main;
 		}
-		if (uiCamera == null)
-		{
-			uiCamera = poFindCameraForLayer(gameObject.layer);
-		}
+		m_poUiCamera = poFindCameraForLayer(gameObject.layer);
 		vSetVisible(false);
 	}
 
@@ -60,24 +53,24 @@ public class UIFollowTarget : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Visible when the target is in front of the game camera (and inside its view when disableIfInvisible); then
+	/// Visible when the target is in front of the game camera and inside its view; then
 	/// this object is placed at the same viewport point of the UI camera, in whole pixels, at local z 0.
 	/// </summary>
 	void LateUpdate()
 	{
-		if (target == null || gameCamera == null)
+		if (target == null || m_poGameCamera == null)
 		{
 			return;
 		}
-		Vector3 vecPos = gameCamera.WorldToViewportPoint(target.position);
-		bool bVisible = (gameCamera.orthographic || vecPos.z > 0f) && (!disableIfInvisible || (vecPos.x > 0f && vecPos.x < 1f && vecPos.y > 0f && vecPos.y < 1f));
+		Vector3 vecPos = m_poGameCamera.WorldToViewportPoint(target.position);
+		bool bVisible = (m_poGameCamera.orthographic || vecPos.z > 0f) && vecPos.x > 0f && vecPos.x < 1f && vecPos.y > 0f && vecPos.y < 1f;
 		if (m_bIsVisible != bVisible)
 		{
 			vSetVisible(bVisible);
 		}
-		if (bVisible && uiCamera != null)
+		if (bVisible && m_poUiCamera != null)
 		{
-			transform.position = uiCamera.ViewportToWorldPoint(vecPos);
+			transform.position = m_poUiCamera.ViewportToWorldPoint(vecPos);
 			Vector3 vecLocal = transform.localPosition;
 			vecLocal.x = Mathf.FloorToInt(vecLocal.x);
 			vecLocal.y = Mathf.FloorToInt(vecLocal.y);

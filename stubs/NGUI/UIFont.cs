@@ -7,7 +7,6 @@ public class UIFont : MonoBehaviour
 	{
 		None,
 		Uncolored,
-		Colored,
 	}
 
 	[SerializeField] UIFont m_poReplacement;

@@ -1,10 +1,8 @@
-// Stand-in for NGUI 2.x's inventory example UIItemSlot: a slot showing an item (icon, label, background) that swaps items on click and drop.
+// Stand-in for NGUI 2.x's inventory example UIItemSlot: a slot showing an item's name on a label, swapping items on click and drop.
 using UnityEngine;
 
 public abstract class UIItemSlot : MonoBehaviour
 {
-	public UISprite icon;
-	public UIWidget background;
 	public UILabel label;
 
 	/// <summary>
@@ -46,8 +44,7 @@ public abstract class UIItemSlot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the observed item when it changes: its name on the label (the label's first text when empty), its
-	/// icon (hidden without one) and its base color on the background.
+	/// Shows the observed item when it changes: its name on the label (the label's first text when empty).
 	/// </summary>
 	void Update()
 	{
@@ -57,7 +54,6 @@ public abstract class UIItemSlot : MonoBehaviour
 			return;
 		}
 		m_poItem = poItem;
-		InvBaseItem poBaseItem = (poItem != null) ? poItem.baseItem : null;
 		if (label != null)
 		{
 			string szName = (poItem != null) ? poItem.name : null;
@@ -66,24 +62,6 @@ public abstract class UIItemSlot : MonoBehaviour
 				m_szText = label.text;
 			}
 			label.text = (szName != null) ? szName : m_szText;
-		}
-		if (icon != null)
-		{
-			if (poBaseItem == null || poBaseItem.iconAtlas == null)
-			{
-				icon.enabled = false;
-			}
-			else
-			{
-				icon.atlas = poBaseItem.iconAtlas;
-				icon.spriteName = poBaseItem.iconName;
-				icon.enabled = true;
-				icon.MakePixelPerfect();
-			}
-		}
-		if (background != null)
-		{
-			background.color = (poBaseItem != null) ? poBaseItem.color : Color.white;
 		}
 	}
 }

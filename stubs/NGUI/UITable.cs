@@ -4,17 +4,10 @@ using UnityEngine;
 
 public class UITable : MonoBehaviour
 {
-	public enum Direction
-	{
-		Down,
-		Up,
-	}
-
 	/// <summary>
 	/// Children per row (0: a single column).
 	/// </summary>
 	public int columns = 0;
-	public Direction direction = Direction.Down;
 	/// <summary>
 	/// Space around each child (pixels), on both sides.
 	/// </summary>
@@ -23,33 +16,19 @@ public class UITable : MonoBehaviour
 	/// Orders the children by name instead of child order.
 	/// </summary>
 	public bool sorted = false;
-	public bool hideInactive = true;
-	/// <summary>
-	/// Set to reposition at the next LateUpdate.
-	/// </summary>
-	public bool repositionNow = false;
 
 	void Start()
 	{
 		Reposition();
 	}
 
-	void LateUpdate()
-	{
-		if (repositionNow)
-		{
-			repositionNow = false;
-			Reposition();
-		}
-	}
-
 	/// <summary>
 	/// Each column is as wide as its widest child, each row as tall as its tallest; a child's box starts at its
-	/// cell's corner plus padding. Rows go down (negative y) from the table's origin, or up.
+	/// cell's corner plus padding. Rows go down (negative y) from the table's origin.
 	/// </summary>
 	public void Reposition()
 	{
-		List<Transform> listChildren = NGUITools.listGetChildren(transform, hideInactive, sorted);
+		List<Transform> listChildren = NGUITools.listGetChildren(transform, true, sorted);
 		int nCount = listChildren.Count;
 		if (nCount == 0)
 		{
@@ -84,14 +63,7 @@ public class UITable : MonoBehaviour
 				Transform poChild = listChildren[i];
 				Vector3 vecPos = poChild.localPosition;
 				vecPos.x = fX + padding.x - avecMin[i].x;
-				if (direction == Direction.Down)
-				{
-					vecPos.y = -(fY + padding.y) - avecMax[i].y;
-				}
-				else
-				{
-					vecPos.y = fY + padding.y - avecMin[i].y;
-				}
+				vecPos.y = -(fY + padding.y) - avecMax[i].y;
 				poChild.localPosition = vecPos;
 				fX += afColWidth[nCol] + padding.x * 2f;
 			}

@@ -3,21 +3,7 @@ using UnityEngine;
 
 public abstract class UIWidget : MonoBehaviour
 {
-	public enum Pivot
-	{
-		TopLeft,
-		Top,
-		TopRight,
-		Left,
-		Center,
-		Right,
-		BottomLeft,
-		Bottom,
-		BottomRight,
-	}
-
 	[SerializeField] Color m_colColor = Color.white;
-	[SerializeField] Pivot m_ePivot = Pivot.Center;
 	[SerializeField] int m_nDepth = 0;
 
 	Transform m_poTrans;
@@ -32,12 +18,6 @@ public abstract class UIWidget : MonoBehaviour
 	{
 		get { return m_colColor.a; }
 		set { m_colColor.a = value; }
-	}
-
-	public Pivot pivot
-	{
-		get { return m_ePivot; }
-		set { m_ePivot = value; }
 	}
 
 	public int depth
@@ -68,17 +48,11 @@ public abstract class UIWidget : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Where the origin sits inside the widget's box: x 0 = left edge, 1 = right edge; y 0 = bottom edge, 1 = top edge.
+	/// Where the origin sits inside the widget's box: always centred (x and y 0.5).
 	/// </summary>
 	public Vector2 pivotOffset
 	{
-		get
-		{
-			int nPivot = (int)m_ePivot;
-			float fX = (nPivot % 3) * 0.5f;
-			float fY = 1f - (nPivot / 3) * 0.5f;
-			return new Vector2(fX, fY);
-		}
+		get { return new Vector2(0.5f, 0.5f); }
 	}
 
 	/// <summary>

@@ -8,11 +8,9 @@ public enum GameCirclePopupLocation
 
 public class GameCircle
 {
-	private static GameCirclePopupLocation s_ePopUpLocation = GameCirclePopupLocation.BottomRight;
-
+	// There are no pop-ups here, so the location is not kept.
 	public static void setPopUpLocation(GameCirclePopupLocation location)
 	{
-		s_ePopUpLocation = location;
 	}
 }
 

@@ -1,5 +1,5 @@
-// Stand-in for Unity 4's legacy animation: Animation, AnimationState, AnimationClip, AnimationCurve, Keyframe, WrapMode and
-// PlayMode. Playing states advance in time, fade their weights and end by their wrap mode; curves drive the
+// Stand-in for Unity 4's legacy animation: Animation, AnimationState, AnimationClip, AnimationCurve (straight lines) and
+// WrapMode. Playing states advance in time, fade their weights and end by their wrap mode; curves drive the
 // localPosition.x/y/z they name when the Animation is sampled (Sample).
 using System;
 using System.Collections;
@@ -12,112 +12,41 @@ namespace UnityEngine
 		Default = 0,
 		Once = 1,
 		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8,
 	}
 
-	public enum PlayMode
-	{
-		StopSameLayer = 0,
-		StopAll = 4,
-	}
-
-	public struct Keyframe
-	{
-		private float m_fTime;
-		private float m_fValue;
-		private float m_fInTangent;
-		private float m_fOutTangent;
-
-		public Keyframe(float fTime, float fValue)
-		{
-			m_fTime = fTime;
-			m_fValue = fValue;
-			m_fInTangent = 0f;
-			m_fOutTangent = 0f;
-		}
-
-		public Keyframe(float fTime, float fValue, float fInTangent, float fOutTangent)
-		{
-			m_fTime = fTime;
-			m_fValue = fValue;
-			m_fInTangent = fInTangent;
-			m_fOutTangent = fOutTangent;
-		}
-
-		public float time { get { return m_fTime; } set { m_fTime = value; } }
-		public float value { get { return m_fValue; } set { m_fValue = value; } }
-		public float inTangent { get { return m_fInTangent; } set { m_fInTangent = value; } }
-		public float outTangent { get { return m_fOutTangent; } set { m_fOutTangent = value; } }
-	}
-
+	// A straight line between two keys, held at the first and last values outside them.
 	[Serializable]
 	public class AnimationCurve
 	{
-		[SerializeField] private Keyframe[] m_aoKeys;
-
-		public AnimationCurve(params Keyframe[] aoKeys)
-		{
-			keys = aoKeys;
-		}
-
-		public AnimationCurve()
-		{
-			m_aoKeys = new Keyframe[0];
-		}
-
-		// A copy of the keys, sorted by time.
-		public Keyframe[] keys
-		{
-			get { return (Keyframe[])m_aoKeys.Clone(); }
-			set
-			{
-				m_aoKeys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-				Array.Sort(m_aoKeys, (oA, oB) => oA.time.CompareTo(oB.time));
-			}
-		}
-
-		public int length { get { return m_aoKeys.Length; } }
+		[SerializeField] private float m_fTimeStart;
+		[SerializeField] private float m_fValueStart;
+		[SerializeField] private float m_fTimeEnd;
+		[SerializeField] private float m_fValueEnd;
 
 		public static AnimationCurve Linear(float fTimeStart, float fValueStart, float fTimeEnd, float fValueEnd)
 		{
-			float fSlope = fTimeEnd != fTimeStart ? (fValueEnd - fValueStart) / (fTimeEnd - fTimeStart) : 0f;
-			return new AnimationCurve(new Keyframe(fTimeStart, fValueStart, 0f, fSlope), new Keyframe(fTimeEnd, fValueEnd, fSlope, 0f));
+			AnimationCurve poCurve = new AnimationCurve();
+			bool bSwap = fTimeEnd < fTimeStart;
+			poCurve.m_fTimeStart = bSwap ? fTimeEnd : fTimeStart;
+			poCurve.m_fValueStart = bSwap ? fValueEnd : fValueStart;
+			poCurve.m_fTimeEnd = bSwap ? fTimeStart : fTimeEnd;
+			poCurve.m_fValueEnd = bSwap ? fValueStart : fValueEnd;
+			return poCurve;
 		}
 
-		// Hermite interpolation between the two keys around fTime (a straight line when the tangents are the slope),
-		// held at the first and last values outside them.
-		public float Evaluate(float fTime)
+		internal float fEndTime { get { return m_fTimeEnd; } }
+
+		internal float fEvaluate(float fTime)
 		{
-			int nCount = m_aoKeys.Length;
-			if (nCount == 0)
+			if (fTime <= m_fTimeStart)
 			{
-				return 0f;
+				return m_fValueStart;
 			}
-			if (fTime <= m_aoKeys[0].time)
+			if (fTime >= m_fTimeEnd)
 			{
-				return m_aoKeys[0].value;
+				return m_fValueEnd;
 			}
-			if (fTime >= m_aoKeys[nCount - 1].time)
-			{
-				return m_aoKeys[nCount - 1].value;
-			}
-			int nNext = 1;
-			while (m_aoKeys[nNext].time < fTime)
-			{
-				nNext++;
-			}
-			Keyframe oA = m_aoKeys[nNext - 1];
-			Keyframe oB = m_aoKeys[nNext];
-			float fSpan = oB.time - oA.time;
-			if (fSpan <= 0f || float.IsInfinity(oA.outTangent) || float.IsInfinity(oB.inTangent))
-			{
-				return oA.value;
-			}
-			float fS = (fTime - oA.time) / fSpan;
-			float fS2 = fS * fS;
-			float fS3 = fS2 * fS;
-			return (2f * fS3 - 3f * fS2 + 1f) * oA.value + (fS3 - 2f * fS2 + fS) * oA.outTangent * fSpan + (-2f * fS3 + 3f * fS2) * oB.value + (fS3 - fS2) * oB.inTangent * fSpan;
+			return m_fValueStart + (m_fValueEnd - m_fValueStart) * (fTime - m_fTimeStart) / (m_fTimeEnd - m_fTimeStart);
 		}
 	}
 
@@ -156,10 +85,7 @@ namespace UnityEngine
 			m_aoCurves.Add(poCurve);
 			m_aszCurvePaths.Add(szRelativePath);
 			m_aszCurveProperties.Add(szPropertyName);
-			if (poCurve.length > 0)
-			{
-				m_fLength = Math.Max(m_fLength, poCurve.keys[poCurve.length - 1].time);
-			}
+			m_fLength = Math.Max(m_fLength, poCurve.fEndTime);
 		}
 
 		internal void vSample(Transform poRoot, float fTime)
@@ -171,7 +97,7 @@ namespace UnityEngine
 				if (poTarget != null && szProperty.StartsWith("localPosition."))
 				{
 					Vector3 vecPosition = poTarget.localPosition;
-					vecPosition["xyz".IndexOf(szProperty[szProperty.Length - 1])] = m_aoCurves[i].Evaluate(fTime);
+					vecPosition["xyz".IndexOf(szProperty[szProperty.Length - 1])] = m_aoCurves[i].fEvaluate(fTime);
 					poTarget.localPosition = vecPosition;
 				}
 			}
@@ -188,7 +114,6 @@ namespace UnityEngine
 		private WrapMode m_eWrapMode;
 		private bool m_bEnabled;
 		private float m_fWeight;
-		private int m_nLayer;
 		private float m_fTargetWeight;
 		private float m_fFadeRate;
 
@@ -236,13 +161,11 @@ namespace UnityEngine
 		public WrapMode wrapMode { get { return m_eWrapMode; } set { m_eWrapMode = value; } }
 		// A state plays while enabled.
 		public bool enabled { get { return m_bEnabled; } set { m_bEnabled = value; } }
-		public float weight { get { return m_fWeight; } set { m_fWeight = value; m_fFadeRate = 0f; } }
-		public int layer { get { return m_nLayer; } set { m_nLayer = value; } }
-
 		internal void vPlay()
 		{
 			m_bEnabled = true;
-			weight = 1f;
+			m_fWeight = 1f;
+			m_fFadeRate = 0f;
 		}
 
 		internal void vStop()
@@ -258,7 +181,8 @@ namespace UnityEngine
 		{
 			if (fLength <= 0f)
 			{
-				weight = fTarget;
+				m_fWeight = fTarget;
+				m_fFadeRate = 0f;
 				if (fTarget <= 0f)
 				{
 					vStop();
@@ -269,8 +193,8 @@ namespace UnityEngine
 			m_fFadeRate = 1f / fLength;
 		}
 
-		// One frame: time by dt * speed, ended by the wrap mode (Once/Default stop and rewind, Loop wraps, PingPong runs
-		// on, ClampForever holds at the end still playing), and the weight fade.
+		// One frame: time by dt * speed, ended by the wrap mode (Once/Default stop and rewind, Loop wraps), and the
+		// weight fade.
 		internal void vStep(float fDeltaTime)
 		{
 			if (m_fFadeRate > 0f)
@@ -294,12 +218,6 @@ namespace UnityEngine
 			{
 				case WrapMode.Loop:
 					m_fTime = fLength > 0f ? fRepeat(m_fTime, fLength) : 0f;
-					break;
-				case WrapMode.PingPong:
-					m_fTime = fLength > 0f ? fRepeat(m_fTime, fLength * 2f) : 0f;
-					break;
-				case WrapMode.ClampForever:
-					m_fTime = Math.Max(0f, Math.Min(m_fTime, fLength));
 					break;
 				default:
 					if ((m_fSpeed >= 0f && m_fTime >= fLength) || (m_fSpeed < 0f && m_fTime <= 0f))
@@ -388,20 +306,15 @@ namespace UnityEngine
 			{
 				return;
 			}
-			RemoveClip(szNewName);
-			m_aoClips.Add(poClip);
-			m_aszClipNames.Add(szNewName);
-		}
-
-		public void RemoveClip(string szName)
-		{
-			int nIndex = m_aszClipNames.IndexOf(szName);
+			int nIndex = m_aszClipNames.IndexOf(szNewName);
 			if (nIndex >= 0)
 			{
 				m_aoClips.RemoveAt(nIndex);
 				m_aszClipNames.RemoveAt(nIndex);
 			}
-			m_aoStates.RemoveAll(oState => oState.name == szName);
+			m_aoStates.RemoveAll(oState => oState.name == szNewName);
+			m_aoClips.Add(poClip);
+			m_aszClipNames.Add(szNewName);
 		}
 
 		public AnimationClip GetClip(string szName)
@@ -410,17 +323,7 @@ namespace UnityEngine
 			return nIndex >= 0 ? m_aoClips[nIndex] : null;
 		}
 
-		public int GetClipCount()
-		{
-			return m_aoClips.Count;
-		}
-
 		public bool Play()
-		{
-			return Play(PlayMode.StopSameLayer);
-		}
-
-		public bool Play(PlayMode eMode)
 		{
 			if (m_Clip == null)
 			{
@@ -430,11 +333,11 @@ namespace UnityEngine
 			{
 				AddClip(m_Clip, m_Clip.name);
 			}
-			return Play(m_Clip.name, eMode);
+			return Play(m_Clip.name);
 		}
 
-		// Stops the other states of the layer (or all) and plays this one; a state already playing is not rewound.
-		public bool Play(string szName, PlayMode eMode = PlayMode.StopSameLayer)
+		// Stops the other states and plays this one; a state already playing is not rewound.
+		public bool Play(string szName)
 		{
 			AnimationState poState = this[szName];
 			if (!poState)
@@ -443,7 +346,7 @@ namespace UnityEngine
 			}
 			foreach (AnimationState oState in m_aoStates)
 			{
-				if (oState != poState && (eMode == PlayMode.StopAll || oState.layer == poState.layer))
+				if (oState != poState)
 				{
 					oState.vStop();
 				}
@@ -452,8 +355,8 @@ namespace UnityEngine
 			return true;
 		}
 
-		// Fades this state in and the others of the layer (or all) out over fFadeLength seconds.
-		public void CrossFade(string szName, float fFadeLength = 0.3f, PlayMode eMode = PlayMode.StopSameLayer)
+		// Fades this state in and the others out over fFadeLength seconds.
+		public void CrossFade(string szName, float fFadeLength = 0.3f)
 		{
 			AnimationState poState = this[szName];
 			if (!poState)
@@ -462,25 +365,13 @@ namespace UnityEngine
 			}
 			foreach (AnimationState oState in m_aoStates)
 			{
-				if (oState != poState && oState.enabled && (eMode == PlayMode.StopAll || oState.layer == poState.layer))
+				if (oState != poState && oState.enabled)
 				{
 					oState.vFade(0f, fFadeLength);
 				}
 			}
 			poState.enabled = true;
 			poState.vFade(1f, fFadeLength);
-		}
-
-		// Fades this state's weight to fTargetWeight without touching the others.
-		public void Blend(string szName, float fTargetWeight = 1f, float fFadeLength = 0.3f)
-		{
-			AnimationState poState = this[szName];
-			if (!poState)
-			{
-				return;
-			}
-			poState.enabled = true;
-			poState.vFade(fTargetWeight, fFadeLength);
 		}
 
 		// Stops and rewinds every state.
@@ -498,23 +389,6 @@ namespace UnityEngine
 			if (poState)
 			{
 				poState.vStop();
-			}
-		}
-
-		public void Rewind()
-		{
-			foreach (AnimationState oState in m_aoStates)
-			{
-				oState.time = 0f;
-			}
-		}
-
-		public void Rewind(string szName)
-		{
-			AnimationState poState = this[szName];
-			if (poState)
-			{
-				poState.time = 0f;
 			}
 		}
 

@@ -29,7 +29,7 @@ namespace UnityEngine
 		private static bool s_bPause;
 		private static float s_fVolume = 1f;
 
-		// While paused, sources stand still (those with ignoreListenerPause excepted).
+		// While paused, sources stand still.
 		public static bool pause { get { return s_bPause; } set { s_bPause = value; } }
 		public static float volume { get { return s_fVolume; } set { s_fVolume = value; } }
 
@@ -50,7 +50,6 @@ namespace UnityEngine
 		[SerializeField] private bool m_bLoop;
 		[SerializeField] private bool m_bPlayOnAwake = true;
 
-		private bool m_bIgnoreListenerPause;
 		private bool m_bPlaying;
 		private float m_fTime;
 		private float m_fDelay;
@@ -65,7 +64,6 @@ namespace UnityEngine
 		public bool loop { get { return m_bLoop; } set { m_bLoop = value; } }
 		// Plays the clip when the source is enabled on an active object.
 		public bool playOnAwake { get { return m_bPlayOnAwake; } set { m_bPlayOnAwake = value; } }
-		public bool ignoreListenerPause { get { return m_bIgnoreListenerPause; } set { m_bIgnoreListenerPause = value; } }
 
 		// The clip playing or waiting out its delay, or a one-shot still sounding.
 		public bool isPlaying { get { return m_bPlaying || m_afOneShotsLeft.Count > 0; } }
@@ -138,7 +136,7 @@ namespace UnityEngine
 
 		private void vStep(float fRealDeltaTime)
 		{
-			if (AudioListener.pause && !m_bIgnoreListenerPause)
+			if (AudioListener.pause)
 			{
 				return;
 			}

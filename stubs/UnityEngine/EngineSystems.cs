@@ -1,4 +1,4 @@
-// Stand-in glue for the engine reset: puts the statics of physics, audio, shaders, layers and Social back to their
+// Stand-in glue for the engine reset: puts the statics of physics, audio, shaders and Social back to their
 // start values (called by Engine.vReset()).
 namespace UnityEngine
 {
@@ -7,7 +7,6 @@ namespace UnityEngine
 		internal static void vReset()
 		{
 			Physics.vReset();
-			LayerMask.vResetNames();
 			AudioListener.vReset();
 			Shader.vReset();
 			Social.vReset();

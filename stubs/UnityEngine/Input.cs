@@ -1,5 +1,5 @@
 // Stand-in for Unity 4's UnityEngine.Input (+Touch, TouchPhase, KeyCode): touches and keys queued by the host become
-// the input of the next frame only; the mouse mirrors touch 0.
+// the input of the next frame only.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,7 +10,6 @@ namespace UnityEngine
 		private static List<KeyCode> s_listQueuedKeys = new List<KeyCode>();
 		private static Touch[] s_aTouches = new Touch[0];
 		private static List<KeyCode> s_listKeys = new List<KeyCode>();
-		private static Vector2 s_vecLastTouch;
 
 		public static bool multiTouchEnabled = true;
 
@@ -31,14 +30,8 @@ namespace UnityEngine
 
 		internal static void vPromote()
 		{
-			List<Touch> listTouches = new List<Touch>();
-			foreach (Touch oQueued in s_listQueuedTouches)
-			{
-				s_vecLastTouch = oQueued.m_vecPosition;
-				listTouches.Add(oQueued);
-			}
+			s_aTouches = s_listQueuedTouches.ToArray();
 			s_listQueuedTouches.Clear();
-			s_aTouches = listTouches.ToArray();
 			s_listKeys = new List<KeyCode>(s_listQueuedKeys);
 			s_listQueuedKeys.Clear();
 		}
@@ -49,7 +42,6 @@ namespace UnityEngine
 			s_listQueuedKeys.Clear();
 			s_aTouches = new Touch[0];
 			s_listKeys.Clear();
-			s_vecLastTouch = Vector2.zero;
 		}
 
 		// ---- Unity API ----
@@ -69,28 +61,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode eKey)
 		{
 			return s_listKeys.Contains(eKey);
-		}
-
-		public static Vector3 mousePosition { get { return s_vecLastTouch; } }
-
-		public static bool GetMouseButtonDown(int nButton)
-		{
-			return bTouchIn(nButton, TouchPhase.Began, TouchPhase.Began);
-		}
-
-		public static bool GetMouseButton(int nButton)
-		{
-			return bTouchIn(nButton, TouchPhase.Began, TouchPhase.Stationary);
-		}
-
-		public static bool GetMouseButtonUp(int nButton)
-		{
-			return bTouchIn(nButton, TouchPhase.Ended, TouchPhase.Canceled);
-		}
-
-		private static bool bTouchIn(int nButton, TouchPhase eFirst, TouchPhase eLast)
-		{
-			return nButton == 0 && s_aTouches.Length > 0 && s_aTouches[0].phase >= eFirst && s_aTouches[0].phase <= eLast;
 		}
 	}
 
@@ -115,16 +85,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
-		Escape = 27,
-		Space = 32,
-		UpArrow = 273,
-		DownArrow = 274,
-		RightArrow = 275,
-		LeftArrow = 276,
-		Menu = 319
+		Escape = 27
 	}
 }

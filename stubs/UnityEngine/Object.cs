@@ -101,11 +101,6 @@ namespace UnityEngine
 			Engine.vQueueDestroy(poObject, fDelay);
 		}
 
-		public static void DestroyImmediate(Object poObject)
-		{
-			Engine.vDestroyNow(poObject);
-		}
-
 		// Scenes are never unloaded here (LoadLevel adds), so nothing to protect.
 		public static void DontDestroyOnLoad(Object poObject)
 		{

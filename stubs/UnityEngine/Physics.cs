@@ -24,25 +24,14 @@ namespace UnityEngine
 
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
-		public Vector3 point { get { return m_vecPoint; } set { m_vecPoint = value; } }
-		public Vector3 normal { get { return m_vecNormal; } set { m_vecNormal = value; } }
-		public float distance { get { return m_fDistance; } set { m_fDistance = value; } }
+		public Vector3 point { get { return m_vecPoint; } }
+		public Vector3 normal { get { return m_vecNormal; } }
+		public float distance { get { return m_fDistance; } }
 	}
 
 	public struct LayerMask
 	{
-		private static readonly string[] s_aszDefaultNames = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
-		private static string[] s_aszNames = new string[32];
-
 		private int m_nMask;
-
-		static LayerMask()
-		{
-			vResetNames();
-		}
-
-		public int value { get { return m_nMask; } set { m_nMask = value; } }
 
 		public static implicit operator int(LayerMask oMask)
 		{
@@ -55,39 +44,12 @@ namespace UnityEngine
 			oMask.m_nMask = nMask;
 			return oMask;
 		}
-
-		public static int NameToLayer(string szName)
-		{
-			return Array.IndexOf(s_aszNames, szName);
-		}
-
-		public static string LayerToName(int nLayer)
-		{
-			if (nLayer < 0 || nLayer >= 32)
-			{
-				return string.Empty;
-			}
-			return s_aszNames[nLayer] ?? string.Empty;
-		}
-
-		// Lets the host name the project's own layers (Unity keeps them in the project's tag manager).
-		public static void vSetLayerName(int nLayer, string szName)
-		{
-			s_aszNames[nLayer] = szName;
-		}
-
-		internal static void vResetNames()
-		{
-			s_aszNames = new string[32];
-			Array.Copy(s_aszDefaultNames, s_aszNames, s_aszDefaultNames.Length);
-		}
 	}
 
 	public static class Physics
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		// Trigger pairs that overlapped last frame.
 		private static HashSet<ColliderPair> s_aoTouching = new HashSet<ColliderPair>();
@@ -100,38 +62,10 @@ namespace UnityEngine
 			s_anIgnoredLayers[nLayer2] = bIgnore ? s_anIgnoredLayers[nLayer2] | (1 << nLayer1) : s_anIgnoredLayers[nLayer2] & ~(1 << nLayer1);
 		}
 
-		public static bool Raycast(Vector3 vecOrigin, Vector3 vecDirection, float fDistance = float.PositiveInfinity, int nLayerMask = DefaultRaycastLayers)
-		{
-			RaycastHit oHit;
-			return Raycast(new Ray(vecOrigin, vecDirection), out oHit, fDistance, nLayerMask);
-		}
-
-		public static bool Raycast(Vector3 vecOrigin, Vector3 vecDirection, out RaycastHit oHit, float fDistance = float.PositiveInfinity, int nLayerMask = DefaultRaycastLayers)
-		{
-			return Raycast(new Ray(vecOrigin, vecDirection), out oHit, fDistance, nLayerMask);
-		}
-
-		public static bool Raycast(Ray oRay, float fDistance = float.PositiveInfinity, int nLayerMask = DefaultRaycastLayers)
-		{
-			RaycastHit oHit;
-			return Raycast(oRay, out oHit, fDistance, nLayerMask);
-		}
-
-		public static bool Raycast(Ray oRay, out RaycastHit oHit, float fDistance = float.PositiveInfinity, int nLayerMask = DefaultRaycastLayers)
-		{
-			RaycastHit[] aoHits = RaycastAll(oRay, fDistance, nLayerMask);
-			oHit = aoHits.Length > 0 ? aoHits[0] : new RaycastHit();
-			return aoHits.Length > 0;
-		}
-
+		// Hits sorted nearest first. As in Unity, a ray starting inside a collider does not hit it.
 		public static RaycastHit[] RaycastAll(Vector3 vecOrigin, Vector3 vecDirection, float fDistance = float.PositiveInfinity, int nLayerMask = DefaultRaycastLayers)
 		{
-			return RaycastAll(new Ray(vecOrigin, vecDirection), fDistance, nLayerMask);
-		}
-
-		// Hits sorted nearest first. As in Unity, a ray starting inside a collider does not hit it.
-		public static RaycastHit[] RaycastAll(Ray oRay, float fDistance = float.PositiveInfinity, int nLayerMask = DefaultRaycastLayers)
-		{
+			Ray oRay = new Ray(vecOrigin, vecDirection);
 			return aoSweep(oRay.origin, Vector3.zero, oRay.direction, fDistance, nLayerMask, false);
 		}
 

@@ -60,10 +60,6 @@ namespace UnityEngine
 				}
 				return new Vector3(fNormalizeAngle(fX * Mathf.Rad2Deg), fNormalizeAngle(fY * Mathf.Rad2Deg), fNormalizeAngle(fZ * Mathf.Rad2Deg));
 			}
-			set
-			{
-				this = Euler(value);
-			}
 		}
 
 		private static float fNormalizeAngle(float fAngle)
@@ -122,53 +118,6 @@ namespace UnityEngine
 			}
 			Vector3 vecCross = Vector3.Cross(vecFrom, vecTo);
 			return qNormalize(new Quaternion(vecCross.x, vecCross.y, vecCross.z, 1f + fDot));
-		}
-
-		public static Quaternion LookRotation(Vector3 vecForward)
-		{
-			return LookRotation(vecForward, Vector3.up);
-		}
-
-		public static Quaternion LookRotation(Vector3 vecForward, Vector3 vecUp)
-		{
-			Vector3 vecZ = vecForward.normalized;
-			if (vecZ.sqrMagnitude < 1e-10f)
-			{
-				return identity;
-			}
-			Vector3 vecX = Vector3.Cross(vecUp, vecZ).normalized;
-			if (vecX.sqrMagnitude < 1e-10f)
-			{
-				return FromToRotation(Vector3.forward, vecZ);
-			}
-			Vector3 vecY = Vector3.Cross(vecZ, vecX);
-			// Rotation matrix with columns X, Y, Z, turned into a quaternion.
-			float m00 = vecX.x, m01 = vecY.x, m02 = vecZ.x;
-			float m10 = vecX.y, m11 = vecY.y, m12 = vecZ.y;
-			float m20 = vecX.z, m21 = vecY.z, m22 = vecZ.z;
-			float fTrace = m00 + m11 + m22;
-			Quaternion qRot;
-			if (fTrace > 0f)
-			{
-				float fS = (float)Math.Sqrt(fTrace + 1f) * 2f;
-				qRot = new Quaternion((m21 - m12) / fS, (m02 - m20) / fS, (m10 - m01) / fS, 0.25f * fS);
-			}
-			else if (m00 > m11 && m00 > m22)
-			{
-				float fS = (float)Math.Sqrt(1f + m00 - m11 - m22) * 2f;
-				qRot = new Quaternion(0.25f * fS, (m01 + m10) / fS, (m02 + m20) / fS, (m21 - m12) / fS);
-			}
-			else if (m11 > m22)
-			{
-				float fS = (float)Math.Sqrt(1f + m11 - m00 - m22) * 2f;
-				qRot = new Quaternion((m01 + m10) / fS, 0.25f * fS, (m12 + m21) / fS, (m02 - m20) / fS);
-			}
-			else
-			{
-				float fS = (float)Math.Sqrt(1f + m22 - m00 - m11) * 2f;
-				qRot = new Quaternion((m02 + m20) / fS, (m12 + m21) / fS, 0.25f * fS, (m10 - m01) / fS);
-			}
-			return qNormalize(qRot);
 		}
 
 		public static Quaternion Slerp(Quaternion qA, Quaternion qB, float fT)

@@ -49,33 +49,27 @@ namespace UnityEngine
 	// Named properties kept in dictionaries; a property exists once set.
 	public class Material : Object
 	{
-		private Shader m_Shader;
 		private Dictionary<string, Color> m_dictColors = new Dictionary<string, Color>();
-		private Dictionary<string, float> m_dictFloats = new Dictionary<string, float>();
 		private Dictionary<string, Texture> m_dictTextures = new Dictionary<string, Texture>();
 
 		public Material(Shader poShader)
 		{
-			m_Shader = poShader;
 			name = "";
 		}
 
 		public Material(Material poSource)
 		{
 			name = poSource.name;
-			m_Shader = poSource.m_Shader;
 			m_dictColors = new Dictionary<string, Color>(poSource.m_dictColors);
-			m_dictFloats = new Dictionary<string, float>(poSource.m_dictFloats);
 			m_dictTextures = new Dictionary<string, Texture>(poSource.m_dictTextures);
 		}
 
-		public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
 		public bool HasProperty(string szName)
 		{
-			return m_dictColors.ContainsKey(szName) || m_dictFloats.ContainsKey(szName) || m_dictTextures.ContainsKey(szName);
+			return m_dictColors.ContainsKey(szName) || m_dictTextures.ContainsKey(szName);
 		}
 
 		public Color GetColor(string szName)
@@ -87,17 +81,6 @@ namespace UnityEngine
 		public void SetColor(string szName, Color clrValue)
 		{
 			m_dictColors[szName] = clrValue;
-		}
-
-		public float GetFloat(string szName)
-		{
-			float fValue;
-			return m_dictFloats.TryGetValue(szName, out fValue) ? fValue : 0f;
-		}
-
-		public void SetFloat(string szName, float fValue)
-		{
-			m_dictFloats[szName] = fValue;
 		}
 
 		public Texture GetTexture(string szName)
@@ -224,14 +207,10 @@ namespace UnityEngine
 		public float startLifetime { get { return m_fStartLifetime; } set { m_fStartLifetime = value; } }
 	}
 
-	public sealed class GUILayoutOption
-	{
-	}
-
 	// Immediate-mode GUI: nothing is drawn.
 	public static class GUILayout
 	{
-		public static void Label(string szText, params GUILayoutOption[] aoOptions)
+		public static void Label(string szText)
 		{
 		}
 	}

@@ -7,10 +7,7 @@ namespace UnityEngine.SocialPlatforms
 	public enum UserState
 	{
 		Online,
-		OnlineAndAway,
-		OnlineAndBusy,
 		Offline,
-		Playing,
 	}
 
 	public enum UserScope
@@ -21,8 +18,6 @@ namespace UnityEngine.SocialPlatforms
 
 	public enum TimeScope
 	{
-		Today,
-		Week,
 		AllTime,
 	}
 
@@ -142,29 +137,10 @@ namespace UnityEngine.SocialPlatforms.Impl
 			m_Image = new Texture2D(32, 32);
 		}
 
-		public UserProfile(string name, string id, bool friend) : this(name, id, friend, UserState.Offline, new Texture2D(0, 0))
-		{
-		}
-
-		public UserProfile(string name, string id, bool friend, UserState state, Texture2D image)
-		{
-			m_UserName = name;
-			m_ID = id;
-			m_IsFriend = friend;
-			m_State = state;
-			m_Image = image;
-		}
-
 		public override string ToString()
 		{
 			return id + " - " + userName + " - " + isFriend + " - " + state;
 		}
-
-		public void SetUserName(string name) { m_UserName = name; }
-		public void SetUserID(string id) { m_ID = id; }
-		public void SetImage(Texture2D image) { m_Image = image; }
-		public void SetIsFriend(bool value) { m_IsFriend = value; }
-		public void SetState(UserState state) { m_State = state; }
 
 		public string userName { get { return m_UserName; } }
 		public string id { get { return m_ID; } }
@@ -175,16 +151,7 @@ namespace UnityEngine.SocialPlatforms.Impl
 
 	public class LocalUser : UserProfile, ILocalUser
 	{
-		private IUserProfile[] m_Friends;
-		private bool m_Authenticated;
-		private bool m_Underage;
-
-		public LocalUser()
-		{
-			m_Friends = new UserProfile[0];
-			m_Authenticated = false;
-			m_Underage = false;
-		}
+		private IUserProfile[] m_Friends = new UserProfile[0];
 
 		public void Authenticate(Action<bool> callback)
 		{
@@ -196,41 +163,17 @@ namespace UnityEngine.SocialPlatforms.Impl
 			Social.Active.LoadFriends(this, callback);
 		}
 
-		public void SetFriends(IUserProfile[] friends) { m_Friends = friends; }
-		public void SetAuthenticated(bool value) { m_Authenticated = value; }
-		public void SetUnderage(bool value) { m_Underage = value; }
-
 		public IUserProfile[] friends { get { return m_Friends; } }
-		public bool authenticated { get { return m_Authenticated; } }
-		public bool underage { get { return m_Underage; } }
+		public bool authenticated { get { return false; } }
+		public bool underage { get { return false; } }
 	}
 
 	public class Achievement : IAchievement
 	{
-		private bool m_Completed;
-		private bool m_Hidden;
-		private DateTime m_LastReportedDate;
-
-		public Achievement(string id, double percentCompleted, bool completed, bool hidden, DateTime lastReportedDate)
+		public Achievement()
 		{
-			this.id = id;
-			this.percentCompleted = percentCompleted;
-			m_Completed = completed;
-			m_Hidden = hidden;
-			m_LastReportedDate = lastReportedDate;
-		}
-
-		public Achievement(string id, double percent)
-		{
-			this.id = id;
-			percentCompleted = percent;
-			m_Hidden = false;
-			m_Completed = false;
-			m_LastReportedDate = DateTime.MinValue;
-		}
-
-		public Achievement() : this("unknown", 0.0)
-		{
+			id = "unknown";
+			percentCompleted = 0.0;
 		}
 
 		public override string ToString()
@@ -243,51 +186,11 @@ namespace UnityEngine.SocialPlatforms.Impl
 			Social.Active.ReportProgress(id, percentCompleted, callback);
 		}
 
-		public void SetCompleted(bool value) { m_Completed = value; }
-		public void SetHidden(bool value) { m_Hidden = value; }
-		public void SetLastReportedDate(DateTime date) { m_LastReportedDate = date; }
-
 		public string id { get; set; }
 		public double percentCompleted { get; set; }
-		public bool completed { get { return m_Completed; } }
-		public bool hidden { get { return m_Hidden; } }
-		public DateTime lastReportedDate { get { return m_LastReportedDate; } }
-	}
-
-	public class AchievementDescription : IAchievementDescription
-	{
-		private string m_Title;
-		private Texture2D m_Image;
-		private string m_AchievedDescription;
-		private string m_UnachievedDescription;
-		private bool m_Hidden;
-		private int m_Points;
-
-		public AchievementDescription(string id, string title, Texture2D image, string achievedDescription, string unachievedDescription, bool hidden, int points)
-		{
-			this.id = id;
-			m_Title = title;
-			m_Image = image;
-			m_AchievedDescription = achievedDescription;
-			m_UnachievedDescription = unachievedDescription;
-			m_Hidden = hidden;
-			m_Points = points;
-		}
-
-		public override string ToString()
-		{
-			return id + " - " + title + " - " + achievedDescription + " - " + unachievedDescription + " - " + points + " - " + hidden;
-		}
-
-		public void SetImage(Texture2D image) { m_Image = image; }
-
-		public string id { get; set; }
-		public string title { get { return m_Title; } }
-		public Texture2D image { get { return m_Image; } }
-		public string achievedDescription { get { return m_AchievedDescription; } }
-		public string unachievedDescription { get { return m_UnachievedDescription; } }
-		public bool hidden { get { return m_Hidden; } }
-		public int points { get { return m_Points; } }
+		public bool completed { get { return false; } }
+		public bool hidden { get { return false; } }
+		public DateTime lastReportedDate { get { return DateTime.MinValue; } }
 	}
 
 	public class Score : IScore
@@ -297,22 +200,14 @@ namespace UnityEngine.SocialPlatforms.Impl
 		private string m_UserID;
 		private int m_Rank;
 
-		public Score() : this("unkown", -1)
-		{
-		}
-
-		public Score(string leaderboardID, long value) : this(leaderboardID, value, "0", DateTime.Now, "", -1)
-		{
-		}
-
-		public Score(string leaderboardID, long value, string userID, DateTime date, string formattedValue, int rank)
+		public Score(string leaderboardID, long value)
 		{
 			this.leaderboardID = leaderboardID;
 			this.value = value;
-			m_UserID = userID;
-			m_Date = date;
-			m_FormattedValue = formattedValue;
-			m_Rank = rank;
+			m_UserID = "0";
+			m_Date = DateTime.Now;
+			m_FormattedValue = "";
+			m_Rank = -1;
 		}
 
 		public override string ToString()
@@ -324,11 +219,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 		{
 			Social.Active.ReportScore(value, leaderboardID, callback);
 		}
-
-		public void SetDate(DateTime date) { m_Date = date; }
-		public void SetFormattedValue(string value) { m_FormattedValue = value; }
-		public void SetUserID(string userID) { m_UserID = userID; }
-		public void SetRank(int rank) { m_Rank = rank; }
 
 		public string leaderboardID { get; set; }
 		public long value { get; set; }
@@ -375,11 +265,7 @@ namespace UnityEngine.SocialPlatforms.Impl
 
 		public bool loading { get { return Social.Active.GetLoading(this); } }
 
-		public void SetLocalUserScore(IScore score) { m_LocalUserScore = score; }
-		public void SetMaxRange(uint maxRange) { m_MaxRange = maxRange; }
 		public void SetScores(IScore[] scores) { m_Scores = scores; }
-		public void SetTitle(string title) { m_Title = title; }
-		public string[] GetUserFilter() { return m_UserIDs; }
 
 		public string id { get; set; }
 		public UserScope userScope { get; set; }
