@@ -137,16 +137,11 @@ public class Clovis : PathCreature
 
 	private void vHurtVamp()
 	{
-		LeVampHealth poHealth = LeVamp.poGetHealth();
-		if (!poHealth)
-		{
-			return;
-		}
 		SDamageInfo oDamageInfo = new SDamageInfo();
 		oDamageInfo.m_fDamage = m_Damage;
 		oDamageInfo.m_poAttackerObject = gameObject;
 		oDamageInfo.m_poAttackerComponent = this;
-		poHealth.bGetHurt(oDamageInfo);
+		LeVamp.poGetHealth().bGetHurt(oDamageInfo);
 	}
 	#endregion
 }

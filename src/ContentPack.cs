@@ -16,18 +16,13 @@ public class ContentPack
 	private const int c_nMultiPackCount = 5;
 
 	private string m_szName;
-	private UISprite m_Icon;
 
 	public ContentPack(string szName)
 	{
 		m_szName = szName;
 	}
 
-	public UISprite Icon
-	{
-		get { return m_Icon; }
-		set { m_Icon = value; }
-	}
+	public UISprite Icon { get; set; }
 
 	public override string ToString()
 	{

@@ -62,7 +62,6 @@ public class LeVamp : MonoBehaviour
 
 	private static LeVamp s_poSingleton = null;
 	private static bool s_bIntroComplete = false;
-	private static bool s_bDoesLivreFree = false;
 
 	private Transform m_Transform;
 	private LeVampHealth m_Health;
@@ -177,11 +176,7 @@ public class LeVamp : MonoBehaviour
 	/// <summary>
 	/// Set by the Livre Free charm: for m_LivreFreeTime the coins fly to him (Coin.m_ForceMagnet).
 	/// </summary>
-	public static bool DoesLivreFree
-	{
-		get { return s_bDoesLivreFree; }
-		set { s_bDoesLivreFree = value; }
-	}
+	public static bool DoesLivreFree { get; set; }
 
 	/// <summary>
 	/// The run is being left (its end, restart or quit) before the Gameplay scene is disabled: what the run set outside

@@ -80,7 +80,7 @@ public class LeVampHealth : MonoBehaviour
 	/// </summary>
 	public bool bGetHurt(SDamageInfo poDamageInfo)
 	{
-		if (!bAlive() || poDamageInfo == null)
+		if (!bAlive())
 		{
 			return false;
 		}

@@ -230,7 +230,7 @@ public class StoreListItem : MonoBehaviour
 
 	private static void vShow(GameObject poObject, bool bShow)
 	{
-		if (poObject && poObject.activeSelf != bShow)
+		if (poObject)
 		{
 			poObject.SetActive(bShow);
 		}

@@ -14,8 +14,6 @@ public class TutorialManager : MonoBehaviour
 		public ETutorialObject m_Object;
 		// Shown as a child of the object while the tutorial runs (a copy is made); may be null.
 		public GameObject m_Prompt;
-		// Starts once the object is at most this far ahead of the player; 0 or less starts at once.
-		public float m_StartDistanceX;
 		// Holds the game still (time scale 0) until the tutorial ends.
 		public bool m_PauseGame;
 		// Ended by any tap, for tutorials that no action of the object ends.
@@ -103,20 +101,6 @@ public class TutorialManager : MonoBehaviour
 		{
 			vSetComplete(eTutorial);
 			return;
-		}
-
-		if (poTutorial.m_StartDistanceX > 0.0f)
-		{
-			Transform poPlayer = LeVamp.poGetTransform();
-			if (!poPlayer)
-			{
-				return;
-			}
-			float fAhead = poObject.position.x - poPlayer.position.x;
-			if (fAhead < 0.0f || fAhead > poTutorial.m_StartDistanceX)
-			{
-				return;
-			}
 		}
 
 		s_poRunning = poTutorial;
