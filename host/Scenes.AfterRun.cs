@@ -82,22 +82,10 @@ public static partial class Scenes
 		poAAR.m_SoundAARStart = new AudioClip("AARStart", 1.0f);
 		poAAR.m_possibleGroundedText = new string[] { "AAR_Grounded_01", "AAR_Grounded_02", "AAR_Grounded_03" };
 
-		UIFont poFont = s_poFont;
 		Score poScore = poAdd<Score>("Score", poScreen);
-		poScore.m_Label = poAddLabel("Label", poScore.gameObject, "0", poFont);
+		poScore.m_Label = poLabel("Label", poScore.gameObject, "0");
 		vAddCoinCount(poScreen);
-		poAAR.m_underScoreLabel = poAddLabel("UnderScoreLabel", poScreen, string.Empty, poFont).gameObject.AddComponent<UILocalize>();
-		AARStats poStats = poAdd<AARStats>("Stats", poScreen);
-		poStats.m_Stats = new EStat[] { EStat.DistanceTravelled, EStat.Score, EStat.LeWurstKilled, EStat.TreeCut, EStat.LeGourdeATroisSmashed };
-		poStats.m_Labels = new UILabel[poStats.m_Stats.Length];
-		for (int i = 0; i < poStats.m_Stats.Length; i++)
-		{
-			poStats.m_Labels[i] = poAddLabel(poStats.m_Stats[i].ToString(), poStats.gameObject, string.Empty, poFont);
-		}
-		poStats.m_RankLabel = poAddLabel("Rank", poStats.gameObject, string.Empty, poFont);
-		poStats.m_RankProgressLabel = poAddLabel("RankProgress", poStats.gameObject, string.Empty, poFont);
-		poStats.m_RankUp = poAddLabel("RankUp", poStats.gameObject, "AAR_RankUp", poFont).gameObject;
-		poStats.m_RankUp.AddComponent<UILocalize>();
+		poAAR.m_underScoreLabel = poLabel("UnderScoreLabel", poScreen, string.Empty).gameObject.AddComponent<UILocalize>();
 
 		GameObject poMissions = poChild("MissionList", poScreen);
 		poAAR.m_animMissionList = poAddSlideIn(poMissions, "AARMissionListIn");
@@ -105,12 +93,7 @@ public static partial class Scenes
 		poMissionMenu.m_Items = new MissionListItem[3];
 		for (int i = 0; i < poMissionMenu.m_Items.Length; i++)
 		{
-			MissionListItem poItem = poAdd<MissionListItem>("Mission" + i, poMissions);
-			poItem.m_Icon = poSprite("Icon", poItem.gameObject, string.Empty);
-			poItem.m_PointValueLabel = poAddLabel("Points", poItem.gameObject, string.Empty, poFont);
-			poItem.m_TextLabel = poAddLabel("Text", poItem.gameObject, string.Empty, poFont);
-			poItem.m_CompleteMark = poSprite("CompleteMark", poItem.gameObject, "MissionComplete").gameObject;
-			poMissionMenu.m_Items[i] = poItem;
+			poMissionMenu.m_Items[i] = poHudMissionItem("Mission" + i, poMissions);
 		}
 		AnimationEventList poEvents = poScreen.AddComponent<AnimationEventList>();
 		poEvents.m_AnimationComponentPath = "MissionList";
@@ -132,7 +115,7 @@ public static partial class Scenes
 		poTable.columns = 3;
 		poTable.padding = new Vector2(4.0f, 2.0f);
 		GameObject poEntry = new GameObject("Entry");
-		poAddLabel("Label", poEntry, string.Empty, poFont);
+		poLabel("Label", poEntry, string.Empty);
 		Engine.vMakePrefab(poEntry);
 		poLeaderboard.m_EntryPrefab = poEntry;
 
@@ -144,16 +127,8 @@ public static partial class Scenes
 		poButton("MainMenuButton", poScreen, poScreen, "PrepareToReturnToMainMenu");
 		poButton("ShareButton", poScreen, poScreen, "OnFBActivate");
 
-		vAddStoreTutorial(poFont);
+		vAddStoreTutorial();
 		poAARRoot.SetActive(true);
-	}
-
-	private static UILabel poAddLabel(string szName, GameObject poParent, string szText, UIFont poFont)
-	{
-		UILabel poNew = poLabel(szName, poParent, szText);
-		poNew.font = poFont;
-		poNew.MakePixelPerfect();
-		return poNew;
 	}
 
 	private static Animation poAddSlideIn(GameObject poObject, string szClip)
@@ -165,7 +140,7 @@ public static partial class Scenes
 	}
 
 	// The store tutorial (a prompt pointing at the crypt, ended by a tap), given to TutorialManager unless it has one.
-	private static void vAddStoreTutorial(UIFont poFont)
+	private static void vAddStoreTutorial()
 	{
 		Object[] apoManagers = Object.FindObjectsOfType(typeof(TutorialManager));
 		if (apoManagers.Length == 0)
@@ -181,7 +156,7 @@ public static partial class Scenes
 			}
 		}
 		GameObject poPrompt = new GameObject("StoreTutorialPrompt");
-		poAddLabel("Label", poPrompt, "AAR_StoreTutorial", poFont).gameObject.AddComponent<UILocalize>();
+		poLabel("Label", poPrompt, "AAR_StoreTutorial", "AAR_StoreTutorial");
 		Engine.vMakePrefab(poPrompt);
 		TutorialManager.Tutorial poTutorial = new TutorialManager.Tutorial();
 		poTutorial.m_Object = ETutorialObject.Store;

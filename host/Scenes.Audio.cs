@@ -1,5 +1,5 @@
-// The sound: AudioManager's clips and pooled coin voices (Startup), the sound and music settings kept across restarts,
-// and the AAR screen's coin count with its ticking loop. Every clip is a placeholder with a name and a length.
+// The sound: AudioManager's clips and pooled coin voices (Startup), and the AAR screen's coin count with its ticking
+// loop. Every clip is a placeholder with a name and a length.
 using UnityEngine;
 
 public static partial class Scenes
@@ -39,7 +39,6 @@ public static partial class Scenes
 		poManager.m_CoinNormal = new AudioHelper.AudioClipContainer[] { poSoundSet("CoinNormal", 3, 0.4f, 1) };
 		poManager.m_CoinMultiplied = new AudioHelper.AudioClipContainer[] { poSoundSet("CoinMultiplied", 3, 0.4f, 2) };
 		poManager.m_CoinBump = new AudioHelper.AudioClipContainer[] { poSoundSet("CoinBump", 2, 0.3f, 1) };
-		poManager.gameObject.AddComponent<SoundSettings>();
 	}
 
 	/// <summary>
@@ -66,8 +65,6 @@ public static partial class Scenes
 	{
 		AARCoinCount poCount = poAdd<AARCoinCount>("CoinCount", poScreen);
 		poCount.m_Label = poLabel("Label", poCount.gameObject, "0");
-		poCount.m_Label.font = s_poFont;
-		poCount.m_Label.MakePixelPerfect();
 		poCount.m_SoundCount = new AudioClip("CoinCountTick", 0.25f);
 	}
 }

@@ -139,7 +139,7 @@ public static partial class Scenes
 		GameObject poRootObject = poRoot("IntroCinema");
 		IntroCinema poIntro = poAdd<IntroCinema>("IntroCinema", poRootObject);
 		poIntro.m_Duration = c_fIntroLength;
-		poLabel("Caption", poIntro.gameObject, "Intro cinema (tap to skip)").font = s_poFont;
+		poLabel("Caption", poIntro.gameObject, "Intro cinema (tap to skip)");
 		poRootObject.SetActive(true);
 	}
 
@@ -148,15 +148,11 @@ public static partial class Scenes
 	{
 		GameObject poRootObject = poRoot("Frontend");
 		MainMenuScreen poMenu = poAdd<MainMenuScreen>("MainMenuScreen", poRootObject);
-		poLabel("Title", poMenu.gameObject, "Main menu").font = s_poFont;
+		poLabel("Title", poMenu.gameObject, "Main menu");
 		poMenu.m_StartButton = poButton("StartButton", poMenu.gameObject, poMenu.gameObject, "StartButtonPressed");
 		poMenu.m_showSubMenusButton = poButton("LeCryptButton", poMenu.gameObject, poMenu.gameObject, "LeCryptButtonPressed");
 		poMenu.m_StartButton.transform.Find("Label").GetComponent<UILabel>().text = "Start";
 		poMenu.m_showSubMenusButton.transform.Find("Label").GetComponent<UILabel>().text = "Le Crypt";
-		foreach (UILabel poText in poMenu.GetComponentsInChildren<UILabel>(true))
-		{
-			poText.font = s_poFont;
-		}
 		poRootObject.SetActive(true);
 	}
 }

@@ -90,7 +90,7 @@ public static partial class Scenes
 		poSign.m_RaycastLayerMask = nGroundMask;
 		poSign.m_SoundGlint = poRunSounds("SignGlint");
 		poChild("Board", poSign.gameObject).AddComponent<MeshRenderer>();
-		poLabel("Label", poSign.gameObject, string.Empty).font = s_poFont;
+		poLabel("Label", poSign.gameObject, string.Empty);
 
 		// The mob, as far behind him as his health keeps it (one distance per health point, 0 when it is gone).
 		vBuildMob(poAnchor, poVamp.GetComponent<LeVampHealth>(), poSession);
@@ -249,7 +249,7 @@ public static partial class Scenes
 
 	private static GameObject poRunSegment(string szName, float fWidth, float fGroundStart, float fGroundEnd)
 	{
-		GameObject poSegment = poRunPrefab(szName);
+		GameObject poSegment = poPrefab(szName);
 		poSegment.AddComponent<HVSEnvironment>().m_Width = fWidth;
 		vRunGround(poSegment, fGroundStart, fGroundEnd, 0.0f);
 		return poSegment;
@@ -258,16 +258,6 @@ public static partial class Scenes
 	private static void vRunGround(GameObject poSegment, float fStart, float fEnd, float fTop)
 	{
 		poRunBox("Ground", poSegment, new Vector3((fStart + fEnd) * 0.5f, fTop - 0.5f, 0.0f), new Vector3(fEnd - fStart, 1.0f, 30.0f), c_nGroundLayer, false);
-	}
-
-	/// <summary>
-	/// A prefab: out of the scene from the start, so its components wake only in its copies.
-	/// </summary>
-	private static GameObject poRunPrefab(string szName)
-	{
-		GameObject poPrefab = new GameObject(szName);
-		Engine.vMakePrefab(poPrefab);
-		return poPrefab;
 	}
 
 	private static GameObject poRunBox(string szName, GameObject poParent, Vector3 vecPosition, Vector3 vecSize, int nLayer, bool bTrigger)
@@ -290,29 +280,6 @@ public static partial class Scenes
 		poZone.AddComponent<Rigidbody>();
 		poZone.AddComponent<TriggerDirect>();
 		return poZone.AddComponent<T>();
-	}
-
-	/// <summary>
-	/// A pooled prefab listed with its pool size; with a model, a trigger on the spawned layer and a copy of that model.
-	/// Its Recycled records the prefab's pose, also in a copy made when the pool runs dry (or before it is filled).
-	/// </summary>
-	private static GameObject poRunSpawnable(string szName, string szModel, List<Recycler.SpawnData> listSpawnData, int nCount)
-	{
-		GameObject poPrefab = poRunPrefab(szName);
-		poPrefab.AddComponent<Recycled>();
-		if (szModel != null)
-		{
-			poPrefab.layer = c_nSpawnedLayer;
-			SphereCollider poSphere = poPrefab.AddComponent<SphereCollider>();
-			poSphere.isTrigger = true;
-			poPrefab.AddComponent<Model>().m_ModelInHierarchy = "/Root_Models/" + szModel;
-			poPrefab.AddComponent<SpawnedRecently>();
-		}
-		Recycler.SpawnData poData = new Recycler.SpawnData();
-		poData.m_Prefab = poPrefab;
-		poData.m_Count = nCount;
-		listSpawnData.Add(poData);
-		return poPrefab;
 	}
 
 	private static GameObject poRunSpawner(string szName, GameObject poAnchor, GameObject poParentTo, float fEasy, float fHard)

@@ -62,7 +62,7 @@ public static partial class Scenes
 		poSlide.duration = 0.4f;
 		poSlide.transform.localPosition = poSlide.from;
 		poPopup.m_missionDetails = poHudMissionItem("Details", poSlide.gameObject);
-		poHudLabel("Title", poPopup.m_missionDetails.gameObject, "MissionComplete");
+		poLabel("Title", poPopup.m_missionDetails.gameObject, string.Empty, "MissionComplete");
 		poManager.m_missionCompletePopup = poPopup;
 	}
 
@@ -81,11 +81,7 @@ public static partial class Scenes
 		GameObject poHudObject = poHud.gameObject;
 		poHudAudio(poHudObject, "Jitterbean", true);
 		Score poScore = poAdd<Score>("Score", poHudObject);
-		poScore.m_Label = poHudLabel("Label", poScore.gameObject, null);
-		StoreCoinsLabel poCoins = poAdd<StoreCoinsLabel>("Coins", poHudObject);
-		poCoins.m_Label = poHudLabel("Label", poCoins.gameObject, null);
-		HudDistanceLabel poDistance = poAdd<HudDistanceLabel>("Distance", poHudObject);
-		poDistance.m_Label = poHudLabel("Label", poDistance.gameObject, null);
+		poScore.m_Label = poLabel("Label", poScore.gameObject, string.Empty);
 
 		// The pause button: its checkbox tells the HUD on each click (and once at its start, which the HUD ignores).
 		poHud.m_pauseButton = poChild("PauseButton", poHudObject);
@@ -94,7 +90,7 @@ public static partial class Scenes
 		poPauseToggle.eventReceiver = poHudObject;
 		poPauseToggle.functionName = "PauseGame";
 		poHud.m_pauseButton.AddComponent<PauseButton>();
-		poHudLabel("Label", poHud.m_pauseButton, "HUD_Pause");
+		poLabel("Label", poHud.m_pauseButton, string.Empty, "HUD_Pause");
 
 		// The Jitterbeans: shown (slid in) in a random slot for a while, tapped for the power-up, slid out and hidden.
 		poHud.m_jitterbeanButtons = new UIButton[3];
@@ -180,12 +176,12 @@ public static partial class Scenes
 		PauseMenu poMenu = poAdd<PauseMenu>("PauseMenu", poParent);
 		GameObject poMenuObject = poMenu.gameObject;
 		poMenu.m_HUD = poHud;
-		poHudLabel("Title", poMenuObject, "Pause_Title");
-		poMenu.ResumeButton = poHudButton("PauseResume", poMenuObject, "UnPauseGame", "Pause_Resume");
-		poHudButton("PauseRestart", poMenuObject, "RestartLevel", "Pause_Restart");
-		poHudButton("PauseQuit", poMenuObject, "PrepareToReturnToMainMenu", "Pause_Quit");
-		poMenu.m_SoundCheckbox = poAdd<UICheckbox>("Checkbox", poHudButton("PauseSound", poMenuObject, "ToggleSoundEnabled", "Pause_Sound"));
-		poMenu.m_MusicCheckbox = poAdd<UICheckbox>("Checkbox", poHudButton("PauseMusic", poMenuObject, "ToggleMusicEnabled", "Pause_Music"));
+		poLabel("Title", poMenuObject, string.Empty, "Pause_Title");
+		poMenu.ResumeButton = poButton("PauseResume", poMenuObject, poMenuObject, "UnPauseGame", "Pause_Resume").gameObject;
+		poButton("PauseRestart", poMenuObject, poMenuObject, "RestartLevel", "Pause_Restart");
+		poButton("PauseQuit", poMenuObject, poMenuObject, "PrepareToReturnToMainMenu", "Pause_Quit");
+		poMenu.m_SoundCheckbox = poAdd<UICheckbox>("Checkbox", poButton("PauseSound", poMenuObject, poMenuObject, "ToggleSoundEnabled", "Pause_Sound").gameObject);
+		poMenu.m_MusicCheckbox = poAdd<UICheckbox>("Checkbox", poButton("PauseMusic", poMenuObject, poMenuObject, "ToggleMusicEnabled", "Pause_Music").gameObject);
 		poMenu.m_SoundCheckbox.functionName = poMenu.m_MusicCheckbox.functionName = string.Empty;
 
 		MissionMenuManager poMissions = poAdd<MissionMenuManager>("Missions", poMenuObject);
@@ -203,33 +199,10 @@ public static partial class Scenes
 	{
 		MissionListItem poItem = poAdd<MissionListItem>(szName, poParent);
 		poItem.m_Icon = poSprite("Icon", poItem.gameObject, string.Empty);
-		poItem.m_PointValueLabel = poHudLabel("Points", poItem.gameObject, null);
-		poItem.m_TextLabel = poHudLabel("Text", poItem.gameObject, null);
+		poItem.m_PointValueLabel = poLabel("Points", poItem.gameObject, string.Empty);
+		poItem.m_TextLabel = poLabel("Text", poItem.gameObject, string.Empty);
 		poItem.m_CompleteMark = poSprite("CompleteMark", poItem.gameObject, "MissionComplete").gameObject;
 		return poItem;
-	}
-
-	// A label in the game's font, showing the localised key (none: the text its owner gives).
-	private static UILabel poHudLabel(string szName, GameObject poParent, string szKey)
-	{
-		UILabel poNew = poLabel(szName, poParent, string.Empty);
-		poNew.font = s_poFont;
-		poNew.MakePixelPerfect();
-		if (szKey != null)
-		{
-			poNew.gameObject.AddComponent<UILocalize>().key = szKey;
-		}
-		return poNew;
-	}
-
-	private static GameObject poHudButton(string szName, GameObject poMenuObject, string szFunction, string szKey)
-	{
-		GameObject poNew = poButton(szName, poMenuObject, poMenuObject, szFunction).gameObject;
-		UILabel poText = poNew.GetComponentInChildren<UILabel>(true);
-		poText.font = s_poFont;
-		poText.MakePixelPerfect();
-		poText.gameObject.AddComponent<UILocalize>().key = szKey;
-		return poNew;
 	}
 
 	private static AudioSource poHudAudio(GameObject poObject, string szClip, bool bLoop)

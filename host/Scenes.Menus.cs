@@ -17,17 +17,15 @@ public static partial class Scenes
 		GameObject poCryptObject = poCrypt.gameObject;
 		poCrypt.m_useClippedGeneralStore = true;
 		poCrypt.m_leCryptMenuInvoked = new AudioClip("LeCryptMenuInvoked", 1.0f);
-		poMenuLabel("Title", poCryptObject, "Crypt_Title").gameObject.AddComponent<UILocalize>();
+		poLabel("Title", poCryptObject, "Crypt_Title", "Crypt_Title");
 		foreach (string szButton in s_aszCryptButtons)
 		{
-			poMenuButton(szButton + "Button", poCryptObject, poCryptObject, szButton + "ButtonPressed", "Crypt_" + szButton);
+			poButton(szButton + "Button", poCryptObject, poCryptObject, szButton + "ButtonPressed", "Crypt_" + szButton);
 		}
-		poCrypt.m_NewClothesLabel = poMenuLabel("New", poCryptObject.transform.FindChild("ClothingButton").gameObject, "Crypt_New");
-		poCrypt.m_NewCharmsLabel = poMenuLabel("New", poCryptObject.transform.FindChild("CharmsButton").gameObject, "Crypt_New");
-		poCrypt.m_NewClothesLabel.gameObject.AddComponent<UILocalize>();
-		poCrypt.m_NewCharmsLabel.gameObject.AddComponent<UILocalize>();
+		poCrypt.m_NewClothesLabel = poLabel("New", poCryptObject.transform.FindChild("ClothingButton").gameObject, "Crypt_New", "Crypt_New");
+		poCrypt.m_NewCharmsLabel = poLabel("New", poCryptObject.transform.FindChild("CharmsButton").gameObject, "Crypt_New", "Crypt_New");
 		// The exit closes the crypt; its tween (target filled in by the crypt) shows the main menu's crypt button again.
-		poCrypt.m_exitButton = poMenuButton("ExitButton", poCryptObject, poCryptObject, "DisableLeCrypt", "Crypt_Exit");
+		poCrypt.m_exitButton = poButton("ExitButton", poCryptObject, poCryptObject, "DisableLeCrypt", "Crypt_Exit").gameObject;
 		UIButtonTween poShow = poCrypt.m_exitButton.AddComponent<UIButtonTween>();
 		poShow.ifDisabledOnPlay = AnimationOrTween.EnableCondition.EnableThenPlay;
 		poRootObject.SetActive(true);
@@ -37,7 +35,7 @@ public static partial class Scenes
 	private static void vBuildAchievementsMenu()
 	{
 		GameObject poRootObject = poRoot("AchievementsMenu");
-		poMenuButton("ExitButton", poRootObject, poAchievementMenu(poRootObject).gameObject, "ExitButtonPressed", "Menu_Exit");
+		poButton("ExitButton", poRootObject, poAchievementMenu(poRootObject).gameObject, "ExitButtonPressed", "Menu_Exit");
 		poRootObject.SetActive(true);
 	}
 
@@ -45,7 +43,7 @@ public static partial class Scenes
 	private static void vBuildLeaderboardMenu()
 	{
 		GameObject poRootObject = poRoot("LeaderboardMenu");
-		poMenuButton("ExitButton", poRootObject, poLeaderboardMenu(poRootObject).gameObject, "ExitButtonPressed", "Menu_Exit");
+		poButton("ExitButton", poRootObject, poLeaderboardMenu(poRootObject).gameObject, "ExitButtonPressed", "Menu_Exit");
 		poRootObject.SetActive(true);
 	}
 
@@ -60,7 +58,7 @@ public static partial class Scenes
 		poPanel.clipSoftness = new Vector2(10f, 10f);
 		poAchievementMenu(poPanel.gameObject).transform.localPosition = new Vector3(-300f, 0f, 0f);
 		poLeaderboardMenu(poPanel.gameObject).transform.localPosition = new Vector3(300f, 0f, 0f);
-		GameObject poExit = poMenuButton("ExitButton", poRootObject, poPanel.transform.FindChild("AchievementMenu").gameObject, "ExitButtonPressed", "Menu_Exit");
+		GameObject poExit = poButton("ExitButton", poRootObject, poPanel.transform.FindChild("AchievementMenu").gameObject, "ExitButtonPressed", "Menu_Exit").gameObject;
 		UIButtonActivate poClose = poExit.AddComponent<UIButtonActivate>();
 		poClose.target = poRootObject;
 		poClose.state = false;
@@ -83,8 +81,8 @@ public static partial class Scenes
 		poCredits.m_table.padding = new Vector2(0f, 4f);
 		poCredits.m_anim = poCredits.m_table.gameObject.AddComponent<Animation>();
 		poCredits.m_creditsAnimationDuration = 40.0f;
-		poCredits.m_headingLabelPrefab = poMenuLabel("HeadingLabel", poCreditsObject, string.Empty);
-		poCredits.m_normalLabelPrefab = poMenuLabel("NormalLabel", poCreditsObject, string.Empty);
+		poCredits.m_headingLabelPrefab = poLabel("HeadingLabel", poCreditsObject, string.Empty);
+		poCredits.m_normalLabelPrefab = poLabel("NormalLabel", poCreditsObject, string.Empty);
 		string[] aszLanguages = { "English", "French" };
 		poCredits.m_creditsFiles = new TextAsset[aszLanguages.Length];
 		for (int i = 0; i < aszLanguages.Length; i++)
@@ -97,7 +95,7 @@ public static partial class Scenes
 		poSlide.duration = 0.5f;
 		poSlide.eventReceiver = poCreditsObject;
 		poSlide.callWhenFinished = "ResetCreditsAnimation";
-		poMenuLabel("BuildNumber", poRootObject, string.Empty).gameObject.AddComponent<ShowBuildNumber>();
+		poLabel("BuildNumber", poRootObject, string.Empty).gameObject.AddComponent<ShowBuildNumber>();
 		poRootObject.SetActive(true);
 	}
 
@@ -105,7 +103,7 @@ public static partial class Scenes
 	private static AchievementMenu poAchievementMenu(GameObject poParent)
 	{
 		AchievementMenu poMenu = poAdd<AchievementMenu>("AchievementMenu", poParent);
-		poMenu.m_titleLabel = poMenuLabel("Title", poMenu.gameObject, string.Empty);
+		poMenu.m_titleLabel = poLabel("Title", poMenu.gameObject, string.Empty);
 		poMenu.m_itemTable = poAdd<UITable>("Table", poMenu.gameObject);
 		poMenu.m_itemTable.columns = 1;
 		poMenu.m_itemTable.padding = new Vector2(4f, 4f);
@@ -116,11 +114,9 @@ public static partial class Scenes
 			poItem.m_menu = poMenu;
 			poItem.m_icon = poSprite("Icon", poItem.gameObject, "Achievement" + eAchievement);
 			poItem.m_icon.atlas = s_poAtlas;
-			poItem.m_name = poMenuLabel("Name", poItem.gameObject, eAchievement.ToString());
-			poItem.m_description = poMenuLabel("Description", poItem.gameObject, eAchievement + "_pre_earned");
-			poItem.m_progress = poMenuLabel("Progress", poItem.gameObject, string.Empty);
-			poItem.m_name.gameObject.AddComponent<UILocalize>();
-			poItem.m_description.gameObject.AddComponent<UILocalize>();
+			poItem.m_name = poLabel("Name", poItem.gameObject, eAchievement.ToString(), eAchievement.ToString());
+			poItem.m_description = poLabel("Description", poItem.gameObject, eAchievement + "_pre_earned", eAchievement + "_pre_earned");
+			poItem.m_progress = poLabel("Progress", poItem.gameObject, string.Empty);
 		}
 		return poMenu;
 	}
@@ -129,17 +125,17 @@ public static partial class Scenes
 	private static LeaderboardMenu poLeaderboardMenu(GameObject poParent)
 	{
 		LeaderboardMenu poMenu = poAdd<LeaderboardMenu>("LeaderboardMenu", poParent);
-		poMenu.m_titleLabel = poMenuLabel("Title", poMenu.gameObject, string.Empty);
+		poMenu.m_titleLabel = poLabel("Title", poMenu.gameObject, string.Empty);
 		poMenu.m_itemTable = poAdd<UITable>("Table", poMenu.gameObject);
 		poMenu.m_itemTable.columns = 1;
 		poMenu.m_itemTable.sorted = true;
 		poMenu.m_itemTable.padding = new Vector2(4f, 2f);
 		LeaderboardListItem poRow = poAdd<LeaderboardListItem>("Row", poMenu.gameObject);
 		poRow.m_menu = poMenu;
-		poRow.m_rank = poMenuLabel("Rank", poRow.gameObject, string.Empty);
-		poRow.m_name = poMenuLabel("Name", poRow.gameObject, string.Empty);
-		poRow.m_date = poMenuLabel("Date", poRow.gameObject, string.Empty);
-		poRow.m_score = poMenuLabel("Score", poRow.gameObject, string.Empty);
+		poRow.m_rank = poLabel("Rank", poRow.gameObject, string.Empty);
+		poRow.m_name = poLabel("Name", poRow.gameObject, string.Empty);
+		poRow.m_date = poLabel("Date", poRow.gameObject, string.Empty);
+		poRow.m_score = poLabel("Score", poRow.gameObject, string.Empty);
 		float fX = 0f;
 		foreach (UILabel poColumn in new UILabel[] { poRow.m_rank, poRow.m_name, poRow.m_date, poRow.m_score })
 		{
@@ -149,24 +145,5 @@ public static partial class Scenes
 		poRow.gameObject.SetActive(false);
 		poMenu.m_goTemplate = poRow.gameObject;
 		return poMenu;
-	}
-
-	private static UILabel poMenuLabel(string szName, GameObject poParent, string szText)
-	{
-		UILabel poNew = poLabel(szName, poParent, szText);
-		poNew.font = s_poFont;
-		poNew.MakePixelPerfect();
-		return poNew;
-	}
-
-	// A button whose label shows the localised key.
-	private static GameObject poMenuButton(string szName, GameObject poParent, GameObject poTarget, string szFunction, string szKey)
-	{
-		GameObject poNew = poButton(szName, poParent, poTarget, szFunction).gameObject;
-		UILabel poText = poNew.transform.FindChild("Label").GetComponent<UILabel>();
-		poText.font = s_poFont;
-		poText.MakePixelPerfect();
-		poText.gameObject.AddComponent<UILocalize>().key = szKey;
-		return poNew;
 	}
 }

@@ -30,8 +30,8 @@ public static partial class Scenes
 		poCoins.gameObject.AddComponent<StoreCoinsLabel>().m_Label = poCoins.transform.Find("Label").GetComponent<UILabel>();
 		poStore.m_CoinsButton = poCoins.gameObject;
 		// Restore, left out of m_restorePurchasesButton (which the list hides), is cached by the store when clicked.
-		poStoreButton("Restore", poStoreObject, poStoreObject, "RestoreButtonClicked", "StoreRestore");
-		poStore.ExitButton = poStoreButton("Exit", poStoreObject, poStoreObject, "ExitButtonPressed", "StoreExit");
+		poButton("Restore", poStoreObject, poStoreObject, "RestoreButtonClicked", "StoreRestore");
+		poStore.ExitButton = poButton("Exit", poStoreObject, poStoreObject, "ExitButtonPressed", "StoreExit").gameObject;
 
 		UIPanel poPanel = poAdd<UIPanel>("Panel", poStoreObject);
 		if (bClip)
@@ -79,29 +79,20 @@ public static partial class Scenes
 		poMessage.functionName = "OnItemClicked";
 		poStoreSprite("Background", poRowObject, "StoreRow", 1f).transform.localScale = new Vector3(600f, 110f, 1f);
 		poRow.m_IconSprite = poStoreSprite("Icon", poRowObject, string.Empty, 64f);
-		poRow.m_NameLabel = poStoreLabel("Name", poRowObject, string.Empty, 0f, 30f);
-		poRow.m_PriceLabel = poStoreLabel("Price", poRowObject, string.Empty, 200f, 30f);
-		poRow.m_CountLabel = poStoreLabel("Count", poRowObject, string.Empty, -250f, -30f);
+		poRow.m_NameLabel = poLabel("Name", poRowObject, string.Empty);
+		poRow.m_PriceLabel = poLabel("Price", poRowObject, string.Empty);
+		poRow.m_CountLabel = poLabel("Count", poRowObject, string.Empty);
 		poRow.m_ActivatedDetails = poChild("Details", poRowObject);
-		poRow.m_DescriptionLabel = poStoreLabel("Description", poRow.m_ActivatedDetails, string.Empty, 0f, -10f);
-		poRow.m_PurchaseButton = poStoreButton("Buy", poRowObject, poRowObject, "PurchaseButtonClicked", "StoreBuy");
-		poRow.m_EquipButton = poStoreButton("Equip", poRowObject, poRowObject, "EquipButtonClicked", "StoreEquip");
-		poRow.m_LockedMark = poStoreMark("Locked", poRowObject, "StoreLocked");
-		poRow.m_PurchasedMark = poStoreMark("Purchased", poRowObject, "StorePurchased");
-		poRow.m_MaxedMark = poStoreMark("Maxed", poRowObject, "StoreMaxed");
-		poRow.m_WarningMark = poStoreMark("Warning", poRowObject, "StoreWarning");
-		poRow.m_EquippedMark = poStoreMark("Equipped", poRowObject, "StoreEquipped");
+		poRow.m_DescriptionLabel = poLabel("Description", poRow.m_ActivatedDetails, string.Empty);
+		poRow.m_PurchaseButton = poButton("Buy", poRowObject, poRowObject, "PurchaseButtonClicked", "StoreBuy").gameObject;
+		poRow.m_EquipButton = poButton("Equip", poRowObject, poRowObject, "EquipButtonClicked", "StoreEquip").gameObject;
+		poRow.m_LockedMark = poLabel("Locked", poRowObject, "StoreLocked", "StoreLocked").gameObject;
+		poRow.m_PurchasedMark = poLabel("Purchased", poRowObject, "StorePurchased", "StorePurchased").gameObject;
+		poRow.m_MaxedMark = poLabel("Maxed", poRowObject, "StoreMaxed", "StoreMaxed").gameObject;
+		poRow.m_WarningMark = poLabel("Warning", poRowObject, "StoreWarning", "StoreWarning").gameObject;
+		poRow.m_EquippedMark = poLabel("Equipped", poRowObject, "StoreEquipped", "StoreEquipped").gameObject;
 		poRowObject.SetActive(false);
 		return poRow;
-	}
-
-	private static UILabel poStoreLabel(string szName, GameObject poParent, string szText, float fX, float fY)
-	{
-		UILabel poLabel = Scenes.poLabel(szName, poParent, szText);
-		poLabel.font = s_poFont;
-		poLabel.transform.localPosition = new Vector3(fX, fY, 0f);
-		poLabel.transform.localScale = new Vector3(24f, 24f, 1f);
-		return poLabel;
 	}
 
 	private static UISprite poStoreSprite(string szName, GameObject poParent, string szSprite, float fSize)
@@ -110,25 +101,6 @@ public static partial class Scenes
 		poSprite.atlas = s_poAtlas;
 		poSprite.transform.localScale = new Vector3(fSize, fSize, 1f);
 		return poSprite;
-	}
-
-	// A mark: a label localised by its key.
-	private static GameObject poStoreMark(string szName, GameObject poParent, string szKey)
-	{
-		UILabel poLabel = poStoreLabel(szName, poParent, szKey, 200f, -30f);
-		poLabel.gameObject.AddComponent<UILocalize>().key = szKey;
-		return poLabel.gameObject;
-	}
-
-	private static GameObject poStoreButton(string szName, GameObject poParent, GameObject poTarget, string szFunction, string szKey)
-	{
-		UIButton poButton = Scenes.poButton(szName, poParent, poTarget, szFunction);
-		UILabel poLabel = poButton.transform.Find("Label").GetComponent<UILabel>();
-		poLabel.font = s_poFont;
-		poLabel.transform.localScale = new Vector3(24f, 24f, 1f);
-		poLabel.text = szKey;
-		poLabel.gameObject.AddComponent<UILocalize>().key = szKey;
-		return poButton.gameObject;
 	}
 
 	private static UISprite[] apoIcons(GameObject poParent, string szPrefix, string[] aszNames, int nCount)

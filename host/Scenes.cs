@@ -77,10 +77,19 @@ public static partial class Scenes
 		return poChild(szName, poParent).AddComponent<T>();
 	}
 
-	public static UILabel poLabel(string szName, GameObject poParent, string szText)
+	/// <summary>
+	/// A label in the game's font; with a key, localised by it.
+	/// </summary>
+	public static UILabel poLabel(string szName, GameObject poParent, string szText, string szKey = null)
 	{
 		UILabel poLabel = poAdd<UILabel>(szName, poParent);
 		poLabel.text = szText;
+		poLabel.font = s_poFont;
+		poLabel.MakePixelPerfect();
+		if (szKey != null)
+		{
+			poLabel.gameObject.AddComponent<UILocalize>().key = szKey;
+		}
 		return poLabel;
 	}
 
@@ -92,17 +101,52 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// An NGUI button: a collider to be tapped, a UIButton, and a UIButtonMessage sending szFunction to poTarget.
+	/// An NGUI button: a collider to be tapped, a UIButton, and a UIButtonMessage sending szFunction to poTarget; its
+	/// label shows the localised key, or else its name.
 	/// </summary>
-	public static UIButton poButton(string szName, GameObject poParent, GameObject poTarget, string szFunction)
+	public static UIButton poButton(string szName, GameObject poParent, GameObject poTarget, string szFunction, string szKey = null)
 	{
 		GameObject poObject = poChild(szName, poParent);
 		poObject.AddComponent<BoxCollider>();
 		UIButtonMessage poMessage = poObject.AddComponent<UIButtonMessage>();
 		poMessage.target = poTarget;
 		poMessage.functionName = szFunction;
-		poLabel("Label", poObject, szName);
+		poLabel("Label", poObject, szKey ?? szName, szKey);
 		return poObject.AddComponent<UIButton>();
+	}
+
+	/// <summary>
+	/// A prefab: out of the scene from the start, so its components wake only in its copies.
+	/// </summary>
+	public static GameObject poPrefab(string szName)
+	{
+		GameObject poObject = new GameObject(szName);
+		Engine.vMakePrefab(poObject);
+		return poObject;
+	}
+
+	/// <summary>
+	/// A pooled prefab on its layer, listed with its pool size; with a model, a trigger on the spawned layer and a copy
+	/// of that model. Its Recycled records the prefab's pose, also in a copy made when the pool runs dry (or before it is filled).
+	/// </summary>
+	public static GameObject poRunSpawnable(string szName, string szModel, List<Recycler.SpawnData> listSpawnData, int nCount, int nLayer = 0)
+	{
+		GameObject poObject = poPrefab(szName);
+		poObject.layer = nLayer;
+		poObject.AddComponent<Recycled>();
+		if (szModel != null)
+		{
+			poObject.layer = c_nSpawnedLayer;
+			SphereCollider poSphere = poObject.AddComponent<SphereCollider>();
+			poSphere.isTrigger = true;
+			poObject.AddComponent<Model>().m_ModelInHierarchy = "/Root_Models/" + szModel;
+			poObject.AddComponent<SpawnedRecently>();
+		}
+		Recycler.SpawnData poData = new Recycler.SpawnData();
+		poData.m_Prefab = poObject;
+		poData.m_Count = nCount;
+		listSpawnData.Add(poData);
+		return poObject;
 	}
 
 	/// <summary>

@@ -48,14 +48,10 @@ namespace Tests
 			Stat poDistance = poStat(EStat.DistanceTravelled);
 			Assert.True(poDistance.fGetSessionValue() > 0.0f);
 			Assert.Equal(((int)poStat(EStat.Score).fGetSessionValue()).ToString(), TestGame.szText("/Root_AAR/AARScreen/Score/Label"));
-			Assert.Equal(string.Format(szGet("AAR_StatLine"), poDistance.m_Text, (int)poDistance.fGetSessionValue(), (int)poDistance.fGetBestValue(),
-				(int)poDistance.fGetTotalValue()) + " " + szGet("AAR_NewBest"), TestGame.szText("/Root_AAR/AARScreen/Stats/DistanceTravelled"));
 			// Signed in, the line under the score is one of the grounded texts.
 			Assert.Contains(TestGame.szText("/Root_AAR/AARScreen/UnderScoreLabel"), new string[] { szGet("AAR_Grounded_01"), szGet("AAR_Grounded_02"), szGet("AAR_Grounded_03") });
 			TestGame.vRun("frames 2");
 			Assert.Equal(1, RankManager.nGetRank());
-			Assert.Equal(szGet("RankChevalier"), TestGame.szText("/Root_AAR/AARScreen/Stats/Rank"));
-			Assert.NotNull(GameObject.Find("/Root_AAR/AARScreen/Stats/RankUp"));
 
 			// First visit: the buttons wait for the store tutorial, which a tap ends.
 			Assert.Contains("No button to click", szOutput("click ShareButton"));
@@ -70,14 +66,13 @@ namespace Tests
 			Assert.Contains("OpenURL: https://www.facebook.com/dialog/feed?", szShare);
 			Assert.Contains("description=" + szUrl, szShare);
 
-			// Restart: a new run; its end brings the AAR back, with no tutorial and no rank up this time.
+			// Restart: a new run; its end brings the AAR back, with no tutorial this time.
 			TestGame.vRun("click RestartButton", "frames 2");
 			Assert.True(TestGame.bSceneEnabled("Gameplay"));
 			Assert.False(TestGame.bSceneEnabled("AAR"));
 			vRunToAAR();
 			TestGame.vRun("frames 40");
 			Assert.Null(GameObject.Find("/Root_AAR/AARScreen/StoreTutorialPrompt(Clone)"));
-			Assert.Null(GameObject.Find("/Root_AAR/AARScreen/Stats/RankUp"));
 
 			// The crypt menu: a fade, then the main menu opening the crypt.
 			TestGame.vRun("click LeCryptButton", "frames 90");

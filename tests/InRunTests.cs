@@ -46,12 +46,8 @@ namespace Tests
 			TestGame.vRunUntil(() => LeVamp.bIntroComplete(), 300);
 			TestGame.vRun("frames 20");
 
-			// The counters follow the run.
-			Assert.Equal((int)Treadmill.poGetInstance().fGetTotalDistance() + " m", TestGame.szText(c_szHud + "/Distance/Label"));
+			// The score follows the run.
 			Assert.Equal("0", TestGame.szText(c_szHud + "/Score/Label"));
-			PersistentData.vAdjustCoins(7);
-			TestGame.vRun("frames 1");
-			Assert.Equal(PersistentData.nCoins.ToString(), TestGame.szText(c_szHud + "/Coins/Label"));
 
 			// The pick opens at the start, offering what is owned.
 			Assert.True(poHud.CharmCurseTween.factor > 0.0f && poHud.CharmCurseTween.direction == AnimationOrTween.Direction.Forward);

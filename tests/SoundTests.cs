@@ -170,7 +170,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void SoundAndMusicSettingsMuteWhatTheyNameAndAreKept()
+		public void SoundAndMusicSettingsMuteWhatTheyNameForTheSession()
 		{
 			TestGame.vStartFresh(200);
 			szRunFromMenu(0, false);
@@ -193,13 +193,10 @@ namespace Tests
 			TestGame.vRun("click PauseResume", "frames 2");
 			Assert.False(AudioListener.pause);
 
-			// Both are kept: after a restart the menu's music starts muted.
-			string szOut = TestGame.szOutput(() => TestGame.vRestart(200));
-			Assert.Contains("Audio: play FrontEndMusic on LoopingMusicVoice vol 0.80 muted", szOut);
-			poManager = poAudio();
-			poMusic = poManager.m_LoopingMusicVoice;
-			Assert.False(AudioManager.getSoundEnabledState() || AudioManager.getMusicEnabledState());
-			Assert.True(poManager.m_UISoundVoice.mute && poMusic.mute);
+			// A restart turns both on again, as AudioManager does at every start.
+			TestGame.vRestart(200);
+			poMusic = poAudio().m_LoopingMusicVoice;
+			Assert.True(AudioManager.getSoundEnabledState() && AudioManager.getMusicEnabledState() && !poMusic.mute);
 
 			// Going to the background pauses the listener (the music stands still); coming back resumes it.
 			TestGame.vRun("pause true");
