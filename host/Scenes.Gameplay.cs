@@ -108,12 +108,13 @@ public static partial class Scenes
 		poAdd<SpawnAndRecycle>("PowerUpPool", poAnchor).m_SpawnList = listPowerUps.ToArray();
 
 		GameObject poForeground = poRunSpawner("SpawnManagerForeground", poAnchor, poSpawned, 1.2f, 0.6f);
+		// The coins lie where he passes: a coin is his within 1 of his feet, and he moves at most 0.4 a frame.
 		poRunBucket("Coin", poForeground, new Vector3(c_fSpawnX, 0.5f, 0.0f), 0.4f);
-		poRunBucket("Coin", poForeground, new Vector3(c_fSpawnX, 2.5f, 0.0f), 0.2f);
+		poRunBucket("Coin", poForeground, new Vector3(c_fSpawnX, 0.8f, 0.0f), 0.2f);
 		GameObject poBackground = poRunSpawner("SpawnManagerBackground", poAnchor, poSpawned, 2.0f, 1.0f);
 		poRunBucket("Bush", poBackground, new Vector3(c_fSpawnX, 0.0f, 10.0f), 0.2f);
 		GameObject poPowerUpSpawner = poRunSpawner("SpawnManagerPowerUps", poAnchor, poSpawned, 8.0f, 5.0f);
-		poRunBucket("CoinSuper", poPowerUpSpawner, new Vector3(c_fSpawnX, 1.0f, 0.0f), 0.1f);
+		poRunBucket("CoinSuper", poPowerUpSpawner, new Vector3(c_fSpawnX, 0.8f, 0.0f), 0.1f);
 		vAddObstacles(listSpawnData, poForeground);
 
 		// Every spawnable's root carries a collider (on the spawned layer unless its builder chose another), and the

@@ -8,7 +8,8 @@ using System.Collections;
 /// BatsCharacterMotor, when he has one) he drowns. Attack, Die and Drown end in Disable, which sends him back to the
 /// Recycler. Each state plays the clip of its name when his Animation holds one; a timed state sends Done when its clip
 /// ends (or after m_StateTime without one). A super Clovis comes with a Spudzy and another Clovis (m_Spudzy,
-/// m_OtherClovis), recycled together with him.
+/// m_OtherClovis), recycled together with him; each time he is spawned he takes a Spudzy of m_Spudzy's name from the
+/// Recycler, beside him, and they go back to it together.
 /// </summary>
 [RequireComponent(typeof(ClovisStateMachine))]
 public class Clovis : PathCreature
@@ -102,6 +103,10 @@ public class Clovis : PathCreature
 			}
 			break;
 		case EStateMachineState.Disable:
+			if (m_Spudzy)
+			{
+				Recycler.vRecycle(m_Spudzy.poGetTransform());
+			}
 			Recycler.vRecycle(m_Transform);
 			break;
 		}
@@ -109,6 +114,11 @@ public class Clovis : PathCreature
 
 	protected override void vOnStateInit(EStateMachineState eState)
 	{
+		if (eState == EStateMachineState.IdleBelow && m_Spudzy)
+		{
+			m_Spudzy = Recycler.poGetObject(m_Spudzy.name, m_Transform.position, m_Transform.rotation, m_Transform.parent).GetComponent<Spudzy>();
+			m_Spudzy.m_Clovis = this;
+		}
 		if (eState == EStateMachineState.Attack)
 		{
 			vHurtVamp();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -86,6 +87,43 @@ namespace Tests
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
+		private static string szPoint(Collider poCollider, float fDY)
+		{
+			Vector3 vecScreen = Camera.main.WorldToScreenPoint(poCollider.bounds.center);
+			return vecScreen.x.ToString(CultureInfo.InvariantCulture) + " " + (vecScreen.y + fDY).ToString(CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// What the player does to an obstacle within reach ahead: a tap on its top gourd or on a pastry pile, a swipe down
+		/// on LeWurst while that pins him.
+		/// </summary>
+		private static string szSolve(Transform poObject)
+		{
+			float fAhead = poObject.position.x - LeVamp.poGetTransform().position.x;
+			if (fAhead < 2.0f || fAhead > 12.0f)
+			{
+				return null;
+			}
+			foreach (string szGourd in new string[] { "TouchA", "TouchB", "TouchC" })
+			{
+				Transform poGourd = poObject.Find(szGourd);
+				if (poGourd && poGourd.gameObject.activeSelf)
+				{
+					return "tap " + szPoint(poGourd.collider, 0.0f);
+				}
+			}
+			if (poObject.name == "PastryPile" && poObject.collider.enabled)
+			{
+				return "tap " + szPoint(poObject.collider, 0.0f);
+			}
+			Transform poWurst = poObject.Find("Collider_Touch");
+			if (poWurst && poObject.GetComponent<StateMachine>().bStateHasEvent(EStateMachineEvent.Pinned))
+			{
+				return "swipe " + szPoint(poWurst.collider, 0.0f) + " " + szPoint(poWurst.collider, -200.0f);
+			}
+			return null;
+		}
+
 		[Fact]
 		public void ObjectsAreSpawnedAheadAndRecycledBehindWithBoundedPools()
 		{
@@ -98,6 +136,7 @@ namespace Tests
 			int nRecycledBehind = 0;
 			vRunAlive(3000, () =>
 			{
+				string szCommand = null;
 				foreach (Transform poObject in new List<Transform>(dictOut.Keys))
 				{
 					if (poObject && poObject.parent == poSpawned)
@@ -116,8 +155,9 @@ namespace Tests
 						nSpawned++;
 					}
 					dictOut[poObject] = poObject.position.x;
-					// Nothing gets past the recycle zone behind him.
-					Assert.True(poObject.position.x > Scenes.c_fRecycleX - 3.0f, poObject.name + " at " + poObject.position.x);
+					// Nothing gets past the recycle zone behind him but a solved obstacle, which goes back after its time.
+					Assert.True(poObject.position.x > Scenes.c_fRecycleX - 3.0f || poObject.GetComponent<BLSAutoDestruct>(), poObject.name + " at " + poObject.position.x);
+					szCommand = szCommand ?? szSolve(poObject);
 				}
 				Assert.InRange(poSpawned.childCount, 0, 30);
 				foreach (Recycler.SpawnData poData in aoSpawnData)
@@ -128,10 +168,38 @@ namespace Tests
 						nPooled += poObject.name == poData.m_Prefab.name ? 1 : 0;
 					}
 					Assert.InRange(nPooled, 0, poData.m_Count);
+					// Solved or not, no more boulders or pastry piles are out than their pool holds.
+					int nOut = 0;
+					foreach (Transform poObject in poSpawned)
+					{
+						nOut += poObject.name == poData.m_Prefab.name && (poObject.GetComponent<CliffBoulder>() || poObject.GetComponent<PastryPile>()) ? 1 : 0;
+					}
+					Assert.InRange(nOut, 0, poData.m_Count);
+				}
+				if (szCommand != null)
+				{
+					TestGame.vRun(szCommand);
 				}
 			});
 			Assert.True(nSpawned > 100, "spawned " + nSpawned);
 			Assert.True(nRecycledBehind > 50, "recycled behind " + nRecycledBehind);
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
+		public void ACoinOnHisPathIsCollectedForItsValue()
+		{
+			vStartRun(1);
+			// The spawners stopped, what they put out passes behind him; then the super coin comes from its bucket.
+			foreach (SpawnManager poManager in UnityEngine.Object.FindObjectsOfType(typeof(SpawnManager)))
+			{
+				poManager.enabled = false;
+			}
+			vRunAlive(180, null);
+			int nCoins = PersistentData.nCoins;
+			poFind("/Root_Gameplay/GameplayAnchor/SpawnManagerPowerUps/BucketCoinSuper").GetComponent<SpawnBucket>().vSpawn(poFind("/Root_Gameplay/Treadmill/Spawned"));
+			vRunAlive(180, null);
+			Assert.Equal((nCoins + 10).ToString(), TestGame.szText("/Root_Gameplay/HUD Camera/HUD/Coins/Label"));
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
