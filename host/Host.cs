@@ -117,7 +117,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// The loaded scenes and whether each is enabled, then every active label with its path and text.
+	/// The loaded scenes and whether each is enabled, then every active label with its path and text, and what the
+	/// vampire wears in the run: his shown parts (hat, bat) and his clothes' and skin's colours (r,g,b).
 	/// </summary>
 	public static void vShow()
 	{
@@ -134,6 +135,22 @@ public static class Host
 			UILabel poLabel = (UILabel)poObject;
 			Console.WriteLine("label " + szGetPath(poLabel.transform) + " = " + poLabel.text);
 		}
+		Transform poVampMesh = LeVamp.poGetTransform() ? LeVamp.poGetTransform().FindChild("Mesh") : null;
+		if (poVampMesh && poVampMesh.gameObject.activeInHierarchy)
+		{
+			string szParts = string.Empty;
+			foreach (Transform poPart in poVampMesh)
+			{
+				szParts += poPart.gameObject.activeSelf ? poPart.name + " " : string.Empty;
+			}
+			Material[] aoMaterials = poVampMesh.renderer.sharedMaterials;
+			Console.WriteLine("vampire " + szParts + "clothes " + szColor(aoMaterials[0].color) + " skin " + szColor(aoMaterials[1].color));
+		}
+	}
+
+	private static string szColor(Color clrColor)
+	{
+		return string.Format(CultureInfo.InvariantCulture, "{0:0.##},{1:0.##},{2:0.##}", clrColor.r, clrColor.g, clrColor.b);
 	}
 
 	public static string szGetPath(Transform poTransform)

@@ -30,20 +30,87 @@ public static partial class Scenes
 		GameObject poRootObject = poRoot("Models");
 		GameObject poLimbo = poChild("Limbo", poRootObject);
 		poLimbo.transform.localPosition = new Vector3(0.0f, -1000.0f, 0.0f);
-		foreach (string szModel in new string[] { "LeVampModel", "CoinModel", "BushModel" })
+		foreach (string szModel in new string[] { "CoinModel", "BushModel" })
 		{
 			GameObject poMesh = poChild("Mesh", poChild(szModel, poRootObject));
 			poMesh.AddComponent<MeshRenderer>();
-			if (szModel == "LeVampModel")
-			{
-				poMesh.AddComponent<Animation>().playAutomatically = false;
-				foreach (string szState in s_aszVampStates)
-				{
-					poClip(poMesh, szState, 0.6f);
-				}
-			}
 		}
 		poRootObject.SetActive(true);
+	}
+
+	/// <summary>
+	/// His model, a prefab copied under him: the clips of his states, his clothes' (0) and skin's (1) materials, and
+	/// hidden parts, the bat of his bat form and a hat per EHatType but the default.
+	/// </summary>
+	private static GameObject poVampModel()
+	{
+		GameObject poMesh = poRunPrefab("Mesh");
+		poMesh.AddComponent<Animation>().playAutomatically = false;
+		foreach (string szState in s_aszVampStates)
+		{
+			poClip(poMesh, szState, 0.6f);
+		}
+		Material poClothes = new Material(Shader.Find("Diffuse"));
+		poClothes.color = new Color(0.2f, 0.2f, 0.25f);
+		Material poSkin = new Material(Shader.Find("Diffuse"));
+		poSkin.color = new Color(0.9f, 0.9f, 0.8f);
+		poMesh.AddComponent<MeshRenderer>().sharedMaterials = new Material[] { poClothes, poSkin };
+		poChild("Bat", poMesh).AddComponent<MeshRenderer>().gameObject.SetActive(false);
+		for (int i = (int)EHatType.Default + 1; i < (int)EHatType.NumHats; ++i)
+		{
+			poChild(((EHatType)i).ToString(), poMesh).AddComponent<MeshRenderer>().gameObject.SetActive(false);
+		}
+		return poMesh;
+	}
+
+	/// <summary>
+	/// His variants, on the copy of his model, by the store's names behind their slot's prefix: a hat's shows its part
+	/// (the default's none), a colour's gives its material the colour (the default's keeps it); "Bat" shows the bat.
+	/// </summary>
+	private static void vAddVampVariants(GameObject poVamp, GameObject poModel)
+	{
+		List<Variant> listVariants = new List<Variant>();
+		listVariants.Add(poVampVariant("Bat", poModel.transform.FindChild("Bat"), 0, 0));
+		for (int i = 0; i < (int)EHatType.NumHats; ++i)
+		{
+			listVariants.Add(poVampVariant("Hat_" + (EHatType)i, poModel.transform.FindChild(((EHatType)i).ToString()), 0, 0));
+		}
+		for (int i = 0; i < (int)EClothesColor.NumClothesColors; ++i)
+		{
+			listVariants.Add(poVampVariant("Clothes_" + (EClothesColor)i, null, 0, i));
+			listVariants.Add(poVampVariant("Skin_" + (ESkinColor)i, null, 1, i));
+		}
+		VariantList poList = poVamp.AddComponent<VariantList>();
+		poList.m_Object = poModel.name;
+		poList.m_Variants = listVariants.ToArray();
+	}
+
+	// The colours by EClothesColor and ESkinColor value (the same names), from the first after Default.
+	private static readonly Color[] s_aclrVampColors =
+	{
+		new Color(1.0f, 0.84f, 0.0f), new Color(1.0f, 0.0f, 0.0f), new Color(0.0f, 0.0f, 1.0f), new Color(0.0f, 0.6f, 0.0f),
+		new Color(1.0f, 1.0f, 0.0f), new Color(0.5f, 0.0f, 0.5f), new Color(1.0f, 0.5f, 0.0f), new Color(0.75f, 0.75f, 0.75f),
+		new Color(1.0f, 0.75f, 0.8f), new Color(1.0f, 1.0f, 1.0f), new Color(0.5f, 0.0f, 0.0f), new Color(0.0f, 0.0f, 0.5f),
+		new Color(0.0f, 0.4f, 0.0f), new Color(0.6f, 0.3f, 0.1f), new Color(0.6f, 0.8f, 1.0f), new Color(0.0f, 0.5f, 0.5f),
+		new Color(0.8f, 0.5f, 0.2f), new Color(0.5f, 0.5f, 0.5f), new Color(0.0f, 0.0f, 0.0f)
+	};
+
+	private static Variant poVampVariant(string szName, Transform poPart, int nMaterial, int nColor)
+	{
+		Variant poVariant = new Variant();
+		poVariant.m_Variant = szName;
+		poVariant.m_PartsToDisable = new Object[0];
+		poVariant.m_PartsToEnable = poPart ? new Object[] { poPart.gameObject } : new Object[0];
+		poVariant.m_MaterialSwap = new MaterialSwap[0];
+		poVariant.m_ColorSwap = new ColorSwap[0];
+		if (nColor > 0)
+		{
+			ColorSwap poSwap = new ColorSwap();
+			poSwap.m_Color = s_aclrVampColors[nColor - 1];
+			poSwap.m_MaterialIndex = nMaterial;
+			poVariant.m_ColorSwap = new ColorSwap[] { poSwap };
+		}
+		return poVariant;
 	}
 
 	// Gameplay: the run, loaded at the start behind the intro and the menu; the menu's start button enables it.
@@ -65,7 +132,9 @@ public static partial class Scenes
 		CapsuleCollider poCapsule = poVamp.GetComponent<CapsuleCollider>();
 		poCapsule.center = new Vector3(0.0f, 1.0f, 0.0f);
 		poCapsule.radius = 0.5f;
-		poVamp.gameObject.AddComponent<Model>().m_ModelInHierarchy = "/Root_Models/LeVampModel";
+		GameObject poVampMesh = poVampModel();
+		poVamp.gameObject.AddComponent<Model>().m_Model = poVampMesh;
+		vAddVampVariants(poVamp.gameObject, poVampMesh);
 		ShadowCard poShadowCard = poVamp.gameObject.AddComponent<ShadowCard>();
 		poShadowCard.m_ShadowPrefab = "BlobShadow";
 		poShadowCard.m_Offset = new Vector3(0.0f, 0.02f, 0.0f);

@@ -1,13 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// A colour given to an object's renderer material while a variant is active. The colour the material had when the
-/// swap was first initialised is the one restored.
+/// A colour given to one of an object's renderer materials (m_MaterialIndex) while a variant is active. The colour the
+/// material had when the swap was first initialised is the one restored.
 /// </summary>
 [System.Serializable]
 public class ColorSwap
 {
 	public Color m_Color;
+	public int m_MaterialIndex;
 
 	private Renderer m_Renderer;
 	private Color m_RestoreColor;
@@ -18,7 +19,7 @@ public class ColorSwap
 		m_Renderer = poGameObject ? poGameObject.renderer : null;
 		if (m_Renderer)
 		{
-			m_RestoreColor = m_Renderer.material.color;
+			m_RestoreColor = m_Renderer.materials[m_MaterialIndex].color;
 		}
 	}
 
@@ -26,7 +27,7 @@ public class ColorSwap
 	{
 		if (m_Renderer)
 		{
-			m_Renderer.material.color = m_Color;
+			m_Renderer.materials[m_MaterialIndex].color = m_Color;
 		}
 	}
 
@@ -34,7 +35,7 @@ public class ColorSwap
 	{
 		if (m_Renderer)
 		{
-			m_Renderer.material.color = m_RestoreColor;
+			m_Renderer.materials[m_MaterialIndex].color = m_RestoreColor;
 		}
 	}
 }

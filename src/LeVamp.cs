@@ -12,7 +12,9 @@ using System.Collections;
 /// (LeVampHealth) is gone he is Dead: once the mob has caught him (ChaseManager) and m_DeathTime has passed, the run
 /// ends and the AAR scene comes up in place of the Gameplay scene. Clips are played by the name of his state ("Idle",
 /// "Run", "Attack", "Drown", "Dead") when his Animation holds them. His hat, clothes and skin are the variants of his
-/// VariantList named by the store (kept in PlayerPrefs under m_HatVariant, m_ClothesVariant and m_SkinVariant).
+/// VariantList named by the store (kept in PlayerPrefs under m_HatVariant, m_ClothesVariant and m_SkinVariant, the
+/// enums' "Default" until one is equipped), each name behind its slot's prefix ("Hat_", "Clothes_", "Skin_"), as the
+/// slots share names.
 /// His CapsuleCollider, with a (kinematic) Rigidbody, is what the hazards' trigger zones meet.
 /// </summary>
 [RequireComponent(typeof(LeVampHealth), typeof(BatsCharacterMotor), typeof(CapsuleCollider))]
@@ -233,19 +235,19 @@ public class LeVamp : MonoBehaviour
 
 	public void vSetSkinVariant(string szVariant)
 	{
-		vSetVariant(ref m_SkinVariant, szVariant);
+		vSetVariant(ref m_SkinVariant, "Skin_" + szVariant);
 		PlayerPrefs.SetString("m_SkinVariant", szVariant);
 	}
 
 	public void vSetClothingVariant(string szVariant)
 	{
-		vSetVariant(ref m_ClothesVariant, szVariant);
+		vSetVariant(ref m_ClothesVariant, "Clothes_" + szVariant);
 		PlayerPrefs.SetString("m_ClothesVariant", szVariant);
 	}
 
 	public void vSetHatVariant(string szVariant)
 	{
-		vSetVariant(ref m_HatVariant, szVariant);
+		vSetVariant(ref m_HatVariant, "Hat_" + szVariant);
 		PlayerPrefs.SetString("m_HatVariant", szVariant);
 	}
 
@@ -292,7 +294,7 @@ public class LeVamp : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Puts on the saved hat, clothes and skin once his model is in place.
+	/// Puts on the saved hat, clothes and skin (the defaults, kept as saved, on a first start) once his model is in place.
 	/// </summary>
 	private IEnumerator Start()
 	{
@@ -301,9 +303,9 @@ public class LeVamp : MonoBehaviour
 		{
 			yield return true;
 		}
-		vApplySavedVariant(ref m_SkinVariant, "m_SkinVariant");
-		vApplySavedVariant(ref m_ClothesVariant, "m_ClothesVariant");
-		vApplySavedVariant(ref m_HatVariant, "m_HatVariant");
+		vSetSkinVariant(PlayerPrefs.GetString("m_SkinVariant", ESkinColor.Default.ToString()));
+		vSetClothingVariant(PlayerPrefs.GetString("m_ClothesVariant", EClothesColor.Default.ToString()));
+		vSetHatVariant(PlayerPrefs.GetString("m_HatVariant", EHatType.Default.ToString()));
 	}
 
 	private void Update()
@@ -603,15 +605,6 @@ public class LeVamp : MonoBehaviour
 			poNew.vActivate();
 		}
 		rszCurrent = szVariant;
-	}
-
-	private void vApplySavedVariant(ref string rszCurrent, string szKey)
-	{
-		string szVariant = PlayerPrefs.GetString(szKey, string.Empty);
-		if (szVariant.Length > 0)
-		{
-			vSetVariant(ref rszCurrent, szVariant);
-		}
 	}
 	#endregion
 }

@@ -80,7 +80,7 @@ namespace Tests
 			Assert.True(bShown("11", "Buy"));
 			Assert.Equal("Red Clothes", poRow("22").m_NameLabel.text);
 			Assert.Equal("Grey Skin", poRow("58").m_NameLabel.text);
-			Assert.True(bShown("10", "Equip") && !bShown("10", "Buy"));
+			Assert.True(bShown("10", "Equipped") && !bShown("10", "Buy"));
 			Assert.True(GameObject.Find(c_szStore + "/Restore") != null);
 			Assert.Equal("1000", GameObject.Find(c_szStore + "/Coins/Label").GetComponent<UILabel>().text);
 
@@ -161,11 +161,23 @@ namespace Tests
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
+		// From the store to a run: what the vampire wears there, his shown parts (only these, before "clothes") and his
+		// clothes' and skin's colours.
+		private static string szVampireInRun()
+		{
+			vExit();
+			TestGame.vRun("click /Root_LeCryptMenuScreen/LeCryptMenuScreen/ExitButton", "frames 5", "click StartButton", "frames 60");
+			Assert.True(TestGame.bSceneEnabled("Gameplay"));
+			return TestGame.szOutput(() => TestGame.vRun("show"));
+		}
+
 		[Fact]
 		public void TheEquippedItemIsWhatTheVampireWears()
 		{
 			vStart(20000);
 			vOpen("Clothing");
+			// On a first start the defaults are equipped.
+			Assert.True(bShown("10", "Equipped") && bShown("20", "Equipped") && bShown("40", "Equipped"));
 			foreach (string szRow in new string[] { "11", "12", "22", "42" })
 			{
 				vBuy(szRow);
@@ -177,12 +189,14 @@ namespace Tests
 			Assert.Equal("Red", PlayerPrefs.GetString("m_SkinVariant", ""));
 			Assert.True(bShown("12", "Equipped") && bShown("11", "Equip") && !bShown("11", "Equipped"));
 			Assert.True(bShown("22", "Equipped") && bShown("42", "Equipped") && bShown("20", "Equip"));
+			Assert.Contains("vampire Hat2 clothes 1,0,0 skin 1,0,0", szVampireInRun());
 			Assert.Equal(0, Engine.s_nExceptionCount);
 
 			TestGame.vRun("focus false");
 			TestGame.vRestart(200);
 			vOpen("Clothing");
 			Assert.True(bShown("12", "Equipped") && bShown("22", "Equipped") && bShown("42", "Equipped"));
+			Assert.Contains("vampire Hat2 clothes 1,0,0 skin 1,0,0", szVampireInRun());
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
