@@ -44,7 +44,7 @@ public static partial class Scenes
 	/// </summary>
 	private static GameObject poVampModel()
 	{
-		GameObject poMesh = poRunPrefab("Mesh");
+		GameObject poMesh = poPrefab("Mesh");
 		poMesh.AddComponent<Animation>().playAutomatically = false;
 		foreach (string szState in s_aszVampStates)
 		{
