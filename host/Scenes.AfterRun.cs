@@ -1,4 +1,4 @@
-// After a run: the stats, ranks and achievements of the Startup scene's managers, and the AAR scene.
+// After a run: the stats, ranks and achievements of the Startup scene's managers, and the AAR scene; the tutorials.
 using UnityEngine;
 
 public static partial class Scenes
@@ -144,7 +144,8 @@ public static partial class Scenes
 		poButton("MainMenuButton", poScreen, poScreen, "PrepareToReturnToMainMenu");
 		poButton("ShareButton", poScreen, poScreen, "OnFBActivate");
 
-		vAddStoreTutorial(poFont);
+		// The store tutorial: a prompt pointing at the crypt, ended by a tap.
+		vAddTutorial(ETutorialObject.Store, "AAR_StoreTutorial", false, true);
 		poAARRoot.SetActive(true);
 	}
 
@@ -164,8 +165,19 @@ public static partial class Scenes
 		return poObject.animation;
 	}
 
-	// The store tutorial (a prompt pointing at the crypt, ended by a tap), given to TutorialManager unless it has one.
-	private static void vAddStoreTutorial(UIFont poFont)
+	// The first meetings of a run: a prompt over the object, ended by the player's action on it. Le Wurst, the gourd
+	// stack and the tree hold the game still until then (their blow, trip or escape comes otherwise); the super Le Wurst
+	// holds back his attack himself until his tutorial is done.
+	private static void vAddRunTutorials()
+	{
+		vAddTutorial(ETutorialObject.LeWurst, "Tutorial_LeWurst", true, false);
+		vAddTutorial(ETutorialObject.LeWurstSuper, "Tutorial_LeWurstSuper", false, false);
+		vAddTutorial(ETutorialObject.PumpkinHazard, "Tutorial_PumpkinHazard", true, false);
+		vAddTutorial(ETutorialObject.TreeBridge, "Tutorial_TreeBridge", true, false);
+	}
+
+	// A tutorial with its localised prompt, given to TutorialManager unless it has one.
+	private static void vAddTutorial(ETutorialObject eTutorial, string szKey, bool bPauseGame, bool bEndOnTap)
 	{
 		Object[] apoManagers = Object.FindObjectsOfType(typeof(TutorialManager));
 		if (apoManagers.Length == 0)
@@ -175,18 +187,19 @@ public static partial class Scenes
 		TutorialManager poManager = (TutorialManager)apoManagers[0];
 		foreach (TutorialManager.Tutorial poExisting in poManager.m_Tutorials)
 		{
-			if (poExisting.m_Object == ETutorialObject.Store)
+			if (poExisting.m_Object == eTutorial)
 			{
 				return;
 			}
 		}
-		GameObject poPrompt = new GameObject("StoreTutorialPrompt");
-		poAddLabel("Label", poPrompt, "AAR_StoreTutorial", poFont).gameObject.AddComponent<UILocalize>();
+		GameObject poPrompt = new GameObject(eTutorial + "TutorialPrompt");
+		poAddLabel("Label", poPrompt, szKey, s_poFont).gameObject.AddComponent<UILocalize>();
 		Engine.vMakePrefab(poPrompt);
 		TutorialManager.Tutorial poTutorial = new TutorialManager.Tutorial();
-		poTutorial.m_Object = ETutorialObject.Store;
+		poTutorial.m_Object = eTutorial;
 		poTutorial.m_Prompt = poPrompt;
-		poTutorial.m_EndOnTap = true;
+		poTutorial.m_PauseGame = bPauseGame;
+		poTutorial.m_EndOnTap = bEndOnTap;
 		TutorialManager.Tutorial[] apoTutorials = new TutorialManager.Tutorial[poManager.m_Tutorials.Length + 1];
 		poManager.m_Tutorials.CopyTo(apoTutorials, 0);
 		apoTutorials[apoTutorials.Length - 1] = poTutorial;

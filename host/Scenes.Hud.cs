@@ -133,6 +133,8 @@ public static partial class Scenes
 			poItem.m_Icon = poSprite("Icon", poItem.gameObject, "CharmCurse_" + szName).gameObject;
 			poItem.m_VFX = poSprite("VFX", poItem.gameObject, "CharmCursePicked").gameObject;
 			poItem.m_VFX.SetActive(false);
+			// Off until the menu opens: HUD.InitializeCharmCurseSelection shows those owned.
+			poItem.gameObject.SetActive(false);
 			poHud.CharmCurseItems[i] = poItem;
 			TweenScale poActive = poSprite("Active" + szName, poHud.ActiveCharmsGrid.gameObject, "CharmCurse_" + szName).gameObject.AddComponent<TweenScale>();
 			poActive.from = Vector3.zero;
@@ -155,6 +157,9 @@ public static partial class Scenes
 		poPowerUps.m_Background = poSprite("Background", poPowerUps.gameObject, "PowerUpBackground").gameObject;
 
 		poHud.m_pauseMenu = poHudPauseMenu(poCamera.gameObject, poHud);
+		// The frame rate, beside the HUD (which hides during a pause, and would stop its count).
+		poLabel("FPS", poCamera.gameObject, string.Empty).gameObject.AddComponent<FPSCounter>();
+		vAddRunTutorials();
 
 		// The floating texts (the score an entity gives, over it): a pool of HUDText objects following their targets.
 		GameObject poText = new GameObject("FloatingText");

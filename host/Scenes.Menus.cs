@@ -30,6 +30,10 @@ public static partial class Scenes
 		poCrypt.m_exitButton = poMenuButton("ExitButton", poCryptObject, poCryptObject, "DisableLeCrypt", "Crypt_Exit");
 		UIButtonTween poShow = poCrypt.m_exitButton.AddComponent<UIButtonTween>();
 		poShow.ifDisabledOnPlay = AnimationOrTween.EnableCondition.EnableThenPlay;
+		// The credits button shows the credits panel over the crypt; its back button puts it away.
+		UIButton poCredits = poButton("CreditsButton", poCryptObject, null, null);
+		poCredits.GetComponentInChildren<UILabel>(true).gameObject.AddComponent<UILocalize>().key = "Crypt_Credits";
+		poCredits.gameObject.AddComponent<UIButtonActivate>().target = poCreditsPanel(poRootObject);
 		poRootObject.SetActive(true);
 	}
 
@@ -67,11 +71,12 @@ public static partial class Scenes
 		poRootObject.SetActive(true);
 	}
 
-	// CreditsScreen: the current language's credits file, laid out in a clipped table that slides in, then scrolls.
-	private static void vBuildCreditsScreen()
+	// The credits panel, hidden: the current language's credits file, laid out in a clipped table that slides in, then
+	// scrolls; the build number; a back button.
+	private static GameObject poCreditsPanel(GameObject poParent)
 	{
-		GameObject poRootObject = poRoot("CreditsScreen");
-		CreditsScreen poCredits = poAdd<CreditsScreen>("Credits", poRootObject);
+		GameObject poPanel = poChild("CreditsPanel", poParent);
+		CreditsScreen poCredits = poAdd<CreditsScreen>("Credits", poPanel);
 		GameObject poCreditsObject = poCredits.gameObject;
 		poCreditsObject.AddComponent<BoxCollider>();
 		poCredits.m_clippingPanel = poCreditsObject.AddComponent<UIPanel>();
@@ -97,8 +102,13 @@ public static partial class Scenes
 		poSlide.duration = 0.5f;
 		poSlide.eventReceiver = poCreditsObject;
 		poSlide.callWhenFinished = "ResetCreditsAnimation";
-		poMenuLabel("BuildNumber", poRootObject, string.Empty).gameObject.AddComponent<ShowBuildNumber>();
-		poRootObject.SetActive(true);
+		poMenuLabel("BuildNumber", poPanel, string.Empty).gameObject.AddComponent<ShowBuildNumber>();
+		UIButtonActivate poBack = poButton("BackButton", poPanel, null, null).gameObject.AddComponent<UIButtonActivate>();
+		poBack.GetComponentInChildren<UILabel>(true).gameObject.AddComponent<UILocalize>().key = "Menu_Exit";
+		poBack.target = poPanel;
+		poBack.state = false;
+		poPanel.SetActive(false);
+		return poPanel;
 	}
 
 	// An AchievementMenu: title, and a row per achievement (named after it: its localisation key) in a table.

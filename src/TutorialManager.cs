@@ -2,9 +2,11 @@ using UnityEngine;
 
 /// <summary>
 /// Runs one tutorial at a time. An object starts its tutorial (vInitTutorial, called every idle
-/// frame) and the player's action ends it (bExitTutorial); a tutorial that is done is kept in
-/// PersistentData.m_TutorialComplete and never shown again. With tutorials disabled every tutorial
-/// counts as done. A tutorial with no entry in m_Tutorials has nothing to show and is done at once.
+/// frame) and the player's action ends it (bExitTutorial); a tutorial that holds the game waits
+/// until its object is in view, and lets the touches through while the game stands still. A
+/// tutorial that is done is kept in PersistentData.m_TutorialComplete and never shown again. With
+/// tutorials disabled every tutorial counts as done. A tutorial with no entry in m_Tutorials has
+/// nothing to show and is done at once.
 /// </summary>
 public class TutorialManager : MonoBehaviour
 {
@@ -21,6 +23,10 @@ public class TutorialManager : MonoBehaviour
 	}
 
 	public Tutorial[] m_Tutorials = new Tutorial[0];
+
+	// A tutorial that holds the game starts once its object has come this far across the screen (0 left, 1 right),
+	// where the player sees it and can act on it.
+	private const float c_fPauseStartScreenX = 0.75f;
 
 	private static TutorialManager s_poSingleton = null;
 
@@ -102,6 +108,10 @@ public class TutorialManager : MonoBehaviour
 			vSetComplete(eTutorial);
 			return;
 		}
+		if (poTutorial.m_PauseGame && Camera.main && Camera.main.WorldToViewportPoint(poObject.position).x > c_fPauseStartScreenX)
+		{
+			return;
+		}
 
 		s_poRunning = poTutorial;
 		s_eRunning = eTutorial;
@@ -115,6 +125,7 @@ public class TutorialManager : MonoBehaviour
 		if (poTutorial.m_PauseGame)
 		{
 			Time.timeScale = 0.0f;
+			vSetTouchWhilePaused(true);
 		}
 	}
 
@@ -163,6 +174,15 @@ public class TutorialManager : MonoBehaviour
 		PersistentData.vSave();
 	}
 
+	// The touches that end a tutorial reach its object while the game stands still.
+	private static void vSetTouchWhilePaused(bool bRun)
+	{
+		foreach (TouchRaycast poTouch in FindObjectsOfType(typeof(TouchRaycast)))
+		{
+			poTouch.bRunWhilePaused = bRun;
+		}
+	}
+
 	private static void vEnd(bool bComplete)
 	{
 		if (s_poRunning == null)
@@ -180,6 +200,7 @@ public class TutorialManager : MonoBehaviour
 		if (s_poRunning.m_PauseGame)
 		{
 			Time.timeScale = 1.0f;
+			vSetTouchWhilePaused(false);
 		}
 		s_poRunning = null;
 		s_poRunningObject = null;

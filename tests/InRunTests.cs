@@ -99,6 +99,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void APickBeforeTheCharmMenuOpensIsNotTakenAndTheCharmIsStillOwned()
+		{
+			TestGame.vStartFresh(200);
+			CharmCurseManager.vIncrementItem(ECharmCurse.ArmoredHeart);
+			TestGame.vRun("click StartButton", "frames 2", "click PickArmoredHeart");
+			TestGame.vRunUntil(() => TestGame.bActive("PickArmoredHeart"), 300);
+			Assert.Equal(1, CharmCurseManager.nGetCount(ECharmCurse.ArmoredHeart));
+			Assert.False(CharmCurseManager.bItemEnabled(ECharmCurse.ArmoredHeart));
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
 		public void ThePauseMenuPausesResumesRestartsAndQuits()
 		{
 			TestGame.vStartFresh(200);

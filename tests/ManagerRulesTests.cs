@@ -33,9 +33,9 @@ namespace Tests
 			Assert.False(UpgradeManager.bUpgradeLocked(poGold));
 
 			// A tutorial with nothing to show is complete at once.
-			Assert.False(TutorialManager.bTutorialComplete(ETutorialObject.PumpkinHazard));
-			TutorialManager.vInitTutorial(new GameObject("Pumpkin").transform, ETutorialObject.PumpkinHazard);
-			Assert.True(TutorialManager.bTutorialComplete(ETutorialObject.PumpkinHazard));
+			Assert.False(TutorialManager.bTutorialComplete(ETutorialObject.Store));
+			TutorialManager.vInitTutorial(new GameObject("Store").transform, ETutorialObject.Store);
+			Assert.True(TutorialManager.bTutorialComplete(ETutorialObject.Store));
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 	}

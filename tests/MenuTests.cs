@@ -13,6 +13,7 @@ namespace Tests
 	{
 		private const string c_szCrypt = "/Root_LeCryptMenuScreen/LeCryptMenuScreen/";
 		private const string c_szProfile = "/Root_ProfileScreenWithClipping/Panel/";
+		private const string c_szCredits = "/Root_LeCryptMenuScreen/CreditsPanel/";
 
 		private static void vStartInCrypt()
 		{
@@ -177,19 +178,18 @@ namespace Tests
 		}
 
 		[Fact]
-		public void CreditsReadLanguageFileScrollAndStopOnPressAndDrag()
+		public void CreditsOpenFromTheCryptReadLanguageFileScrollAndStopOnPressAndDrag()
 		{
-			TestGame.vStartFresh(200);
-			SceneManager.LoadScene("CreditsScreen");
-			Host.vRunFrames(3);
-			Transform poTable = GameObject.Find("/Root_CreditsScreen/Credits/Table").transform;
+			vStartInCrypt();
+			TestGame.vRun("click " + c_szCrypt + "CreditsButton", "frames 3");
+			Transform poTable = GameObject.Find(c_szCredits + "Credits/Table").transform;
 			// Comment line skipped; "+" headings; a line of dots is a blank spacer.
 			Assert.Equal(12, poTable.childCount);
 			Assert.Equal("The vampire", poTable.Find("10").GetComponent<UILabel>().text);
 			Assert.Equal(" ", poTable.Find("11").GetComponent<UILabel>().text);
 			Assert.Equal("Made with", poTable.Find("12").GetComponent<UILabel>().text);
 			Assert.Equal("Unity 4", poTable.Find("13").GetComponent<UILabel>().text);
-			Assert.StartsWith("Build 2.9.26.0 ", TestGame.szText("/Root_CreditsScreen/BuildNumber"));
+			Assert.StartsWith("Build 2.9.26.0 ", TestGame.szText(c_szCredits + "BuildNumber"));
 
 			// After the slide in, the table scrolls up.
 			Host.vRunFrames(30);
@@ -197,14 +197,14 @@ namespace Tests
 			Host.vRunFrames(10);
 			Assert.True(poTable.localPosition.y > fY);
 			// A press stops it; a second after the release it goes on.
-			TestGame.vRun("click /Root_CreditsScreen/Credits");
+			TestGame.vRun("click " + c_szCredits + "Credits");
 			fY = poTable.localPosition.y;
 			Host.vRunFrames(20);
 			Assert.Equal(fY, poTable.localPosition.y);
 			Host.vRunFrames(20);
 			Assert.True(poTable.localPosition.y > fY);
 			// Held and dragged down, it scrolls back.
-			GameObject poCredits = GameObject.Find("/Root_CreditsScreen/Credits");
+			GameObject poCredits = GameObject.Find(c_szCredits + "Credits");
 			UICamera.lastTouchPosition = new Vector2(100f, 300f);
 			poCredits.SendMessage("OnPress", true);
 			Host.vRunFrames(1);
@@ -213,14 +213,16 @@ namespace Tests
 			poCredits.SendMessage("OnDrag", Vector2.zero);
 			Host.vRunFrames(1);
 			Assert.True(poTable.localPosition.y < fY);
+			// Back puts them away.
+			TestGame.vRun("click " + c_szCredits + "BackButton", "frames 2");
+			Assert.False(TestGame.bActive(c_szCredits + "Credits"));
 			Assert.Equal(0, Engine.s_nExceptionCount);
 
 			// Another language takes its own file.
-			SceneManager.UnloadScene("CreditsScreen");
+			TestGame.vRun("click " + c_szCrypt + "ExitButton", "frames 2");
 			Localization.instance.currentLanguage = "French";
-			SceneManager.LoadScene("CreditsScreen");
-			Host.vRunFrames(3);
-			Assert.Equal("Réalisé avec", GameObject.Find("/Root_CreditsScreen/Credits/Table/12").GetComponent<UILabel>().text);
+			TestGame.vRun("click LeCryptButton", "frames 2", "click " + c_szCrypt + "CreditsButton", "frames 3");
+			Assert.Equal("Réalisé avec", TestGame.szText(c_szCredits + "Credits/Table/12"));
 		}
 
 		[Fact]

@@ -12,9 +12,9 @@ namespace Tests
 	public class ObstacleTests
 	{
 		// A run on a level of one kind of segment after the start.
-		private static void vStartRun(string szSegment = "SegmentMeadow")
+		private static void vStartRun(string szSegment = "SegmentMeadow", bool bRunTutorials = false)
 		{
-			TestGame.vStartFresh(150);
+			TestGame.vStartFresh(150, bRunTutorials);
 			TestGame.vRun("tap 640 360", "frames 60", "click StartButton");
 			TestGame.vRunUntil(() => LeVamp.eGetCurrentState() == EStateMachineState.Run, 300);
 			foreach (SpawnManager poManager in UnityEngine.Object.FindObjectsOfType(typeof(SpawnManager)))
@@ -122,6 +122,35 @@ namespace Tests
 			Assert.True(fAhead(poThird) > 0.0f);
 			Assert.Equal(2.0f, LeVamp.poGetHealth().fGetHealth());
 			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
+		public void TheFirstGourdStackHoldsTheRunWithItsTutorialUntilTappedOnce()
+		{
+			vStartRun(bRunTutorials: true);
+			CliffBoulder poBoulder = poSpawn<CliffBoulder>("CliffBoulder");
+			// In view, it holds the run still with its prompt.
+			TestGame.vRunUntil(() => Time.timeScale == 0.0f, 300);
+			TestGame.vRun("frames 1");
+			string szPrompt = Host.szGetPath(poBoulder.transform) + "/PumpkinHazardTutorialPrompt(Clone)/Label";
+			Assert.Equal("Tap the gourds to smash the stack!", TestGame.szText(szPrompt));
+			float fX = poBoulder.transform.position.x;
+			TestGame.vRun("frames 30");
+			Assert.Equal(fX, poBoulder.transform.position.x);
+			Assert.False(TestGame.bActive("/Root_Gameplay/HUD Camera/HUD/PauseButton"));
+			// The tap smashes the top gourd and ends it.
+			TestGame.vRun("tap " + szPoint(vecCenter(poBoulder, "TouchA")));
+			Assert.Equal(EStateMachineState.HitOne, eState(poBoulder));
+			Assert.Equal(1.0f, Time.timeScale);
+			Assert.False(TestGame.bActive(szPrompt));
+			// Done for good: the next stack lets the run go on, and a new start finds it done.
+			CliffBoulder poSecond = poSpawn<CliffBoulder>("CliffBoulder");
+			TestGame.vRunUntil(() => fAhead(poSecond) < 6.0f, 300);
+			Assert.Equal(1.0f, Time.timeScale);
+			Assert.Null(poSecond.transform.Find("PumpkinHazardTutorialPrompt(Clone)"));
+			Assert.Equal(0, Engine.s_nExceptionCount);
+			TestGame.vRestart(30);
+			Assert.True(TutorialManager.bTutorialComplete(ETutorialObject.PumpkinHazard));
 		}
 
 		[Fact]

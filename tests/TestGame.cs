@@ -18,8 +18,13 @@ namespace Tests
 
 		private static readonly Type[] s_aoAssemblyMarkers = { typeof(PersistentData), typeof(UILabel), typeof(GoogleIAB), typeof(FlurryAgent), typeof(UnityEngine.SocialPlatforms.PPrefs.PPrefsSocialPlatform), typeof(Host) };
 
-		public static void vStartFresh(int nFrames = 60)
+		// Tests play as a player who has met the run's obstacles: their tutorials, which hold a run still until played,
+		// are done; a test of them starts with bRunTutorials.
+		private static bool s_bRunTutorials;
+
+		public static void vStartFresh(int nFrames = 60, bool bRunTutorials = false)
 		{
+			s_bRunTutorials = bRunTutorials;
 			s_szDataDir = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
 			Directory.CreateDirectory(s_szDataDir);
 			vRestart(nFrames);
@@ -38,6 +43,13 @@ namespace Tests
 			}
 			vResetStatics(typeof(Singleton<UnityEngine.SocialPlatforms.PPrefs.PPrefsSocialPlatform>));
 			Host.vStart();
+			foreach (ETutorialObject eTutorial in new ETutorialObject[] { ETutorialObject.LeWurst, ETutorialObject.LeWurstSuper, ETutorialObject.PumpkinHazard, ETutorialObject.TreeBridge })
+			{
+				if (!s_bRunTutorials)
+				{
+					PersistentData.m_TutorialComplete[(int)eTutorial] = true;
+				}
+			}
 			Host.vRunFrames(nFrames);
 		}
 
