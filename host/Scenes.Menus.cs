@@ -28,6 +28,8 @@ public static partial class Scenes
 		poCrypt.m_exitButton = poButton("ExitButton", poCryptObject, poCryptObject, "DisableLeCrypt", "Crypt_Exit").gameObject;
 		UIButtonTween poShow = poCrypt.m_exitButton.AddComponent<UIButtonTween>();
 		poShow.ifDisabledOnPlay = AnimationOrTween.EnableCondition.EnableThenPlay;
+		// The credits button shows the credits panel over the crypt; its back button puts it away.
+		poButton("CreditsButton", poCryptObject, null, null, "Crypt_Credits").gameObject.AddComponent<UIButtonActivate>().target = poCreditsPanel(poRootObject);
 		poRootObject.SetActive(true);
 	}
 
@@ -65,11 +67,12 @@ public static partial class Scenes
 		poRootObject.SetActive(true);
 	}
 
-	// CreditsScreen: the current language's credits file, laid out in a clipped table that slides in, then scrolls.
-	private static void vBuildCreditsScreen()
+	// The credits panel, hidden: the current language's credits file, laid out in a clipped table that slides in, then
+	// scrolls; the build number; a back button.
+	private static GameObject poCreditsPanel(GameObject poParent)
 	{
-		GameObject poRootObject = poRoot("CreditsScreen");
-		CreditsScreen poCredits = poAdd<CreditsScreen>("Credits", poRootObject);
+		GameObject poPanel = poChild("CreditsPanel", poParent);
+		CreditsScreen poCredits = poAdd<CreditsScreen>("Credits", poPanel);
 		GameObject poCreditsObject = poCredits.gameObject;
 		poCreditsObject.AddComponent<BoxCollider>();
 		poCredits.m_clippingPanel = poCreditsObject.AddComponent<UIPanel>();
@@ -95,8 +98,12 @@ public static partial class Scenes
 		poSlide.duration = 0.5f;
 		poSlide.eventReceiver = poCreditsObject;
 		poSlide.callWhenFinished = "ResetCreditsAnimation";
-		poLabel("BuildNumber", poRootObject, string.Empty).gameObject.AddComponent<ShowBuildNumber>();
-		poRootObject.SetActive(true);
+		poLabel("BuildNumber", poPanel, string.Empty).gameObject.AddComponent<ShowBuildNumber>();
+		UIButtonActivate poBack = poButton("BackButton", poPanel, null, null, "Menu_Exit").gameObject.AddComponent<UIButtonActivate>();
+		poBack.target = poPanel;
+		poBack.state = false;
+		poPanel.SetActive(false);
+		return poPanel;
 	}
 
 	// An AchievementMenu: title, and a row per achievement (named after it: its localisation key) in a table.
