@@ -120,6 +120,16 @@ namespace Tests
 				"4", "LocalPlayer" + szDate, "350", "5", "P3" + szDate, "300" };
 			Assert.Equal(aszExpected, Array.ConvertAll(apoLabels, poLabel => poLabel.text));
 			Assert.Contains("LocalPlayer|Player|350|", PlayerPrefs.GetString(c_szScores, string.Empty));
+
+			// A better run: the board keeps the player once, with the better score.
+			StatManager.vResetLevel();
+			StatManager.vAdjustStat(ref poScore, EStat.Score, 450.0f);
+			SceneManager.EnableScene("AAR");
+			TestGame.vRun("frames 5");
+			apoLabels = GameObject.Find("/Root_AAR/AARScreen/Leaderboard/FriendsList").GetComponentsInChildren<UILabel>();
+			aszExpected = new string[] { "1", "P6" + szDate, "600", "2", "P5" + szDate, "500", "3", "LocalPlayer" + szDate, "450",
+				"4", "P4" + szDate, "400", "5", "P3" + szDate, "300" };
+			Assert.Equal(aszExpected, Array.ConvertAll(apoLabels, poLabel => poLabel.text));
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 

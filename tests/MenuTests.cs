@@ -139,6 +139,8 @@ namespace Tests
 		public void LeaderboardListsLocalScoresBestFirst()
 		{
 			vStartInCrypt();
+			// Two other players on the board; the local player keeps only his best.
+			PlayerPrefs.SetString("PPrefsSocial.Scores." + Scenes.c_szScoreBoard, "P1|P1|300|" + DateTime.Now.Ticks + ";P2|P2|50|" + DateTime.Now.Ticks);
 			foreach (long nScore in new long[] { 300, 1200, 50 })
 			{
 				SocialManager.ReportScore(Scenes.c_szScoreBoard, nScore);
@@ -150,26 +152,27 @@ namespace Tests
 			Assert.Equal(3, GameObject.Find(szTable.TrimEnd('/')).transform.childCount);
 			string szToday = DateTime.Now.Month + "/" + DateTime.Now.Day + "/" + DateTime.Now.Year;
 			string[] aszScores = { "1200", "300", "50" };
+			string[] aszNames = { "LocalPlayer", "P1", "P2" };
 			for (int i = 0; i < 3; i++)
 			{
 				string szRow = szTable + "000" + (i + 1) + "/";
 				Assert.Equal((i + 1) + ".", TestGame.szText(szRow + "Rank"));
 				Assert.Equal(aszScores[i], TestGame.szText(szRow + "Score"));
-				Assert.Equal("LocalPlayer", TestGame.szText(szRow + "Name"));
+				Assert.Equal(aszNames[i], TestGame.szText(szRow + "Name"));
 				Assert.Equal(szToday, TestGame.szText(szRow + "Date"));
 			}
 			Assert.True(GameObject.Find(szTable + "0003").transform.localPosition.y < GameObject.Find(szTable + "0001").transform.localPosition.y);
-			// Leaving drops the rows; coming back lists the scores again, a new one among them.
+			// Leaving drops the rows; coming back lists the scores again, the player's new best in his row.
 			TestGame.vRun("click /Root_ProfileScreenWithClipping/ExitButton", "frames 2");
-			SocialManager.ReportScore(Scenes.c_szScoreBoard, 700);
+			SocialManager.ReportScore(Scenes.c_szScoreBoard, 1500);
 			TestGame.vRun("click " + c_szCrypt + "ProfileButton", "frames 2");
-			Assert.Equal(4, GameObject.Find(szTable.TrimEnd('/')).transform.childCount);
-			Assert.Equal("700", TestGame.szText(szTable + "0002/Score"));
+			Assert.Equal(3, GameObject.Find(szTable.TrimEnd('/')).transform.childCount);
+			Assert.Equal("1500", TestGame.szText(szTable + "0001/Score"));
 
 			// The platform's own leaderboard screen: the same list; its exit returns to the main menu.
 			SocialManager.ShowLeaderboard();
 			Host.vRunFrames(2);
-			Assert.Equal("1200", TestGame.szText("/Root_LeaderboardMenu/LeaderboardMenu/Table/0001/Score"));
+			Assert.Equal("1500", TestGame.szText("/Root_LeaderboardMenu/LeaderboardMenu/Table/0001/Score"));
 			TestGame.vRun("click /Root_LeaderboardMenu/ExitButton", "frames 2");
 			Assert.False(SceneManager.isSceneLoaded("LeaderboardMenu"));
 			Assert.True(TestGame.bSceneEnabled("Frontend"));

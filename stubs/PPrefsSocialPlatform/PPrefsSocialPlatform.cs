@@ -1,7 +1,7 @@
 // Stand-in for the third-party PPrefsSocialPlatform: a local ISocialPlatform kept in PlayerPrefs.
 // One local user who always signs in. Scores are kept per leaderboard under "PPrefsSocial.Scores.<board>" as
-// ';'-separated entries "userId|userName|value|dateTicks"; achievements under "PPrefsSocial.Achievements" as
-// ';'-separated entries "id|percent|dateTicks" (the highest progress reported is kept).
+// ';'-separated entries "userId|userName|value|dateTicks", one a user (the best reported); achievements under
+// "PPrefsSocial.Achievements" as ';'-separated entries "id|percent|dateTicks" (the highest progress reported is kept).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -71,10 +71,24 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
-			string szEntries = PlayerPrefs.GetString(c_szScoresKey + board, string.Empty);
-			string szEntry = szClean(m_poLocalUser.id) + "|" + szClean(m_poLocalUser.userName) + "|"
+			// One entry per user: the local user's is replaced only by a higher score.
+			string szUserId = szClean(m_poLocalUser.id);
+			string szKept = szUserId + "|" + szClean(m_poLocalUser.userName) + "|"
 				+ score.ToString(CultureInfo.InvariantCulture) + "|" + DateTime.Now.Ticks.ToString(CultureInfo.InvariantCulture);
-			PlayerPrefs.SetString(c_szScoresKey + board, szEntries.Length == 0 ? szEntry : szEntries + ";" + szEntry);
+			string szOthers = string.Empty;
+			foreach (string szEntry in PlayerPrefs.GetString(c_szScoresKey + board, string.Empty).Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] aFields = szEntry.Split('|');
+				if (aFields[0] != szUserId)
+				{
+					szOthers += ";" + szEntry;
+				}
+				else if (long.Parse(aFields[2], CultureInfo.InvariantCulture) >= score)
+				{
+					szKept = szEntry;
+				}
+			}
+			PlayerPrefs.SetString(c_szScoresKey + board, szKept + szOthers);
 			Debug.Log("PPrefsSocial: score " + score + " reported to " + board);
 			if (callback != null)
 			{
