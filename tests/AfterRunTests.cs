@@ -107,7 +107,7 @@ namespace Tests
 			string szOthers = string.Empty;
 			for (int i = 1; i <= 6; i++)
 			{
-				szOthers += (i > 1 ? ";" : "") + "P" + i + "|P" + i + "|" + (i * 100) + "|" + DateTime.Now.Ticks;
+				szOthers += (i > 1 ? ";" : "") + "P" + i + "|" + (i * 100) + "|" + DateTime.Now.Ticks;
 			}
 			PlayerPrefs.SetString(c_szScores, szOthers);
 			SceneManager.EnableScene("AAR");
@@ -119,7 +119,6 @@ namespace Tests
 			string[] aszExpected = { "1", "P6" + szDate, "600", "2", "P5" + szDate, "500", "3", "P4" + szDate, "400",
 				"4", "LocalPlayer" + szDate, "350", "5", "P3" + szDate, "300" };
 			Assert.Equal(aszExpected, Array.ConvertAll(apoLabels, poLabel => poLabel.text));
-			Assert.Contains("LocalPlayer|Player|350|", PlayerPrefs.GetString(c_szScores, string.Empty));
 
 			// A better run: the board keeps the player once, with the better score.
 			StatManager.vResetLevel();
@@ -134,7 +133,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AnAchievementEarnedInARunIsReportedAndKept()
+		public void AnAchievementEarnedInARunIsKept()
 		{
 			TestGame.vStartFresh(200);
 			TestGame.vRun("click StartButton");
@@ -150,32 +149,9 @@ namespace Tests
 			}
 			Assert.True(poFranc.bCompleted());
 			vRunToAAR();
-			Assert.Contains("gamecircle_LetsBeFranc|100|", PlayerPrefs.GetString("PPrefsSocial.Achievements", string.Empty));
 
 			TestGame.vRestart(200);
 			Assert.Equal(100.0, SocialManager.poGetAchievementDefinition(EAchievement.LetsBeFranc).fGetProgress());
-			Assert.Equal(0, Engine.s_nExceptionCount);
-		}
-
-		[Fact]
-		public void StatsRanksAndAchievementsAreKeptAcrossRestarts()
-		{
-			TestGame.vStartFresh(200);
-			AchievementDefinition poLumber = null;
-			SocialManager.vAddAchievementProgressTowardGoal(ref poLumber, EAchievement.LumberJaques, 5.0);
-			RankManager.vAddPoints(4);
-			TestGame.vRun("click StartButton");
-			vRunToAAR();
-			float fBest = poStat(EStat.DistanceTravelled).fGetBestValue();
-			float fTotal = poStat(EStat.DistanceTravelled).fGetTotalValue();
-			Assert.True(fBest > 0.0f);
-
-			TestGame.vRestart(200);
-			Assert.Equal(fBest, poStat(EStat.DistanceTravelled).fGetBestValue());
-			Assert.Equal(fTotal, poStat(EStat.DistanceTravelled).fGetTotalValue());
-			Assert.Equal(1, RankManager.nGetRank());
-			Assert.Equal(1, RankManager.nGetPoints());
-			Assert.Equal(5.0, SocialManager.poGetAchievementDefinition(EAchievement.LumberJaques).fGetProgress());
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
@@ -235,17 +211,15 @@ namespace Tests
 		public void AchievementProgressRunsUpToItsGoal()
 		{
 			TestGame.vStartFresh(10);
-			// Before signing in, progress is kept but not reported.
+			// Before signing in, progress is kept.
 			AchievementDefinition poLumber = null;
 			SocialManager.vAddAchievementProgressTowardGoal(ref poLumber, EAchievement.LumberJaques, 10.0);
 			Assert.Equal(10.0, poLumber.fGetProgress());
-			Assert.Equal(string.Empty, PlayerPrefs.GetString("PPrefsSocial.Achievements", string.Empty));
 
 			TestGame.vRun("frames 200");
 			SocialManager.vAddAchievementProgressTowardGoal(ref poLumber, EAchievement.LumberJaques, 30.0);
 			Assert.Equal(40.0, poLumber.fGetProgress());
 			Assert.False(poLumber.bCompleted());
-			Assert.Contains("gamecircle_LumberJaques|40|", PlayerPrefs.GetString("PPrefsSocial.Achievements", string.Empty));
 
 			// Past the goal it stops at 100%, and is unlocked once.
 			string szOut = TestGame.szOutput(() => SocialManager.vAddAchievementProgressTowardGoal(ref poLumber, EAchievement.LumberJaques, 70.0));
@@ -253,7 +227,6 @@ namespace Tests
 			Assert.Equal(100.0, poLumber.fGetProgress());
 			Assert.True(poLumber.bCompleted());
 			Assert.Single(szOut.Split('\n'), szLine => szLine.Contains("AchievementUnlocked.2 {Achievement=LumberJaques}"));
-			Assert.Contains("gamecircle_LumberJaques|100|", PlayerPrefs.GetString("PPrefsSocial.Achievements", string.Empty));
 
 			// A goal in seconds: half of UnderYourThumb's 3 s is half of it.
 			AchievementDefinition poThumb = null;

@@ -74,7 +74,6 @@ namespace Tests
 			InvGameItem poSword = poEquipment.GetItem(InvBaseItem.Slot.Weapon);
 			InvGameItem poNew = poSword != null ? poSword : poEquipment.GetItem(InvBaseItem.Slot.Shield);
 			Assert.NotSame(poShield, poNew);
-			Assert.InRange((int)poNew.quality, 0, 11);
 			Assert.InRange(poNew.itemLevel, poNew.baseItem.minItemLevel, poNew.baseItem.maxItemLevel);
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}

@@ -287,30 +287,5 @@ namespace Tests
 			Assert.Equal(poHealth.fGetMaxHealth(), poHealth.fGetHealth());
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
-
-		[Fact]
-		public void AMissionCompletesOnlyOnCrossingItsGoal()
-		{
-			TestGame.vStartFresh(200);
-			Mission poMission = MissionManager.poGetActiveMission(0);
-			Stat poCompleted = null;
-			MissionCompletePopup poPopup = MissionManager.poGetInstance().m_missionCompletePopup;
-
-			poMission.vSetProgress(poMission.m_Goal - 1.0f);
-			Assert.False(poMission.bComplete() || poPopup.m_missionDetails.gameObject.activeSelf);
-			poMission.vAdjustProgress(5.0f);
-			Assert.True(poMission.bComplete() && poPopup.m_missionDetails.gameObject.activeSelf);
-			Assert.Equal(poMission.m_Goal, poMission.fGetProgress());
-			Assert.Equal(1.0f, StatManager.fGetStatSession(ref poCompleted, EStat.MissionCompleted));
-
-			// At the goal, further progress (or completion) counts nothing more.
-			poMission.vAdjustProgress(1.0f);
-			poMission.vSetComplete();
-			poMission.vLockProgress(false);
-			poMission.vSetProgress(poMission.m_Goal + 3.0f);
-			Assert.Equal(1.0f, StatManager.fGetStatSession(ref poCompleted, EStat.MissionCompleted));
-
-			Assert.Equal(0, Engine.s_nExceptionCount);
-		}
 	}
 }

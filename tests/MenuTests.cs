@@ -140,7 +140,7 @@ namespace Tests
 		{
 			vStartInCrypt();
 			// Two other players on the board; the local player keeps only his best.
-			PlayerPrefs.SetString("PPrefsSocial.Scores." + Scenes.c_szScoreBoard, "P1|P1|300|" + DateTime.Now.Ticks + ";P2|P2|50|" + DateTime.Now.Ticks);
+			PlayerPrefs.SetString("PPrefsSocial.Scores." + Scenes.c_szScoreBoard, "P1|300|" + DateTime.Now.Ticks + ";P2|50|" + DateTime.Now.Ticks);
 			foreach (long nScore in new long[] { 300, 1200, 50 })
 			{
 				SocialManager.ReportScore(Scenes.c_szScoreBoard, nScore);

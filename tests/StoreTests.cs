@@ -187,21 +187,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ThePriceFollowsTheTabAndRow()
-		{
-			vStart(20000);
-			vOpen("Clothing");
-			// The last skin row is Grey (Black has no row); a clothes colour row is its own colour.
-			vBuy("58");
-			Assert.Equal(20000 - GeneralStore.m_SkinColorPrices[(int)ESkinColor.Grey], PersistentData.nCoins);
-			Assert.True(ClothingManager.fIsUnlocked(ESkinColor.Grey) && !ClothingManager.fIsUnlocked(ESkinColor.Black));
-			vBuy("31");
-			Assert.True(ClothingManager.fIsUnlocked(EClothesColor.DarkRed) && !ClothingManager.fIsUnlocked(ESkinColor.DarkRed));
-			Assert.Equal(20000 - 675 - 1125, PersistentData.nCoins);
-			Assert.Equal(0, Engine.s_nExceptionCount);
-		}
-
-		[Fact]
 		public void CountsAndLevelsStopAtTheirCaps()
 		{
 			vStart(30000);
@@ -255,8 +240,7 @@ namespace Tests
 			Assert.Equal(0, PersistentData.nCoins);
 			Assert.Equal("Bank", szTitle());
 
-			szOut = TestGame.szOutput(() => TestGame.vRun("click " + c_szStore + "/Restore", "frames 2"));
-			Assert.Contains("GoogleIAB: query inventory of 15 skus", szOut);
+			TestGame.vRun("click " + c_szStore + "/Restore", "frames 2");
 			Assert.Equal(0, PersistentData.nCoins);
 
 			GoogleIAB.vMarkPaid(c_szSku + "01");

@@ -28,11 +28,6 @@ public class InvGameItem
 
 	InvBaseItem m_poBaseItem;
 
-	public InvGameItem(int nId)
-	{
-		m_nBaseItemID = nId;
-	}
-
 	public InvGameItem(int nId, InvBaseItem poBaseItem)
 	{
 		m_nBaseItemID = nId;

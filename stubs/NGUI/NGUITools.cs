@@ -5,16 +5,6 @@ using UnityEngine;
 public static class NGUITools
 {
 	/// <summary>
-	/// A new empty object under the parent, on the parent's layer, with a reset local transform.
-	/// </summary>
-	public static GameObject AddChild(GameObject poParent)
-	{
-		GameObject poGo = new GameObject();
-		vAttach(poGo, poParent);
-		return poGo;
-	}
-
-	/// <summary>
 	/// A copy of the prefab under the parent, on the parent's layer, with a reset local transform.
 	/// </summary>
 	public static GameObject AddChild(GameObject poParent, GameObject poPrefab)

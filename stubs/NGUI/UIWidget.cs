@@ -1,10 +1,9 @@
-// Stand-in for NGUI 2.x's UIWidget: the base of labels and sprites (color, alpha, pivot, depth); nothing is drawn.
+// Stand-in for NGUI 2.x's UIWidget: the base of labels and sprites (color, alpha, pivot); nothing is drawn.
 using UnityEngine;
 
 public abstract class UIWidget : MonoBehaviour
 {
 	[SerializeField] Color m_colColor = Color.white;
-	[SerializeField] int m_nDepth = 0;
 
 	Transform m_poTrans;
 
@@ -18,12 +17,6 @@ public abstract class UIWidget : MonoBehaviour
 	{
 		get { return m_colColor.a; }
 		set { m_colColor.a = value; }
-	}
-
-	public int depth
-	{
-		get { return m_nDepth; }
-		set { m_nDepth = value; }
 	}
 
 	public Transform cachedTransform

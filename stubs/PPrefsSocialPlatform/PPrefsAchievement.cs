@@ -1,24 +1,12 @@
 // Stand-in for PPrefsSocialPlatform's achievement: progress on one achievement (IAchievement).
-using System;
-
 namespace UnityEngine.SocialPlatforms.PPrefs
 {
 	public class PPrefsAchievement : IAchievement
 	{
-		private PPrefsSocialPlatform m_poPlatform;
-		private DateTime m_oLastReportedDate;
-
-		public PPrefsAchievement(PPrefsSocialPlatform poPlatform, string szId, double fPercent, DateTime oLastReportedDate)
+		public PPrefsAchievement(string szId, double fPercent)
 		{
-			m_poPlatform = poPlatform;
 			id = szId;
 			percentCompleted = fPercent;
-			m_oLastReportedDate = oLastReportedDate;
-		}
-
-		public void ReportProgress(Action<bool> callback)
-		{
-			m_poPlatform.ReportProgress(id, percentCompleted, callback);
 		}
 
 		public string id { get; set; }
@@ -31,27 +19,6 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 			{
 				return percentCompleted >= 100.0;
 			}
-		}
-
-		public bool hidden
-		{
-			get
-			{
-				return false;
-			}
-		}
-
-		public DateTime lastReportedDate
-		{
-			get
-			{
-				return m_oLastReportedDate;
-			}
-		}
-
-		internal void vSetLastReportedDate(DateTime oDate)
-		{
-			m_oLastReportedDate = oDate;
 		}
 	}
 }

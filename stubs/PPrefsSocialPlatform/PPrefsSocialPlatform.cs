@@ -1,11 +1,10 @@
 // Stand-in for the third-party PPrefsSocialPlatform: a local ISocialPlatform kept in PlayerPrefs.
 // One local user who always signs in. Scores are kept per leaderboard under "PPrefsSocial.Scores.<board>" as
-// ';'-separated entries "userId|userName|value|dateTicks", one a user (the best reported); achievements under
-// "PPrefsSocial.Achievements" as ';'-separated entries "id|percent|dateTicks" (the highest progress reported is kept).
+// ';'-separated entries "userId|value|dateTicks", one a user (the best reported); achievements under
+// "PPrefsSocial.Achievements" as ';'-separated entries "id|percent" (the highest progress reported is kept).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using UnityEngine.SocialPlatforms.Impl;
 
 namespace UnityEngine.SocialPlatforms.PPrefs
 {
@@ -34,34 +33,10 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 		public void Authenticate(ILocalUser user, Action<bool> callback)
 		{
 			m_poLocalUser.vSignIn();
-			Debug.Log("PPrefsSocial: signed in as " + m_poLocalUser.userName);
+			Debug.Log("PPrefsSocial: signed in as " + m_poLocalUser.id);
 			if (callback != null)
 			{
 				callback(true);
-			}
-		}
-
-		public void LoadFriends(ILocalUser user, Action<bool> callback)
-		{
-			if (callback != null)
-			{
-				callback(true);
-			}
-		}
-
-		public void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback)
-		{
-			List<IUserProfile> lstUsers = new List<IUserProfile>();
-			foreach (string szId in userIDs)
-			{
-				if (szId == m_poLocalUser.id)
-				{
-					lstUsers.Add(m_poLocalUser);
-				}
-			}
-			if (callback != null)
-			{
-				callback(lstUsers.ToArray());
 			}
 		}
 
@@ -73,8 +48,7 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 		{
 			// One entry per user: the local user's is replaced only by a higher score.
 			string szUserId = szClean(m_poLocalUser.id);
-			string szKept = szUserId + "|" + szClean(m_poLocalUser.userName) + "|"
-				+ score.ToString(CultureInfo.InvariantCulture) + "|" + DateTime.Now.Ticks.ToString(CultureInfo.InvariantCulture);
+			string szKept = szUserId + "|" + score.ToString(CultureInfo.InvariantCulture) + "|" + DateTime.Now.Ticks.ToString(CultureInfo.InvariantCulture);
 			string szOthers = string.Empty;
 			foreach (string szEntry in PlayerPrefs.GetString(c_szScoresKey + board, string.Empty).Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
 			{
@@ -83,7 +57,7 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 				{
 					szOthers += ";" + szEntry;
 				}
-				else if (long.Parse(aFields[2], CultureInfo.InvariantCulture) >= score)
+				else if (long.Parse(aFields[1], CultureInfo.InvariantCulture) >= score)
 				{
 					szKept = szEntry;
 				}
@@ -103,29 +77,6 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 			{
 				callback(aScores);
 			}
-		}
-
-		public void LoadScores(ILeaderboard board, Action<bool> callback)
-		{
-			Leaderboard poLeaderboard = board as Leaderboard;
-			if (poLeaderboard != null)
-			{
-				poLeaderboard.SetScores(aLoadScores(board.id));
-			}
-			if (callback != null)
-			{
-				callback(poLeaderboard != null);
-			}
-		}
-
-		public ILeaderboard CreateLeaderboard()
-		{
-			return new Leaderboard();
-		}
-
-		public bool GetLoading(ILeaderboard board)
-		{
-			return false;
 		}
 
 		// The platform's screens are the game's own scenes "LeaderboardMenu" and "AchievementsMenu", loaded once.
@@ -150,8 +101,8 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 			foreach (string szEntry in PlayerPrefs.GetString(c_szScoresKey + szBoard, string.Empty).Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
 			{
 				string[] aFields = szEntry.Split('|');
-				long nValue = long.Parse(aFields[2], CultureInfo.InvariantCulture);
-				DateTime oDate = new DateTime(long.Parse(aFields[3], CultureInfo.InvariantCulture));
+				long nValue = long.Parse(aFields[1], CultureInfo.InvariantCulture);
+				DateTime oDate = new DateTime(long.Parse(aFields[2], CultureInfo.InvariantCulture));
 				lstScores.Add(new PPrefsScore(this, szBoard, nValue, aFields[0], oDate));
 			}
 
@@ -182,7 +133,7 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 
 		public IAchievement CreateAchievement()
 		{
-			return new PPrefsAchievement(this, string.Empty, 0.0, DateTime.MinValue);
+			return new PPrefsAchievement(string.Empty, 0.0);
 		}
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
@@ -200,43 +151,24 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 
 			if (poFound == null)
 			{
-				lstAchievements.Add(new PPrefsAchievement(this, szId, progress, DateTime.Now));
+				lstAchievements.Add(new PPrefsAchievement(szId, progress));
 			}
 			else if (progress > poFound.percentCompleted)
 			{
 				poFound.percentCompleted = progress;
-				poFound.vSetLastReportedDate(DateTime.Now);
 			}
 
 			string szEntries = string.Empty;
 			foreach (PPrefsAchievement poAchievement in lstAchievements)
 			{
 				szEntries += (szEntries.Length == 0 ? "" : ";") + poAchievement.id + "|"
-					+ poAchievement.percentCompleted.ToString("R", CultureInfo.InvariantCulture) + "|"
-					+ poAchievement.lastReportedDate.Ticks.ToString(CultureInfo.InvariantCulture);
+					+ poAchievement.percentCompleted.ToString("R", CultureInfo.InvariantCulture);
 			}
 			PlayerPrefs.SetString(c_szAchievementsKey, szEntries);
 
 			if (callback != null)
 			{
 				callback(true);
-			}
-		}
-
-		public void LoadAchievements(Action<IAchievement[]> callback)
-		{
-			IAchievement[] aAchievements = lstLoadAchievements().ToArray();
-			if (callback != null)
-			{
-				callback(aAchievements);
-			}
-		}
-
-		public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback)
-		{
-			if (callback != null)
-			{
-				callback(new IAchievementDescription[0]);
 			}
 		}
 
@@ -253,8 +185,7 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 			{
 				string[] aFields = szEntry.Split('|');
 				double fPercent = double.Parse(aFields[1], CultureInfo.InvariantCulture);
-				DateTime oDate = new DateTime(long.Parse(aFields[2], CultureInfo.InvariantCulture));
-				lstAchievements.Add(new PPrefsAchievement(this, aFields[0], fPercent, oDate));
+				lstAchievements.Add(new PPrefsAchievement(aFields[0], fPercent));
 			}
 			return lstAchievements;
 		}

@@ -2,5 +2,4 @@
 public class GPGPlayerInfo
 {
 	public string playerId;
-	public string name;
 }

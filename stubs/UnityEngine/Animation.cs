@@ -383,15 +383,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Stop(string szName)
-		{
-			AnimationState poState = this[szName];
-			if (poState)
-			{
-				poState.vStop();
-			}
-		}
-
 		public bool IsPlaying(string szName)
 		{
 			AnimationState poState = this[szName];

@@ -1,5 +1,5 @@
 // Stand-in for Unity 4's script attributes: RequireComponent (honoured by AddComponent), SerializeField (honoured by
-// Instantiate), and the editor-only ones (AddComponentMenu, HideInInspector, ExecuteInEditMode) that do nothing here.
+// Instantiate), and the editor-only ones (AddComponentMenu, HideInInspector) that do nothing here.
 using System;
 
 namespace UnityEngine
@@ -14,12 +14,6 @@ namespace UnityEngine
 		public RequireComponent(Type oType)
 		{
 			m_Type0 = oType;
-		}
-
-		public RequireComponent(Type oType0, Type oType1)
-		{
-			m_Type0 = oType0;
-			m_Type1 = oType1;
 		}
 
 		public RequireComponent(Type oType0, Type oType1, Type oType2)
@@ -45,11 +39,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteInEditMode : Attribute
 	{
 	}
 }

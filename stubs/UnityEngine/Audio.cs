@@ -10,10 +10,6 @@ namespace UnityEngine
 	{
 		[SerializeField] private float m_fLength;
 
-		public AudioClip()
-		{
-		}
-
 		// For the host: a clip of the given length in seconds.
 		public AudioClip(string szName, float fLength)
 		{

@@ -65,9 +65,6 @@ namespace UnityEngine
 		[SerializeField] private Vector3 m_vecCenter = Vector3.zero;
 		[SerializeField] private float m_fRadius = 0.5f;
 
-		public Vector3 center { get { return m_vecCenter; } set { m_vecCenter = value; } }
-		public float radius { get { return m_fRadius; } set { m_fRadius = value; } }
-
 		// The radius grows with the largest axis of the lossy scale, as in Unity.
 		public override Bounds bounds
 		{
@@ -90,9 +87,6 @@ namespace UnityEngine
 
 		public Vector3 center { get { return m_vecCenter; } set { m_vecCenter = value; } }
 		public float radius { get { return m_fRadius; } set { m_fRadius = value; } }
-		public float height { get { return m_fHeight; } set { m_fHeight = value; } }
-		// 0 = X, 1 = Y, 2 = Z (local axis of the height).
-		public int direction { get { return m_nDirection; } set { m_nDirection = value; } }
 
 		public override Bounds bounds
 		{

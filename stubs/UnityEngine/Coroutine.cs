@@ -1,5 +1,5 @@
-// Stand-in for Unity 4's coroutine types: YieldInstruction, Coroutine, WaitForSeconds, WaitForEndOfFrame,
-// WaitForFixedUpdate and AsyncOperation (Engine steps them each frame).
+// Stand-in for Unity 4's coroutine types: YieldInstruction, Coroutine, WaitForSeconds, WaitForEndOfFrame and
+// AsyncOperation (Engine steps them each frame).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -43,10 +43,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction
 	{
 	}
 

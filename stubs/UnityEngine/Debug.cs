@@ -11,8 +11,6 @@ namespace UnityEngine
 		public static void LogException(Exception oException) { Console.WriteLine("Exception: " + oException); }
 
 		// Nothing is drawn.
-		public static void DrawLine(Vector3 vecStart, Vector3 vecEnd) { }
 		public static void DrawLine(Vector3 vecStart, Vector3 vecEnd, Color clrColor) { }
-		public static void DrawLine(Vector3 vecStart, Vector3 vecEnd, Color clrColor, float fDuration) { }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in glue for the engine reset: puts the statics of physics, audio, shaders and Social back to their
+// Stand-in glue for the engine reset: puts the statics of physics, audio and Social back to their
 // start values (called by Engine.vReset()).
 namespace UnityEngine
 {
@@ -8,7 +8,6 @@ namespace UnityEngine
 		{
 			Physics.vReset();
 			AudioListener.vReset();
-			Shader.vReset();
 			Social.vReset();
 		}
 	}

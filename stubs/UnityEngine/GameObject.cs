@@ -15,10 +15,6 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string szName)
 		{
 			name = szName;
@@ -28,15 +24,10 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_poTransform; } }
-		public GameObject gameObject { get { return this; } }
 
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		// ---- activation ----
 
@@ -160,16 +151,6 @@ namespace UnityEngine
 			return aConvert<T>(GetComponents(typeof(T)));
 		}
 
-		public Component GetComponentInChildren(Type oType)
-		{
-			return poFindInChildren(oType, false);
-		}
-
-		public Component GetComponentInChildren(Type oType, bool bIncludeInactive)
-		{
-			return poFindInChildren(oType, bIncludeInactive);
-		}
-
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			return poFindInChildren(typeof(T), false) as T;
@@ -178,11 +159,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool bIncludeInactive) where T : Component
 		{
 			return poFindInChildren(typeof(T), bIncludeInactive) as T;
-		}
-
-		public Component[] GetComponentsInChildren(Type oType)
-		{
-			return GetComponentsInChildren(oType, false);
 		}
 
 		public Component[] GetComponentsInChildren(Type oType, bool bIncludeInactive)
@@ -200,24 +176,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool bIncludeInactive) where T : Component
 		{
 			return aConvert<T>(GetComponentsInChildren(typeof(T), bIncludeInactive));
-		}
-
-		public Component GetComponentInParent(Type oType)
-		{
-			for (Transform poNode = m_poTransform; !ReferenceEquals(poNode, null); poNode = poNode.parent)
-			{
-				Component poFound = poNode.gameObject.activeInHierarchy ? poNode.gameObject.GetComponent(oType) : null;
-				if (poFound != null)
-				{
-					return poFound;
-				}
-			}
-			return null;
-		}
-
-		public T GetComponentInParent<T>() where T : Component
-		{
-			return GetComponentInParent(typeof(T)) as T;
 		}
 
 		private Component poFindInChildren(Type oType, bool bIncludeInactive)
@@ -296,44 +254,9 @@ namespace UnityEngine
 			Engine.vSendMessage(this, szMethod, poValue, true, eOptions, 0);
 		}
 
-		public void SendMessageUpwards(string szMethod)
-		{
-			Engine.vSendMessage(this, szMethod, null, false, SendMessageOptions.RequireReceiver, -1);
-		}
-
 		public void SendMessageUpwards(string szMethod, object poValue)
 		{
 			Engine.vSendMessage(this, szMethod, poValue, true, SendMessageOptions.RequireReceiver, -1);
-		}
-
-		public void SendMessageUpwards(string szMethod, SendMessageOptions eOptions)
-		{
-			Engine.vSendMessage(this, szMethod, null, false, eOptions, -1);
-		}
-
-		public void SendMessageUpwards(string szMethod, object poValue, SendMessageOptions eOptions)
-		{
-			Engine.vSendMessage(this, szMethod, poValue, true, eOptions, -1);
-		}
-
-		public void BroadcastMessage(string szMethod)
-		{
-			Engine.vSendMessage(this, szMethod, null, false, SendMessageOptions.RequireReceiver, 1);
-		}
-
-		public void BroadcastMessage(string szMethod, object poValue)
-		{
-			Engine.vSendMessage(this, szMethod, poValue, true, SendMessageOptions.RequireReceiver, 1);
-		}
-
-		public void BroadcastMessage(string szMethod, SendMessageOptions eOptions)
-		{
-			Engine.vSendMessage(this, szMethod, null, false, eOptions, 1);
-		}
-
-		public void BroadcastMessage(string szMethod, object poValue, SendMessageOptions eOptions)
-		{
-			Engine.vSendMessage(this, szMethod, poValue, true, eOptions, 1);
 		}
 
 		// ---- lookup ----

@@ -57,11 +57,6 @@ namespace UnityEngine
 		{
 			return s_listKeys.Contains(eKey);
 		}
-
-		public static bool GetKey(KeyCode eKey)
-		{
-			return s_listKeys.Contains(eKey);
-		}
 	}
 
 	public struct Touch
@@ -79,8 +74,7 @@ namespace UnityEngine
 		Began,
 		Moved,
 		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public enum KeyCode

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Atan(float f) { return (float)Math.Atan(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int n) { return Math.Abs(n); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
 		public static float Min(float fA, float fB) { return fA < fB ? fA : fB; }

@@ -73,12 +73,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object poOriginal)
 		{
-			return ObjectCopier.poInstantiate(poOriginal, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object poOriginal, Vector3 vecPosition, Quaternion qRotation)
-		{
-			return ObjectCopier.poInstantiate(poOriginal, true, vecPosition, qRotation);
+			return ObjectCopier.poInstantiate(poOriginal);
 		}
 
 		public static void Destroy(Object poObject)
@@ -86,19 +81,9 @@ namespace UnityEngine
 			Engine.vQueueDestroy(poObject, 0f);
 		}
 
-		public static void Destroy(Object poObject, float fDelay)
-		{
-			Engine.vQueueDestroy(poObject, fDelay);
-		}
-
 		public static void DestroyObject(Object poObject)
 		{
 			Engine.vQueueDestroy(poObject, 0f);
-		}
-
-		public static void DestroyObject(Object poObject, float fDelay)
-		{
-			Engine.vQueueDestroy(poObject, fDelay);
 		}
 
 		// Scenes are never unloaded here (LoadLevel adds), so nothing to protect.

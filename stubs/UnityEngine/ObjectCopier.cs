@@ -13,7 +13,7 @@ namespace UnityEngine
 		private const int c_nMaxDepth = 8;
 		private static Dictionary<Type, FieldInfo[]> s_dictFields = new Dictionary<Type, FieldInfo[]>();
 
-		internal static Object poInstantiate(Object poOriginal, bool bPlace, Vector3 vecPosition, Quaternion qRotation)
+		internal static Object poInstantiate(Object poOriginal)
 		{
 			if (!poOriginal)
 			{
@@ -38,8 +38,8 @@ namespace UnityEngine
 				}
 			}
 			poCopy.name = poSource.name + "(Clone)";
-			poCopy.transform.localPosition = bPlace ? vecPosition : poSource.transform.position;
-			poCopy.transform.localRotation = bPlace ? qRotation : poSource.transform.rotation;
+			poCopy.transform.localPosition = poSource.transform.position;
+			poCopy.transform.localRotation = poSource.transform.rotation;
 			// The copy was built inactive; activating it runs Awake/OnEnable down the tree.
 			poCopy.SetActive(poSource.activeSelf);
 			return poOriginalComponent != null ? dictCopies[poOriginalComponent] : poCopy;

@@ -7,25 +7,6 @@ namespace UnityEngine
 {
 	public class Shader : Object
 	{
-		private static Dictionary<string, Shader> s_dictShaders = new Dictionary<string, Shader>();
-
-		// Every shader exists here: one object per name.
-		public static Shader Find(string szName)
-		{
-			Shader poShader;
-			if (!s_dictShaders.TryGetValue(szName, out poShader))
-			{
-				poShader = new Shader();
-				poShader.name = szName;
-				s_dictShaders[szName] = poShader;
-			}
-			return poShader;
-		}
-
-		internal static void vReset()
-		{
-			s_dictShaders.Clear();
-		}
 	}
 
 	public class Texture : Object
