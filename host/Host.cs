@@ -143,7 +143,7 @@ public static class Host
 			{
 				szParts += poPart.gameObject.activeSelf ? poPart.name + " " : string.Empty;
 			}
-			Material[] aoMaterials = poVampMesh.renderer.sharedMaterials;
+			Material[] aoMaterials = poVampMesh.GetComponent<Renderer>().sharedMaterials;
 			Console.WriteLine("vampire " + szParts + "clothes " + szColor(aoMaterials[0].color) + " skin " + szColor(aoMaterials[1].color));
 		}
 	}

@@ -50,9 +50,9 @@ public static partial class Scenes
 		{
 			poClip(poMesh, szState, 0.6f);
 		}
-		Material poClothes = new Material(Shader.Find("Diffuse"));
+		Material poClothes = new Material((Shader)null);
 		poClothes.color = new Color(0.2f, 0.2f, 0.25f);
-		Material poSkin = new Material(Shader.Find("Diffuse"));
+		Material poSkin = new Material((Shader)null);
 		poSkin.color = new Color(0.9f, 0.9f, 0.8f);
 		poMesh.AddComponent<MeshRenderer>().sharedMaterials = new Material[] { poClothes, poSkin };
 		poChild("Bat", poMesh).AddComponent<MeshRenderer>().gameObject.SetActive(false);

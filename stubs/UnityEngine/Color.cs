@@ -16,6 +16,14 @@ namespace UnityEngine
 			a = fA;
 		}
 
+		public Color(float fR, float fG, float fB)
+		{
+			r = fR;
+			g = fG;
+			b = fB;
+			a = 1f;
+		}
+
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
