@@ -1,5 +1,5 @@
 // During a run: the Gameplay scene's HUD (counters, pause button and menu, charm and curse pick, Jitterbeans, power-up
-// background, floating texts), the Jitterbean pick-up, and the missions (Startup's MissionManager and its popup).
+// background, floating texts), the power-up pick-ups, and the missions (Startup's MissionManager and its popup).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -67,7 +67,7 @@ public static partial class Scenes
 	}
 
 	// The HUD camera (LeVamp shows it once the intro is over) with the HUD, the pause menu and the floating texts; the
-	// Jitterbean pick-up joins the power-up spawner.
+	// power-up pick-ups join the power-up spawner.
 	static partial void vAddHud(GameObject poGameplayRoot)
 	{
 		Camera poCamera = poAdd<Camera>("HUD Camera", poGameplayRoot);
@@ -160,13 +160,16 @@ public static partial class Scenes
 		poFloating.gameObject.layer = c_nHudLayer;
 		poFloating.prefab = poText;
 
-		// The Jitterbean pick-up, pooled with the other power-ups and spawned by their spawner.
+		// The power-up pick-ups, pooled with the other power-ups and spawned by their spawner.
 		Transform poAnchor = poGameplayRoot.transform.FindChild("GameplayAnchor");
 		SpawnAndRecycle poPool = poAnchor.FindChild("PowerUpPool").GetComponent<SpawnAndRecycle>();
 		List<Recycler.SpawnData> listPowerUps = new List<Recycler.SpawnData>(poPool.m_SpawnList);
-		poRunSpawnable("PowerupJitterbean", "CoinModel", listPowerUps, 2).AddComponent<JitterbeanPickup>();
+		foreach (EPowerUp ePowerUp in new EPowerUp[] { EPowerUp.Bat, EPowerUp.Hypnosis, EPowerUp.Jitterbean })
+		{
+			poRunSpawnable("Powerup" + ePowerUp, "CoinModel", listPowerUps, 2).AddComponent<PowerUpPickup>().m_PowerUp = ePowerUp;
+			poRunBucket("Powerup" + ePowerUp, poAnchor.FindChild("SpawnManagerPowerUps").gameObject, new Vector3(c_fSpawnX, 1.0f, 0.0f), 0.1f);
+		}
 		poPool.m_SpawnList = listPowerUps.ToArray();
-		poRunBucket("PowerupJitterbean", poAnchor.FindChild("SpawnManagerPowerUps").gameObject, new Vector3(c_fSpawnX, 1.0f, 0.0f), 0.1f);
 	}
 
 	// The pause menu, beside the HUD (which hides while it shows): resume, restart, quit, sound and music (checked is

@@ -2,10 +2,11 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The power-ups active in the current run, each for its time (m_PowerUpTimes, else m_DefaultTime) counted in game
-/// time, so a pause stops it. Adding one that is already active starts its time again. Starting and ending one runs
-/// the power-up timer sound (and the Jitterbean's own sound event) and shows the HUD's power-up background while any is
-/// active. The run's power-ups are dropped when the Gameplay scene is disabled or enabled again.
+/// The power-ups active in the current run, each for its time (the value of its upgrade's bought level, else
+/// m_PowerUpTimes, else m_DefaultTime) counted in game time, so a pause stops it. Adding one that is already active
+/// starts its time again. Starting and ending one runs the power-up timer sound (and the Jitterbean's own sound event)
+/// and shows the HUD's power-up background while any is active. The run's power-ups are dropped when the Gameplay scene
+/// is disabled or enabled again.
 /// </summary>
 public class PowerUpManager : MonoBehaviour
 {
@@ -92,6 +93,15 @@ public class PowerUpManager : MonoBehaviour
 
 	private float fGetTime(EPowerUp ePowerUp)
 	{
+		// A bought level of its upgrade ("Upgrade" + its name) gives its time.
+		if (UpgradeManager.poGetInstance())
+		{
+			float fUpgradeTime = UpgradeManager.fGetUpgradeValue(UpgradeManager.poGetUpgrade("Upgrade" + ePowerUp));
+			if (fUpgradeTime > 0.0f)
+			{
+				return fUpgradeTime;
+			}
+		}
 		foreach (PowerUpTime poPowerUpTime in m_PowerUpTimes)
 		{
 			if (poPowerUpTime.m_PowerUp == ePowerUp)

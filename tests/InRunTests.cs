@@ -9,10 +9,11 @@ namespace Tests
 	/// </summary>
 	public class InRunTests
 	{
-		// From the main menu's start button to the run under way.
+		// From the main menu's start button to the run under way, with no power-ups on the path but those a test gives.
 		private static void vStartRun()
 		{
-			TestGame.vRun("click StartButton");
+			TestGame.vRun("click StartButton", "frames 2");
+			GameObject.Find("/Root_Gameplay/GameplayAnchor").transform.Find("SpawnManagerPowerUps").gameObject.SetActive(false);
 			TestGame.vRunUntil(() => LeVamp.bIntroComplete() && Treadmill.poGetInstance().fGetTotalDistance() > 0.0f, 300);
 		}
 
@@ -91,6 +92,21 @@ namespace Tests
 			vFramesAlive(100);
 			Assert.False(PowerUpManager.bPowerUpActive(EPowerUp.Jitterbean));
 			Assert.False(TestGame.bActive(c_szHud + "/PowerUps/Background"));
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
+		public void ABoughtPowerUpLevelSetsItsTime()
+		{
+			// Bat form lasts 8 s; its first level (bought) 12 s.
+			TestGame.vStartFresh(200);
+			UpgradeManager.vAcquireUpgrade(UpgradeManager.poGetUpgrade("UpgradeBat"));
+			vStartRun();
+			PowerUpManager.vAddPowerUp(EPowerUp.Bat);
+			vFramesAlive(330);
+			Assert.True(PowerUpManager.bPowerUpActive(EPowerUp.Bat));
+			vFramesAlive(40);
+			Assert.False(PowerUpManager.bPowerUpActive(EPowerUp.Bat));
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 

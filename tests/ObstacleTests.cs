@@ -108,13 +108,20 @@ namespace Tests
 			Assert.Equal("Recycler", poEffect.parent.name);
 			Assert.False(poEffect.gameObject.activeSelf);
 
-			// In bat form the runner attacks it on reaching it, unhurt.
-			PowerUpManager.vAddPowerUp(EPowerUp.Bat);
+			// A Bat pick-up on the path puts him in bat form (the power-up background and timer sound on): he attacks it on
+			// reaching it, unhurt. The form ends after its time, and the background and the sound with it.
+			Recycler.poGetObject("PowerupBat", LeVamp.poGetTransform().position + new Vector3(2.0f, 1.0f, 0.0f), Quaternion.identity, poSpawned());
+			TestGame.vRunUntil(() => PowerUpManager.bPowerUpActive(EPowerUp.Bat), 30);
+			float fBatStart = Time.time;
+			AudioSource poTimer = AudioManager.poGetInstance().m_LoopingSFXVoice;
+			Assert.True(poTimer.isPlaying && TestGame.bActive("/Root_Gameplay/HUD Camera/HUD/PowerUps/Background"));
 			CliffBoulder poSecond = poSpawn<CliffBoulder>("CliffBoulder");
 			TestGame.vRunUntil(() => eState(poSecond) == EStateMachineState.Success, 300);
 			Assert.Equal(EStateMachineState.Attack, LeVamp.eGetCurrentState());
 			Assert.Equal(fScore + 300.0f, fStat(EStat.Score));
 			TestGame.vRunUntil(() => !PowerUpManager.bPowerUpActive(EPowerUp.Bat), 300);
+			Assert.Equal(8.0, Time.time - fBatStart, 1);
+			Assert.False(poTimer.isPlaying || TestGame.bActive("/Root_Gameplay/HUD Camera/HUD/PowerUps/Background"));
 
 			// Reached whole, it trips him: its damage comes off his health.
 			CliffBoulder poThird = poSpawn<CliffBoulder>("CliffBoulder");
@@ -224,8 +231,10 @@ namespace Tests
 			Host.vRunFrames(10);
 			Assert.Equal(2.0f, LeVamp.poGetHealth().fGetHealth());
 
-			// Under the Hypnosis power-up he stands hypnotised (his effects on), and the runner drains him.
-			PowerUpManager.vAddPowerUp(EPowerUp.Hypnosis);
+			// Under the Hypnosis power-up (its pick-up on the path) he stands hypnotised (his effects on), and the runner
+			// drains him.
+			Recycler.poGetObject("PowerupHypnosis", LeVamp.poGetTransform().position + new Vector3(2.0f, 1.0f, 0.0f), Quaternion.identity, poSpawned());
+			TestGame.vRunUntil(() => PowerUpManager.bPowerUpActive(EPowerUp.Hypnosis), 30);
 			LeWurst poHypnotised = poSpawn<LeWurst>("LeWurst");
 			TestGame.vRunUntil(() => eState(poHypnotised) == EStateMachineState.Hypnosis, 10);
 			Transform poSpiral = poHypnotised.transform.Find("Mesh/Head/VFXHypnosis");

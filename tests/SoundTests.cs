@@ -21,12 +21,14 @@ namespace Tests
 		}
 
 		// A run from the main menu: until the vampire is in play, then nAliveFrames with his health kept full under
-		// armour (no hit hurts him), then on to the AAR when bToTheEnd.
+		// armour (no hit hurts him), then on to the AAR when bToTheEnd. No power-ups come: the stops they bring (draining
+		// hypnotised Le Wursts) would move the frame a sign is passed in.
 		private static string szRunFromMenu(int nAliveFrames, bool bToTheEnd)
 		{
 			return TestGame.szOutput(() =>
 			{
-				TestGame.vRun("click StartButton");
+				TestGame.vRun("click StartButton", "frames 2");
+				GameObject.Find("/Root_Gameplay/GameplayAnchor").transform.Find("SpawnManagerPowerUps").gameObject.SetActive(false);
 				TestGame.vRunUntil(() => SessionData.bGameReady() && SessionData.fGetGameplayTime() > 0.5f, 600);
 				vKeepAlive(nAliveFrames);
 				if (bToTheEnd)
