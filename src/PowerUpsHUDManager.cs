@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The power-up part of the HUD: its background, shown while a power-up runs (PowerUpManager) and hidden with the
-/// HUD.
+/// The power-up part of the HUD: its background, shown while a power-up runs (PowerUpManager), hidden with the HUD
+/// and shown again with it.
 /// </summary>
 public class PowerUpsHUDManager : MonoBehaviour
 {
@@ -15,7 +15,7 @@ public class PowerUpsHUDManager : MonoBehaviour
 		return s_poSingleton;
 	}
 
-	private void Awake()
+	private void OnEnable()
 	{
 		s_poSingleton = this;
 		ShowBackground(PowerUpManager.bAnyPowerUpActive());

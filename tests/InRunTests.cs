@@ -87,6 +87,9 @@ namespace Tests
 			TestGame.vRun("click " + poShown.name, "click " + poShown.name);
 			Assert.True(PowerUpManager.bPowerUpActive(EPowerUp.Jitterbean));
 			Assert.True(TestGame.bActive(c_szHud + "/PowerUps/Background"));
+			// A pause hides the HUD with its background; the resume shows both again.
+			TestGame.vRun("click PauseButton", "click PauseResume", "frames 2");
+			Assert.True(TestGame.bActive(c_szHud + "/PowerUps/Background"));
 			vFramesAlive(90);
 			Assert.False(poShown.gameObject.activeSelf);
 			vFramesAlive(100);
