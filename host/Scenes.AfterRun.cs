@@ -114,9 +114,8 @@ public static partial class Scenes
 		UITable poTable = poLeaderboard.m_FriendsList.AddComponent<UITable>();
 		poTable.columns = 3;
 		poTable.padding = new Vector2(4.0f, 2.0f);
-		GameObject poEntry = new GameObject("Entry");
+		GameObject poEntry = poPrefab("Entry");
 		poLabel("Label", poEntry, string.Empty);
-		Engine.vMakePrefab(poEntry);
 		poLeaderboard.m_EntryPrefab = poEntry;
 
 		UIButton poRestart = poButton("RestartButton", poScreen, poScreen, "PrepareToRestartLevel");
@@ -167,9 +166,8 @@ public static partial class Scenes
 				return;
 			}
 		}
-		GameObject poPrompt = new GameObject(eTutorial + "TutorialPrompt");
+		GameObject poPrompt = poPrefab(eTutorial + "TutorialPrompt");
 		poLabel("Label", poPrompt, szKey, szKey);
-		Engine.vMakePrefab(poPrompt);
 		TutorialManager.Tutorial poTutorial = new TutorialManager.Tutorial();
 		poTutorial.m_Object = eTutorial;
 		poTutorial.m_Prompt = poPrompt;

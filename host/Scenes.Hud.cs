@@ -158,9 +158,8 @@ public static partial class Scenes
 		vAddRunTutorials();
 
 		// The floating texts (the score an entity gives, over it): a pool of HUDText objects following their targets.
-		GameObject poText = new GameObject("FloatingText");
+		GameObject poText = poPrefab("FloatingText");
 		poText.AddComponent<HUDText>();
-		Engine.vMakePrefab(poText);
 		FloatingHUDTextManager poFloating = poAdd<FloatingHUDTextManager>("FloatingHUDText", poCamera.gameObject);
 		poFloating.gameObject.layer = c_nHudLayer;
 		poFloating.prefab = poText;
