@@ -45,10 +45,7 @@ namespace Tests
 			Host.vStart();
 			foreach (ETutorialObject eTutorial in new ETutorialObject[] { ETutorialObject.LeWurst, ETutorialObject.LeWurstSuper, ETutorialObject.PumpkinHazard, ETutorialObject.TreeBridge })
 			{
-				if (!s_bRunTutorials)
-				{
-					PersistentData.m_TutorialComplete[(int)eTutorial] = true;
-				}
+				PersistentData.m_TutorialComplete[(int)eTutorial] |= !s_bRunTutorials;
 			}
 			Host.vRunFrames(nFrames);
 		}
