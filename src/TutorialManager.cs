@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Runs one tutorial at a time. An object starts its tutorial (vInitTutorial, called every idle
-/// frame) and the player's action ends it (bExitTutorial); a tutorial that holds the game waits
-/// until its object is in view, and lets the touches through while the game stands still. A
+/// frame) and the player's action ends it (bExitTutorial); a run object's tutorial, whether or not
+/// it holds the game, starts only while its object is in view, and one that holds the game lets
+/// the touches through while the game stands still. A
 /// tutorial that is done is kept in PersistentData.m_TutorialComplete and never shown again. With
 /// tutorials disabled every tutorial counts as done. A tutorial with no entry in m_Tutorials has
 /// nothing to show and is done at once.
@@ -24,9 +25,9 @@ public class TutorialManager : MonoBehaviour
 
 	public Tutorial[] m_Tutorials = new Tutorial[0];
 
-	// A tutorial that holds the game starts once its object has come this far across the screen (0 left, 1 right),
-	// where the player sees it and can act on it.
-	private const float c_fPauseStartScreenX = 0.75f;
+	// A run object's tutorial starts only while its object is in view, between the left edge of the screen (0) and
+	// this far across it (1 right), where the player sees it and can act on it.
+	private const float c_fStartScreenX = 0.75f;
 
 	private static TutorialManager s_poSingleton = null;
 
@@ -108,7 +109,9 @@ public class TutorialManager : MonoBehaviour
 			vSetComplete(eTutorial);
 			return;
 		}
-		if (poTutorial.m_PauseGame && Camera.main && Camera.main.WorldToViewportPoint(poObject.position).x > c_fPauseStartScreenX)
+		// Out of view it starts nothing; the after-run Store tutorial is no run object.
+		float fScreenX = Camera.main ? Camera.main.WorldToViewportPoint(poObject.position).x : 0.0f;
+		if (eTutorial != ETutorialObject.Store && (fScreenX < 0.0f || fScreenX > c_fStartScreenX))
 		{
 			return;
 		}

@@ -161,6 +161,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ARunObjectsTutorialStartsOnlyWhileItsObjectIsInView()
+		{
+			vStartRun(bRunTutorials: true);
+			Func<Component, float> fnScreenX = (poObject) => Camera.main.WorldToViewportPoint(poObject.transform.position).x;
+			// Left of the screen, Le Wurst's tutorial does not hold the run.
+			LeWurst poBehind = Recycler.poGetObject("LeWurst", LeVamp.poGetTransform().position - new Vector3(15.0f, 0.0f, 0.0f), Quaternion.identity, poSpawned()).GetComponent<LeWurst>();
+			TestGame.vRun("frames 10");
+			Assert.True(fnScreenX(poBehind) < 0.0f);
+			Assert.Equal(EStateMachineState.Idle, eState(poBehind));
+			Assert.Equal(1.0f, Time.timeScale);
+			Assert.Null(poBehind.transform.Find("LeWurstTutorialPrompt(Clone)"));
+			// The super Le Wurst's prompt waits while he is off screen: it first shows with him in view.
+			LeWurst poSuper = poSpawn<LeWurst>("LeWurstSuper");
+			string szPrompt = Host.szGetPath(poSuper.transform) + "/LeWurstSuperTutorialPrompt(Clone)/Label";
+			TestGame.vRunUntil(() => TestGame.bActive(szPrompt), 300);
+			Assert.InRange(fnScreenX(poSuper), 0.0f, 0.75f);
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		[Fact]
 		public void TreeCutInTimeBridgesTheStreamLateItFallsInAndTheRunnerSwims()
 		{
 			vStartRun("SegmentStream");
