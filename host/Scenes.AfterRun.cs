@@ -5,7 +5,8 @@ public static partial class Scenes
 {
 	public const string c_szScoreBoard = "leaderboard_best_score";
 
-	// One Stat per EStat, with its Flurry counting (per unit, per purchase, or per run at the AAR); the best score's board.
+	// One Stat per EStat, with its Flurry counting (per unit, per purchase, or per run at the AAR), its category (Running
+	// unless named); the best score's board.
 	static partial void vSetupStats(StatManager poManager)
 	{
 		EStat[] aeStats = (EStat[])System.Enum.GetValues(typeof(EStat));
@@ -15,6 +16,24 @@ public static partial class Scenes
 			Stat poStat = new Stat();
 			poStat.m_Stat = aeStats[i];
 			poManager.m_Stats[i] = poStat;
+			switch (aeStats[i])
+			{
+			case EStat.FrancsSpent:
+			case EStat.PurchasedCharm:
+			case EStat.PurchasedCurse:
+				poStat.m_Category = EStatCategory.Store;
+				break;
+			case EStat.LeGourdeATroisSmashed:
+			case EStat.TreeCut:
+				poStat.m_Category = EStatCategory.Obstacles;
+				break;
+			case EStat.LeWurstKilled:
+				poStat.m_Category = EStatCategory.Creatures;
+				break;
+			case EStat.MissionCompleted:
+				poStat.m_Category = EStatCategory.Missions;
+				break;
+			}
 			switch (aeStats[i])
 			{
 			case EStat.Score:
@@ -56,7 +75,7 @@ public static partial class Scenes
 		}
 	}
 
-	// In EAchievement order; goals (m, trees, s) at most 100, as AchievementListItem compares them with the progress %.
+	// In EAchievement order; goals in m, trees and s.
 	static partial void vSetupAchievements(SocialManager poManager)
 	{
 		double[] afGoals = { 1.0, 100.0, 100.0, 3.0, 1.0 };

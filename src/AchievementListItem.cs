@@ -37,9 +37,9 @@ public class AchievementListItem : MonoBehaviour
 		this.SetName("*".Replace("*", base.name));
 		AchievementDefinition achievementDefinition = SocialManager.poGetAchievementDefinition(this.m_Achievement);
 		double num = PersistentData.m_AchievementProgress[(int)this.m_Achievement];
-		// Example: progress 3 against goal 10 gives 0.3, shown as "30%".
-		float num2 = (float)(num / achievementDefinition.m_Goal);
-		if (num < achievementDefinition.m_Goal)
+		// The progress is a percentage toward the goal: 30 is shown as "30%", 100 as "Earned".
+		float num2 = (float)(num / AchievementDefinition.c_fAchievementMaxValue);
+		if (num < AchievementDefinition.c_fAchievementMaxValue)
 		{
 			this.SetDescription("*_pre_earned".Replace("*", base.name));
 			this.SetProgress(Mathf.RoundToInt(num2 * 100f));

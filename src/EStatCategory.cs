@@ -1,6 +1,11 @@
 /// <summary>
-/// The category of a Stat (Stat.m_Category). No code names a value or reads the field.
+/// The category of a Stat (Stat.m_Category), the stem of its "StatCategory" localisation key.
 /// </summary>
 public enum EStatCategory
 {
+	Running,
+	Store,
+	Obstacles,
+	Creatures,
+	Missions
 }

@@ -280,6 +280,8 @@ public class SocialManager : MonoBehaviour
             ePlatform = ESocialPlatform.Local;
 
             m_Authenticated = true;
+
+            vSyncAchievements();
         }
     }
     #endregion
@@ -291,6 +293,9 @@ public class SocialManager : MonoBehaviour
     /// </summary>
     private static void vSyncAchievements()
     {
+        // The platform's records, merged with the local progress below.
+        Singleton<PPrefsSocialPlatform>.Instance.LoadAchievements((t_aAchievements) => { m_ExternalAchievements = t_aAchievements; });
+
         // Nothing to merge until an external list exists.
         if (m_ExternalAchievements == null)
             return;
@@ -345,7 +350,7 @@ public class SocialManager : MonoBehaviour
                     case ESocialPlatform.GooglePlay:
                         // Google Play unlocks are all-or-nothing, so partial progress is not sent
                         // there.
-                        if (fProgress >= poAchievementDefinition.m_Goal)
+                        if (fProgress >= AchievementDefinition.c_fAchievementMaxValue)
                         {
                             PlayGameServices.unlockAchievement(poAchievementDefinition.m_GooglePlayID, true);
                         }

@@ -51,8 +51,7 @@ public class Stat
 	{
 		get
 		{
-			// The category key is built from m_Stat, not m_Category.
-			return Localization.instance ? Localization.instance.Get(m_CategoryLocalizationPrefix + m_Stat) : m_CategoryLocalizationPrefix + m_Stat;
+			return Localization.instance ? Localization.instance.Get(m_CategoryLocalizationPrefix + m_Category) : m_CategoryLocalizationPrefix + m_Category;
 		}
 	}
 

@@ -13,7 +13,9 @@ public class TextDatabase : MonoBehaviour
         
         public string szGetString(string szLookup)
         {
-            return m_Dictionary[szLookup];
+            // An absent key, such as an untranslated entry, gives an empty string.
+            string szValue;
+            return m_Dictionary.TryGetValue(szLookup, out szValue) ? szValue : string.Empty;
         }
         
         public void vBuildDictionary()
@@ -40,7 +42,8 @@ public class TextDatabase : MonoBehaviour
                 sData = sLine.Substring(nComma + 1, sLine.Length - nComma - 1);
                 string sValue = sData.Trim(oTrimChars);
                 
-                m_Dictionary.Add(sKey, sValue);
+                // A key given again takes the later line's value.
+                m_Dictionary[sKey] = sValue;
             }
         }
     }

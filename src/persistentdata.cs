@@ -114,16 +114,17 @@ public class PersistentData : MonoBehaviour {
     }
 
     /// <summary>
-    /// Deletes only the path without an extension. vSave writes Filename + Ext and a backup, so
-    /// those files are not removed here.
+    /// Deletes the save file vSave writes (Filename + Ext) and its backup.
     /// </summary>
     public static void vDelete() {
         string szPath = string.Empty;
         szPath = Application.persistentDataPath + SaveLoadProcess.Path;
         szPath += SaveLoadProcess.Filename;
         
-        if(File.Exists(szPath)) {
-            File.Delete(szPath);
+        foreach(string szExt in new string[] { SaveLoadProcess.Ext, SaveLoadProcess.BackupExt }) {
+            if(File.Exists(szPath + szExt)) {
+                File.Delete(szPath + szExt);
+            }
         }
         // In-memory state is reset before the managers' own delete calls.
         vReset();
@@ -376,11 +377,11 @@ public class PersistentData : MonoBehaviour {
                         
                         UnityEngine.Debug.LogError("ERROR!");
                         
-                        // The backup is retried in the middle of the loop, but this call then sets
-                        // Success from its own error count after the backup load.
+                        // The backup is loaded instead, and its load sets Success.
                         if(!bLoadingBackup && bTryBackup) {
                             SaveLoadProcess.Init(true, false);
                             vLoad();
+                            return;
                         }
                     }
                 }

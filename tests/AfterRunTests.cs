@@ -160,6 +160,7 @@ namespace Tests
 			StatManager.vAdjustStat(ref poKills, EStat.LeWurstKilled, -2.0f);
 			Assert.Equal(new float[] { 5.0f, 5.0f, 5.0f }, new float[] { poKills.fGetSessionValue(), poKills.fGetBestValue(), poKills.fGetTotalValue() });
 			Assert.True(poKills.m_bImproved);
+			Assert.Equal("Creatures", poKills.m_CategoryText);
 
 			// A new run: the session starts again; matching the best is no improvement, beating it is.
 			StatManager.vResetLevel();
@@ -211,7 +212,9 @@ namespace Tests
 			SocialManager.vAddAchievementProgressTowardGoal(ref poLumber, EAchievement.LumberJaques, 10.0);
 			Assert.Equal(10.0, poLumber.fGetProgress());
 
+			// Signing in reports the progress made before it.
 			TestGame.vRun("frames 200");
+			Assert.Equal("gamecircle_LumberJaques|10", PlayerPrefs.GetString("PPrefsSocial.Achievements", string.Empty));
 			SocialManager.vAddAchievementProgressTowardGoal(ref poLumber, EAchievement.LumberJaques, 30.0);
 			Assert.Equal(40.0, poLumber.fGetProgress());
 			Assert.False(poLumber.bCompleted());

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using TelreDor;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +26,30 @@ namespace Tests
 			byte[] abBytes = File.ReadAllBytes(szFile);
 			abBytes[abBytes.Length / 2] ^= 0x5a;
 			File.WriteAllBytes(szFile, abBytes);
+		}
+
+		// The save file's header object, as PersistentData writes it.
+		private class SaveObjectData
+		{
+			public uint SavedObjects = 1;
+		}
+
+		// A save file that opens but holds another layout: the header, then an object that is not PersistentData.
+		private static void vWriteOtherLayout(string szFile)
+		{
+			byte[] abKey = (byte[])typeof(PersistentData).GetMethod("GetKey", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+			MarshallFile poFile = new MarshallFile(szFile, MarshallFile.StreamType.STREAM_OUT, abKey);
+			poFile.Marshall(new SaveObjectData());
+			poFile.Marshall(new SaveObjectData());
+			poFile.Finish();
+		}
+
+		private class SaveFields
+		{
+			public string m_szName;
+			public int[] m_anCounts;
+			public string[] m_aszNames;
+			public int m_nLast = 7;
 		}
 
 		private static void vAssertAtFrontendWithoutIntro()
@@ -94,6 +120,12 @@ namespace Tests
 				Assert.True(PersistentData.m_TutorialComplete[1]);
 				Assert.Equal(6, PersistentData.nGamesPlayed);
 			}
+
+			// Deleting the progress deletes the save and its backup: the next start is a first one.
+			PersistentData.vDelete();
+			Assert.False(File.Exists(szSaveFile(".pd")) || File.Exists(szSaveFile(".ppd")));
+			TestGame.vRestart(30);
+			Assert.Equal(0, PersistentData.nCoins);
 		}
 
 		// Job 3
@@ -110,6 +142,17 @@ namespace Tests
 			vAssertAtFrontendWithoutIntro();
 			Assert.Equal(500, PersistentData.nCoins);
 			Assert.True(ClothingManager.m_HatsAvailable[(int)EHatType.Hat1]);
+
+			// A save of another layout, and one cut short of a whole 4-byte block: the backup is loaded.
+			vWriteOtherLayout(szSaveFile(".pd"));
+			TestGame.vRestart(30);
+			vAssertAtFrontendWithoutIntro();
+			Assert.Equal(500, PersistentData.nCoins);
+			byte[] abBackup = File.ReadAllBytes(szSaveFile(".ppd"));
+			File.WriteAllBytes(szSaveFile(".pd"), abBackup[..^1]);
+			TestGame.vRestart(30);
+			vAssertAtFrontendWithoutIntro();
+			Assert.Equal(500, PersistentData.nCoins);
 
 			vBreak(szSaveFile(".pd"));
 			vBreak(szSaveFile(".ppd"));
@@ -151,6 +194,32 @@ namespace Tests
 			{
 				Environment.SetEnvironmentVariable("GAME_SCREEN", null);
 			}
+		}
+
+		// The save file's format: a null string or array is written as an empty one; the cipher takes any length.
+		[Fact]
+		public void TheSaveFormatWritesNullsAsEmptyAndCiphersAnyLength()
+		{
+			TestGame.vStartFresh(1);
+			string szFile = Path.Combine(TestGame.s_szDataDir, "fields");
+			byte[] abKey = new byte[16];
+			MarshallFile poOut = new MarshallFile(szFile, MarshallFile.StreamType.STREAM_OUT, abKey);
+			Assert.True(poOut.Marshall(new SaveFields()));
+			poOut.Finish();
+			SaveFields poLoaded = new SaveFields();
+			poLoaded.m_szName = "Old";
+			poLoaded.m_nLast = 0;
+			Assert.True(new MarshallFile(szFile, MarshallFile.StreamType.STREAM_IN, abKey).Unmarshall(poLoaded));
+			Assert.Equal(string.Empty, poLoaded.m_szName);
+			Assert.Empty(poLoaded.m_aszNames);
+			Assert.Equal(7, poLoaded.m_nLast);
+
+			byte[] abPlain = { 1, 2, 3, 4, 5, 6 };
+			byte[] abCoded = (byte[])abPlain.Clone();
+			new MarshallEncrypt(abKey).EncodeBytes(abCoded);
+			Assert.NotEqual(abPlain, abCoded);
+			new MarshallEncrypt(abKey).DecodeBytes(abCoded);
+			Assert.Equal(abPlain, abCoded);
 		}
 
 		// The intro: a tap skips it; it counts as seen once it has started, so leaving during it skips it next time;

@@ -132,11 +132,27 @@ namespace Tests
 			Assert.Equal("Run, vampire, run!", TextDatabase.szGetString("Tagline"));
 			Assert.Equal("Loading...", TextDatabase.szGetString(SystemLanguage.English, "Loading"));
 			Assert.Equal(string.Empty, TextDatabase.szGetString(SystemLanguage.French, "Title"));
+			// A key the file lacks gives an empty string.
+			Assert.Equal(string.Empty, TextDatabase.szGetString("Untranslated"));
 			// A second one gives way to the first.
 			TextDatabase poSecond = new GameObject("Second").AddComponent<TextDatabase>();
 			Host.vRunFrames(1);
 			Assert.False(poSecond);
 			Assert.Equal("The vampire", TextDatabase.szGetString("Title"));
+
+			// A file that gives a key twice still builds, and so do the files before it.
+			TestGame.vStartFresh(1);
+			poObject = new GameObject("TextDatabase");
+			poObject.SetActive(false);
+			TextDatabase poDatabase = poObject.AddComponent<TextDatabase>();
+			poDatabase.m_LanguageFiles.Add(poFile);
+			TextDatabase.LanguageFile poFrench = new TextDatabase.LanguageFile();
+			poFrench.m_TextAsset = new TextAsset("TextDatabase_French", System.Text.Encoding.UTF8.GetBytes("Title, Le vampire\nTitle, Le vampire!\n"));
+			poFrench.m_Language = SystemLanguage.French;
+			poDatabase.m_LanguageFiles.Add(poFrench);
+			poObject.SetActive(true);
+			Assert.Equal("Le vampire!", TextDatabase.szGetString(SystemLanguage.French, "Title"));
+			Assert.Equal("The vampire", TextDatabase.szGetString(SystemLanguage.English, "Title"));
 		}
 
 		[Fact]

@@ -117,6 +117,9 @@ namespace Tests
 			SocialManager.vAddAchievementProgressTowardGoal(ref poTrees, EAchievement.LumberJaques, 25.0);
 			AchievementDefinition poMob = null;
 			SocialManager.vEarnAchievement(ref poMob, EAchievement.WhippingBoy);
+			// Half of a 3 s goal is half done, not earned.
+			AchievementDefinition poThumb = null;
+			SocialManager.vAddAchievementProgressTowardGoal(ref poThumb, EAchievement.UnderYourThumb, 1.5);
 			TestGame.vRun("click " + c_szCrypt + "AchievementsButton", "frames 2");
 			string szTable = "/Root_AchievementsMenu/AchievementMenu/Table/";
 			Assert.Equal("Achievements", TestGame.szText("/Root_AchievementsMenu/AchievementMenu/Title"));
@@ -127,6 +130,7 @@ namespace Tests
 			Assert.Equal("Whipping Boy", TestGame.szText(szTable + "WhippingBoy/Name"));
 			Assert.Equal("Every member of the mob has caught you.", TestGame.szText(szTable + "WhippingBoy/Description"));
 			Assert.Equal("Earned", TestGame.szText(szTable + "WhippingBoy/Progress"));
+			Assert.Equal("50%", TestGame.szText(szTable + "UnderYourThumb/Progress"));
 			Assert.Equal("0%", TestGame.szText(szTable + "BobbingForGarlic/Progress"));
 			// Rows are laid out one under the other.
 			Assert.True(GameObject.Find(szTable + "WhippingBoy").transform.localPosition.y < GameObject.Find(szTable + "BobbingForGarlic").transform.localPosition.y);

@@ -100,14 +100,15 @@ namespace TelreDor
 		{
 			for (int i = 0; i < oInStream.Length; i += 4)
 			{
-				// grab a 4 byte chunk at a time
+				// grab a 4 byte chunk at a time (the last may be shorter)
+				int nCount = Math.Min(4, oInStream.Length - i);
 				Byte[] oChunk = new Byte[4];
-				System.Buffer.BlockCopy(oInStream, i, oChunk, 0, 4);
+				System.Buffer.BlockCopy(oInStream, i, oChunk, 0, nCount);
 				
 				EncodeChunk( oChunk );
 				
 				// stuff encoded chunk back into serialized class bytes
-				System.Buffer.BlockCopy(oChunk, 0, oInStream, i, 4);
+				System.Buffer.BlockCopy(oChunk, 0, oInStream, i, nCount);
 				
 				RecodeKey(oChunk);
 			}
@@ -117,9 +118,10 @@ namespace TelreDor
 		{
 			for (int i = 0; i < oInStream.Length; i += 4)
 			{
-				// grab a 4 byte chunk at a time
+				// grab a 4 byte chunk at a time (the last may be shorter)
+				int nCount = Math.Min(4, oInStream.Length - i);
 				Byte[] oChunk = new Byte[4];
-				System.Buffer.BlockCopy(oInStream, i, oChunk, 0, 4);
+				System.Buffer.BlockCopy(oInStream, i, oChunk, 0, nCount);
 				
 				Byte[] oChunk2 = new Byte[4];
 				oChunk.CopyTo(oChunk2,0);
@@ -127,7 +129,7 @@ namespace TelreDor
 				DecodeChunk( oChunk );
 			
 				// stuff decoded chunk back into serialized class bytes
-				System.Buffer.BlockCopy(oChunk, 0, oInStream, i, 4);
+				System.Buffer.BlockCopy(oChunk, 0, oInStream, i, nCount);
 				
 				RecodeKey(oChunk2);
 			}

@@ -51,10 +51,13 @@ public class MarshallFile
             if (m_oFile == null)
                 return;
 
-            // A file under 8 bytes cannot hold the 4-byte hash plus any data, so it is left
-            // invalid. The stream is also left open here.
+            // A file under 8 bytes cannot hold the 4-byte hash plus any data, so it is closed
+            // and left invalid.
             if( m_oFile.Length < 8 )
+            {
+                Destroy();
                 return;
+            }
 
             byte[] oFileBytes = new byte[ m_oFile.Length ];
             m_oFile.Read( oFileBytes, 0, oFileBytes.Length );
@@ -166,13 +169,12 @@ public class MarshallFile
     }
 
     /// <summary>
-    /// Writes a 4-byte length then the UTF-8 bytes. A null string writes nothing, so the reader
-    /// will take the next bytes as a length and lose alignment.
+    /// Writes a 4-byte length then the UTF-8 bytes. A null string is written as an empty one.
     /// </summary>
     private void AppendString( string sStr )
     {
         if( sStr == null )
-            return;
+            sStr = string.Empty;
 
         UTF8Encoding oEncoder = new UTF8Encoding();
         byte[] oEncodedString = oEncoder.GetBytes( sStr );
@@ -471,13 +473,13 @@ public class MarshallFile
 
     /// <summary>
     /// Writes a 4-byte element count then each element. String arrays use length-prefixed strings.
-    /// A null array would throw on the Length read.
+    /// A null array is written as an empty one.
     /// </summary>
     public void vMarshallArray<T>( object oValue, TypeCode eTypeCode )
     {
         if( eTypeCode == TypeCode.String )
         {
-            string[] oArrayAsStringType = (string[])oValue;
+            string[] oArrayAsStringType = (string[])oValue ?? new string[0];
             // Add in the size of array first
             byte[] oSizeBytes = BitConverter.GetBytes( oArrayAsStringType.Length );
             Append( oSizeBytes );
@@ -488,7 +490,7 @@ public class MarshallFile
         }
         else
         {
-            T[] oArrayAsType = (T[])oValue;
+            T[] oArrayAsType = (T[])oValue ?? new T[0];
             // Add in the size of array first
             byte[] oSizeBytes = BitConverter.GetBytes( oArrayAsType.Length );
             Append( oSizeBytes );

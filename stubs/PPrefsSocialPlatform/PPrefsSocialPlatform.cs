@@ -172,6 +172,11 @@ namespace UnityEngine.SocialPlatforms.PPrefs
 			}
 		}
 
+		public void LoadAchievements(Action<IAchievement[]> callback)
+		{
+			callback(lstLoadAchievements().ToArray());
+		}
+
 		public void ShowAchievementsUI()
 		{
 			Debug.Log("PPrefsSocial: show achievements UI");
