@@ -13,10 +13,10 @@ public class FloatingHUDTextManager : MonoBehaviour
 	public int m_MaxHUDText = 1;
 	
 	/// <summary>
-	/// Static, so pooled objects made by an earlier enable stay in the pool and are not created
-	/// again.
+	/// Kept by this instance, so pooled objects made by an earlier enable stay in the pool and are
+	/// not created again, and a new instance makes its own.
 	/// </summary>
-	static Dictionary<int, GameObject> m_HUDText = new Dictionary<int, GameObject>();
+	Dictionary<int, GameObject> m_HUDText = new Dictionary<int, GameObject>();
 
 	void Awake()
 	{
@@ -51,7 +51,7 @@ public class FloatingHUDTextManager : MonoBehaviour
 			// bAdded becomes true after the first pass, so at most one pooled entry gets the text.
 			for(int i = 0; !bAdded && i < instance.m_MaxHUDText; bAdded = true, ++i)
 			{
-				oHUDText = m_HUDText[i];
+				oHUDText = instance.m_HUDText[i];
 				oHUDWidget = oHUDText.GetComponentInChildren<HUDText>();
 
 				aoTargets = oHUDText.GetComponents<UIFollowTarget>();

@@ -261,6 +261,18 @@ namespace Tests
 			HUDText poText = GameObject.Find("/Root_Gameplay/HUD Camera/FloatingHUDText").GetComponentInChildren<HUDText>();
 			Assert.True(poText.isVisible);
 			Assert.NotNull(poText.GetComponent<UIFollowTarget>().target);
+			// A manager made after the first is gone (as a scene loaded again makes one) pools texts of its own.
+			FloatingHUDTextManager poOld = GameObject.Find("/Root_Gameplay/HUD Camera/FloatingHUDText").GetComponent<FloatingHUDTextManager>();
+			GameObject poNew = new GameObject("FloatingHUDText");
+			poNew.SetActive(false);
+			poNew.transform.parent = poOld.transform.parent;
+			poNew.AddComponent<FloatingHUDTextManager>().prefab = poOld.prefab;
+			UnityEngine.Object.Destroy(poOld.gameObject);
+			TestGame.vRun("frames 1");
+			poNew.SetActive(true);
+			SessionData.vEntitySetScore(5.0f, LeVamp.poGetTransform().position);
+			poText = poNew.GetComponentInChildren<HUDText>();
+			Assert.True(poText.isVisible);
 			TestGame.vRun("click PauseButton", "frames 70");
 			Assert.False(poText.isVisible);
 
