@@ -277,7 +277,11 @@ public class HUD : MonoBehaviour
 		if(m_numJitterbeanButtons > 0)
 		{
 			
-			m_currentJitterbeanIndex = UnityEngine.Random.Range(0, m_numJitterbeanButtons); // Picks a random Jitterbean slot to show
+			// A Jitterbean still showing keeps its slot, so it is shown again and none is left behind.
+			if(m_currentJitterbeanIndex < 0)
+			{
+				m_currentJitterbeanIndex = UnityEngine.Random.Range(0, m_numJitterbeanButtons); // Picks a random Jitterbean slot to show
+			}
 			
 			// Resume game logic on update
 			m_jitterbeanHasBeenSpawned = true;

@@ -95,6 +95,15 @@ namespace Tests
 			vFramesAlive(100);
 			Assert.False(PowerUpManager.bPowerUpActive(EPowerUp.Jitterbean));
 			Assert.False(TestGame.bActive(c_szHud + "/PowerUps/Background"));
+			// Pick-ups reached while a Jitterbean shows show that one again: none is left shown after the last one's time.
+			for (int i = 0; i < 8; i++)
+			{
+				Recycler.poGetObject("PowerupJitterbean", poVamp.position + new Vector3(3.0f, 1.0f, 0.0f), Quaternion.identity, poVamp.parent);
+				vFramesAlive(10);
+			}
+			Assert.Single(Array.FindAll(poHud.m_jitterbeanButtons, poBean => poBean.gameObject.activeSelf));
+			vFramesAlive(90);
+			Assert.False(Array.Exists(poHud.m_jitterbeanButtons, poBean => poBean.gameObject.activeSelf));
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
