@@ -182,14 +182,14 @@ public class ClothingManager : MonoBehaviour
         return Localization.instance.Get("Skin_Desc_" + p_eSkin.ToString());
     }
     
-    // Returns the number of affordable clothes.
+    // Returns the number of clothes not yet owned that the coins held can buy.
     public static int nGetAffordableClothes()
     {
         int affordables = 0;
         // Clothes.
         for (int i = 1; i < GeneralStore.m_ClothesColorPrices.Length; ++i)
         {
-            if (PersistentData.nCoins >= GeneralStore.m_ClothesColorPrices[i])
+            if (!fIsUnlocked((EClothesColor)i) && PersistentData.nCoins >= GeneralStore.m_ClothesColorPrices[i])
             {
                 ++affordables;
             }
@@ -197,7 +197,7 @@ public class ClothingManager : MonoBehaviour
         // Skins.
         for (int i = 1; i < GeneralStore.m_SkinColorPrices.Length; ++i)
         {
-            if (PersistentData.nCoins >= GeneralStore.m_SkinColorPrices[i])
+            if (!fIsUnlocked((ESkinColor)i) && PersistentData.nCoins >= GeneralStore.m_SkinColorPrices[i])
             {
                 ++affordables;
             }
@@ -205,7 +205,7 @@ public class ClothingManager : MonoBehaviour
         // Hats.
         for (int i = 1; i < GeneralStore.m_HatPrices.Length; ++i)
         {
-            if (PersistentData.nCoins >= GeneralStore.m_HatPrices[i])
+            if (!fIsUnlocked((EHatType)i) && PersistentData.nCoins >= GeneralStore.m_HatPrices[i])
             {
                 ++affordables;
             }

@@ -54,9 +54,8 @@ public class FullscreenFade : MonoBehaviour
 		if (string.IsNullOrEmpty(callWhenFinished)) { 
 			callWhenFinished = "FadeFromBlackDefaultCallback"; 
 		}
-		if (eventReceiver == null) { 
-			// Uses s_poSingleton without a check, so this fails before Start has run if no
-			// receiver is passed.
+		if (eventReceiver == null && s_poSingleton) { 
+			// Before Start has run there is no fader, and FadeTo does nothing.
 			eventReceiver = s_poSingleton.gameObject;  
 		}
 		FullscreenFade.FadeTo( Color.black, duration, callWhenFinished, eventReceiver);

@@ -177,7 +177,10 @@ public class LeCryptMenuScreen : MonoBehaviour
             CryptOpen = true;
 
             // don't allow player to play another game, while in LeCrypt
-            m_mainMenuScreen.SetStartButtonEnabled(false);
+            if (m_mainMenuScreen)
+            {
+                m_mainMenuScreen.SetStartButtonEnabled(false);
+            }
         }
         else
         {

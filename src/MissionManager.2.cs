@@ -456,11 +456,11 @@ public class MissionManager : MonoBehaviour
     // DEBUG METHODS
     public static void vDebugCompleteOneActiveMission()
     {
-        // Indexes 0 to count-1, which assumes filled slots are contiguous.
+        // Walks every slot and skips the empty ones, as filled slots need not be contiguous.
         int nActiveMissions = nGetActiveMissions();
-        for (int i = 0; i < nActiveMissions; ++i)
+        for (int i = 0; nActiveMissions > 0 && i < m_ActiveMissions.Length; ++i)
         {
-            if (!poGetActiveMission(i).bComplete())
+            if (poGetActiveMission(i) != null && !poGetActiveMission(i).bComplete())
             {
                 poGetActiveMission(i).vSetComplete();
                 break;
@@ -470,9 +470,12 @@ public class MissionManager : MonoBehaviour
     public static void vDebugCompleteAllActiveMissions()
     {
         int nActiveMissions = nGetActiveMissions();
-        for (int i = 0; i < nActiveMissions; ++i)
+        for (int i = 0; nActiveMissions > 0 && i < m_ActiveMissions.Length; ++i)
         {
-            poGetActiveMission(i).vSetComplete();
+            if (poGetActiveMission(i) != null)
+            {
+                poGetActiveMission(i).vSetComplete();
+            }
         }
     }
 }

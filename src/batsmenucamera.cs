@@ -16,7 +16,7 @@ public class BatsMenuCamera : MonoBehaviour {
 	void Start() {
 		thisTransform = transform;
 		float camPosZ = thisTransform.position.z;
-		thisTransform.position.Set(xOffset, yOffset, camPosZ);
+		thisTransform.position = new Vector3(xOffset, yOffset, camPosZ);
 		velocity.x = xOffset;
 		velocity.y = yOffset;
 	}
