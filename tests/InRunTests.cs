@@ -95,6 +95,15 @@ namespace Tests
 			vFramesAlive(100);
 			Assert.False(PowerUpManager.bPowerUpActive(EPowerUp.Jitterbean));
 			Assert.False(TestGame.bActive(c_szHud + "/PowerUps/Background"));
+			// Pick-ups reached while a Jitterbean shows show that one again: none is left shown after the last one's time.
+			for (int i = 0; i < 8; i++)
+			{
+				Recycler.poGetObject("PowerupJitterbean", poVamp.position + new Vector3(3.0f, 1.0f, 0.0f), Quaternion.identity, poVamp.parent);
+				vFramesAlive(10);
+			}
+			Assert.Single(Array.FindAll(poHud.m_jitterbeanButtons, poBean => poBean.gameObject.activeSelf));
+			vFramesAlive(90);
+			Assert.False(Array.Exists(poHud.m_jitterbeanButtons, poBean => poBean.gameObject.activeSelf));
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
@@ -261,6 +270,18 @@ namespace Tests
 			HUDText poText = GameObject.Find("/Root_Gameplay/HUD Camera/FloatingHUDText").GetComponentInChildren<HUDText>();
 			Assert.True(poText.isVisible);
 			Assert.NotNull(poText.GetComponent<UIFollowTarget>().target);
+			// A manager made after the first is gone (as a scene loaded again makes one) pools texts of its own.
+			FloatingHUDTextManager poOld = GameObject.Find("/Root_Gameplay/HUD Camera/FloatingHUDText").GetComponent<FloatingHUDTextManager>();
+			GameObject poNew = new GameObject("FloatingHUDText");
+			poNew.SetActive(false);
+			poNew.transform.parent = poOld.transform.parent;
+			poNew.AddComponent<FloatingHUDTextManager>().prefab = poOld.prefab;
+			UnityEngine.Object.Destroy(poOld.gameObject);
+			TestGame.vRun("frames 1");
+			poNew.SetActive(true);
+			SessionData.vEntitySetScore(5.0f, LeVamp.poGetTransform().position);
+			poText = poNew.GetComponentInChildren<HUDText>();
+			Assert.True(poText.isVisible);
 			TestGame.vRun("click PauseButton", "frames 70");
 			Assert.False(poText.isVisible);
 
