@@ -46,8 +46,8 @@ public class AudioHelper : MonoBehaviour {
                     if(doNotRepeatLastClip)
                     {
                         // With doNotRepeatLastClip, keeps rerolling until the pick differs from
-                        // the last one; with at least two distinct clips this ends.
-                        while (returnClip == getLastPlayedClip())
+                        // the last one; an array holding no other clip keeps the repeat.
+                        while (returnClip == getLastPlayedClip() && m_audioClips.Any(poClip => poClip != returnClip))
                         {
                             returnClip = m_audioClips[Random.Range(0, numClips)];
                         }
@@ -80,10 +80,10 @@ public class AudioHelper : MonoBehaviour {
                 // Random.Range(0,100) gives 0 to 99, so a value of 30 plays on 30 of 100 rolls.
                 if (soundObject.percentChanceToPlay == 100 || Random.Range(0, 100) < soundObject.percentChanceToPlay)
                 {                    
-                    // Plays on strictly higher priority, on equal priority with retrigger, or when
-                    // the same container is playing with samePriorityInterrupt. The priority read
-                    // resets to 0 once the source stops.
-                    if (soundObject.m_priority > getCurrentVoicePriority() || (soundObject.enableRetrigger && soundObject.m_priority == getCurrentVoicePriority()) || (soundObject.samePriorityInterrupt && m_currentlyPlayingContainer == soundObject))
+                    // Plays on an idle source, on strictly higher priority, on equal priority with
+                    // retrigger, or when the same container is playing with samePriorityInterrupt.
+                    // The priority read resets to 0 once the source stops.
+                    if (!m_AudioSource.isPlaying || soundObject.m_priority > getCurrentVoicePriority() || (soundObject.enableRetrigger && soundObject.m_priority == getCurrentVoicePriority()) || (soundObject.samePriorityInterrupt && m_currentlyPlayingContainer == soundObject))
                     {
                         AudioClip clipToPlay = soundObject.getAudioClip();
                         if (clipToPlay != null && soundObject != null) // check contained just incase
@@ -102,7 +102,7 @@ public class AudioHelper : MonoBehaviour {
              {
                 if (soundObject.percentChanceToPlay == 100 || Random.Range(0, 100) < soundObject.percentChanceToPlay)
                 {                    
-                    if (soundObject.m_priority > getCurrentVoicePriority() || (soundObject.enableRetrigger && soundObject.m_priority == getCurrentVoicePriority()) || (soundObject.samePriorityInterrupt && m_currentlyPlayingContainer == soundObject))
+                    if (!m_AudioSource.isPlaying || soundObject.m_priority > getCurrentVoicePriority() || (soundObject.enableRetrigger && soundObject.m_priority == getCurrentVoicePriority()) || (soundObject.samePriorityInterrupt && m_currentlyPlayingContainer == soundObject))
                     {
                         AudioClip clipToPlay = soundObject.getAudioClip();
                         if (clipToPlay != null && soundObject != null) // check contained just incase
@@ -143,8 +143,7 @@ public class AudioHelper : MonoBehaviour {
         // Returns the current voice priorty of this.AudioSourceContainer or resets the priority to zero if nothing is playing
         public int getCurrentVoicePriority() 
         {
-            // A source that has finished counts as priority 0, so any sound with positive priority
-            // can then play.
+            // A source that has finished counts as priority 0, and any sound can then play on it.
             if (!m_AudioSource.isPlaying && m_currentVoicePriority != 0)
             {
                 m_currentVoicePriority = 0;

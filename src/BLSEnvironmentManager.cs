@@ -64,6 +64,7 @@ public class BLSEnvironmentManager : MonoBehaviour
 
 		poEnvironment.poGetTransform().parent = m_Transform;
 		m_EnvironmentOrder.Add( poEnvironment );
+		m_TotalWidth += poEnvironment.m_Width;
 	}
 
 	public static void vUnregisterEnvironment( HVSEnvironment poEnvironment )
@@ -75,7 +76,6 @@ public class BLSEnvironmentManager : MonoBehaviour
 
 		if ( m_EnvironmentOrder.Contains( poEnvironment ) )
 		{
-			m_TotalWidth -= poEnvironment.m_Width;
 			s_poSingleton.vDestroyEnvironment( poEnvironment );			
 		}
 	}
@@ -103,7 +103,8 @@ public class BLSEnvironmentManager : MonoBehaviour
 		}
 
 		// Started before the singleton is set, but the coroutine body first runs within this call,
-		// so its append calls must not need the singleton.
+		// so its append calls must not need the singleton. A reloaded scene stores its segments anew.
+		m_dictStoredSegments.Clear();
 		StartCoroutine( coInitialLoad () );
 
 		s_poSingleton		= this;

@@ -398,6 +398,7 @@ public class ChaseManager : MonoBehaviour
                     }
                 }
                 m_bUpdateSoundVolume = true;
+                m_SoundGlideTimer = 0.0f;
                 // A state change cancels any pending or running duck and restarts the volume
                 // glide.
                 m_bUpdateDucking = false;

@@ -423,7 +423,10 @@ public class CliffBoulder : MonoBehaviour, IStateMachineOwner, ITouchable, ITrig
 			// base of 1.0 plays at 0.85, then 0.95, then 1.0 on the final break. HitTwo and
 			// Success read this saved value, so HitOne must run first, as both the tap path and
 			// the bat path ensure.
-			m_SoundInitialVolume = m_SoundBoulderSFX.m_AudioSource.volume;
+			if ( 0.0f == m_SoundInitialVolume )
+			{
+				m_SoundInitialVolume = m_SoundBoulderSFX.m_AudioSource.volume;
+			}
 			m_SoundBoulderSFX.m_AudioSource.volume = m_SoundInitialVolume * 0.85f;
 			m_SoundBoulderSFX.vPlayRandomOneShot( m_SoundBreak );
 		}

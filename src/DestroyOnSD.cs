@@ -13,7 +13,6 @@ public class DestroyOnSD : MonoBehaviour
 		if(!DeviceManager.m_UsingHDObjects)
 		{
 			StartCoroutine( vDestroyStuff() );
-			Destroy(this);
 		}
 	}
 	
@@ -55,5 +54,6 @@ public class DestroyOnSD : MonoBehaviour
 				yield return null;
 			}
 		}
+		Destroy(this);
 	}
 }

@@ -33,14 +33,13 @@ public class DeviceManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// HD needs a width above 720, but Awake picks HD atlases at 720 or above, so exactly 720 can
-	/// disagree.
+	/// HD needs a width of 720 or above, as in Awake.
 	/// </summary>
 	public static string m_AtlasTypeName
 	{
 		get
 		{
-			if (Screen.width > DeviceManager.m_nHDResolutionCutoff)
+			if (Screen.width >= DeviceManager.m_nHDResolutionCutoff)
 			{
 				return "HD";
 			}
@@ -52,7 +51,7 @@ public class DeviceManager : MonoBehaviour
 	{
 		get
 		{
-			if (Screen.width > DeviceManager.m_nHDResolutionCutoff)
+			if (Screen.width >= DeviceManager.m_nHDResolutionCutoff)
 			{
 				return true;
 			}
@@ -64,7 +63,7 @@ public class DeviceManager : MonoBehaviour
 	{
 		get
 		{
-			if (Screen.width > DeviceManager.m_nHDResolutionCutoff)
+			if (Screen.width >= DeviceManager.m_nHDResolutionCutoff)
 			{
 				return "HD";
 			}
@@ -76,7 +75,7 @@ public class DeviceManager : MonoBehaviour
 	{
 		get
 		{
-			if (Screen.width > DeviceManager.m_nHDResolutionCutoff)
+			if (Screen.width >= DeviceManager.m_nHDResolutionCutoff)
 			{
 				return true;
 			}
@@ -88,7 +87,7 @@ public class DeviceManager : MonoBehaviour
 	{
 		get
 		{
-			if (Screen.width > DeviceManager.m_nHDResolutionCutoff)
+			if (Screen.width >= DeviceManager.m_nHDResolutionCutoff)
 			{
 				return true;
 			}

@@ -94,7 +94,7 @@ public class Model : MonoBehaviour
 				m_LimboTransform = oGameObject.transform;
 			}
 		}
-		if ( m_LimboTransform )
+		if ( m_LimboTransform && m_ModelTransform )
 		{
 			m_ModelTransform.parent = m_LimboTransform;
 			m_ModelTransform.position = m_LimboTransform.position;
@@ -139,9 +139,8 @@ public class Model : MonoBehaviour
 		{
 			m_ModelTransform.parent = m_Transform;
 
-			// The original local offset is added in world space, without being rotated by this
-			// transform.
-			Vector3 oNewPosition = m_Transform.position + m_OriginalLocalPosition;
+			// The original local offset is put back in this transform's space, as at the first build.
+			Vector3 oNewPosition = m_Transform.TransformPoint( m_OriginalLocalPosition );
 			Quaternion oNewRotation = m_Transform.rotation * m_OriginalLocalRotation;
 			if ( m_ModelTransform.position != oNewPosition )
 			{
@@ -184,10 +183,10 @@ public class Model : MonoBehaviour
 				GameObject poModelInHierarchy = GameObject.Find( m_ModelInHierarchy );
 				if ( poModelInHierarchy )
 				{
-					m_ModelTransform = poModelInHierarchy.transform;
-					if ( 1 == m_ModelTransform.childCount )
+					Transform poHierarchyTransform = poModelInHierarchy.transform;
+					if ( 1 == poHierarchyTransform.childCount )
 					{
-						poModelInHierarchy = m_ModelTransform.GetChild( 0 ).gameObject;
+						poModelInHierarchy = poHierarchyTransform.GetChild( 0 ).gameObject;
 						if ( true == m_Instantiate )
 						{
 							poModelInstance = Instantiate( poModelInHierarchy ) as GameObject;

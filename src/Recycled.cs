@@ -122,4 +122,12 @@ public class Recycled : MonoBehaviour
 		// the Recycler's next Update.
 		Recycler.vQueueRecycle(m_Transform);
 	}
+	
+	/// <summary>
+	/// Drops the dictionary entry of a destroyed object
+	/// </summary>
+	void OnDestroy()
+	{
+		m_Dictionary.Remove(poGetTransform());
+	}
 }

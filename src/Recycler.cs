@@ -36,6 +36,8 @@ public class Recycler : MonoBehaviour
 		
 		s_poSingleton = this;
 		m_Transform = transform;
+		// A reloaded scene starts a new pool; the old one's objects went with its scene.
+		m_ObjectDictionary.Clear();
 	}
 
 	/// <summary>
@@ -227,7 +229,7 @@ public class Recycler : MonoBehaviour
 		// Matching is exact by name, so renamed instances fall into the default cap of 10.
 		foreach( SpawnData tData in s_poSingleton.m_SpawnList )
 		{
-			if( tData.m_Prefab.name == szName)
+			if( tData.m_Prefab && tData.m_Prefab.name == szName)
 			{
 				poSpawnData = tData;
 				break;
@@ -303,6 +305,14 @@ public class Recycler : MonoBehaviour
 			return null;
 		}
 		
+		// Out of the pool, so that disabling it later queues it back; the recycled offsets are laid
+		// from the origin, as they are from the pose asked for in the other overload.
+		poTransform.parent = null;
+		if( Recycled.poGetRecycled(poTransform) )
+		{
+			poTransform.position = Vector3.zero;
+			poTransform.rotation = Quaternion.identity;
+		}
 		poTransform.gameObject.SetActive(true);		
 		vPostSpawn(poTransform);
 		return poTransform;
@@ -340,7 +350,8 @@ public class Recycler : MonoBehaviour
 			return null;
 		}
 		
-		if( poParentTransform )
+		// Without a parent it leaves the pool for the scene's root.
+		if( poParentTransform || poTransform.parent == m_Transform )
 		{
 			poTransform.parent	= poParentTransform;				
 		}		
@@ -401,7 +412,7 @@ public class Recycler : MonoBehaviour
 		foreach( SpawnData poSpawnData in s_poSingleton.m_SpawnList)
 		{
 			// Prefab matching here ignores case, unlike the exact match in vRecycle.
-			if( poSpawnData.m_Prefab.name.ToLower() == szName.ToLower())
+			if( poSpawnData.m_Prefab && poSpawnData.m_Prefab.name.ToLower() == szName.ToLower())
 			{
 				GameObject poObject = Instantiate(poSpawnData.m_Prefab) as GameObject;					
 				// The new object is returned inactive state unchanged and not stored in the pool.

@@ -468,7 +468,7 @@ void Awake()
 	/// </summary>
 	private void vHandleTouchable(SFingerData poFingerData, int nTouchable, Transform poCollidedTransform, bool bFingerDown, bool bCollided, RaycastHit poRaycastHit, Vector2 vecPixelFingerPosition)
 	{
-		float fTime = Time.time;
+		float fTime = Time.realtimeSinceStartup;
 		float fNewTime = 0f;
 
 		// Init first touchable data.
@@ -589,7 +589,7 @@ void Awake()
 			imVerboten.vOnFingerPress(poRaycastHit);
 		}
 
-		fNewTime = Time.time;
+		fNewTime = Time.realtimeSinceStartup;
 		if( fNewTime - fTime > 0.025f )
 		{
 			Debug.LogError("Delay in vUpdateTouchable(): " + (fNewTime - fTime) );

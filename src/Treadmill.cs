@@ -150,6 +150,7 @@ public class Treadmill : MonoBehaviour
 			// With the treadmill not moving, distance comes from the anchor's own displacement
 			// since last frame, so the gameplay anchor must be assigned.
 			vecMovement = m_vecLastGameplayAnchorPos - m_GameplayAnchorTransform.position;
+			vecMovement.y = 0.0f;
 			m_vecLastGameplayAnchorPos = m_GameplayAnchorTransform.position;
 		}
 

@@ -100,6 +100,11 @@ public class VFXAutoDestruct : MonoBehaviour
 
   private static Dictionary<GameObject, VFXAutoDestruct> m_Dictionary = new Dictionary<GameObject, VFXAutoDestruct>();
 
+  void OnDestroy()
+  {
+    m_Dictionary.Remove(gameObject);
+  }
+
   public static VFXAutoDestruct poGetVFXAutoDestruct(GameObject poGameObject)
   {
     if(poGameObject == null)
