@@ -7,7 +7,7 @@ namespace Tests
 {
 	/// <summary>
 	/// The start (issue 6): the intro once then the Frontend, progress saved and loaded through PersistentData, the
-	/// backup, saving on focus loss, HD or SD atlases and fonts; then the rules of the intro they rest on.
+	/// backup, saving on focus loss, HD or SD atlases, fonts and objects; then the rules of the intro they rest on.
 	/// </summary>
 	public class BootTests
 	{
@@ -146,6 +146,18 @@ namespace Tests
 					Assert.Equal(aszSizes[i] == "HD" ? 32 : 16, poTitle.font.size);
 					Assert.Equal("UI " + aszSizes[i], Scenes.s_poAtlas.replacement.name);
 				}
+
+				// On SD, DestroyOnSD destroys each object it lists, then itself.
+				GameObject poSegment = new GameObject("Segment");
+				poSegment.SetActive(false);
+				DestroyOnSD poSD = poSegment.AddComponent<DestroyOnSD>();
+				poSD.m_DestroyObjects = new GameObject[] { Scenes.poChild("HDGrass", poSegment), Scenes.poChild("HDFlowers", poSegment) };
+				poSD.m_DestroyChildren = new GameObject[0];
+				poSD.m_DestroyComponent = new string[0];
+				poSegment.SetActive(true);
+				Host.vRunFrames(5);
+				Assert.Equal(0, poSegment.transform.childCount);
+				Assert.False(poSD);
 			}
 			finally
 			{

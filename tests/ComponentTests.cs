@@ -199,6 +199,28 @@ namespace Tests
 			Assert.Equal("line 24", listLines[20]);
 		}
 
+		// A Model to take its model from a named scene object that holds two children builds nothing: enabled again it
+		// is still not ready, and a respawn leaves the scene object where it is.
+		[Fact]
+		public void AModelFromASceneObjectWithoutOneChildIsNotBuilt()
+		{
+			TestGame.vStartFresh(1);
+			GameObject poShelf = new GameObject("Shelf");
+			Scenes.poChild("A", poShelf);
+			Scenes.poChild("B", poShelf);
+			GameObject poOwner = new GameObject("Owner");
+			poOwner.SetActive(false);
+			Model poModel = poOwner.AddComponent<Model>();
+			poModel.m_ModelInHierarchy = "/Shelf";
+			poOwner.SetActive(true);
+			Host.vRunFrames(2);
+			poOwner.SetActive(false);
+			poOwner.SetActive(true);
+			Assert.False(poModel.bReady());
+			poModel.vOnPostSpawn();
+			Assert.Null(poShelf.transform.parent);
+		}
+
 		[Fact]
 		public void ScreenCloseMovesTowardTargetThenCallsBack()
 		{

@@ -293,6 +293,43 @@ namespace Tests
 				nPooled += poObject.name == "Coin" ? 1 : 0;
 			}
 			Assert.Equal(15, nPooled);
+
+			// An object got without a parent, alone or at a pose, leaves the pool, so that disabling it takes it back;
+			// it is put at its own offset from where it is asked for, each time alike. A spawn list entry without a
+			// prefab is passed over.
+			Recycler poPool = poFind("/Root_Gameplay/Recycler").GetComponent<Recycler>();
+			poPool.m_SpawnList = new List<Recycler.SpawnData>(poPool.m_SpawnList) { new Recycler.SpawnData() }.ToArray();
+			Transform poThing = new GameObject("Thing").transform;
+			poThing.position = new Vector3(1.0f, 2.0f, 0.0f);
+			Recycler.vRecycle(poThing);
+			Assert.Same(poThing, Recycler.poGetObject("Thing"));
+			Assert.Equal(new Vector3(1.0f, 2.0f, 0.0f), poThing.position);
+			poThing.gameObject.SetActive(false);
+			vRunAlive(1, null);
+			Assert.Same(poThing, Recycler.poGetObject("Thing", new Vector3(10.0f, 0.0f, 0.0f), Quaternion.identity, null));
+			Assert.Equal(new Vector3(11.0f, 2.0f, 0.0f), poThing.position);
+			poThing.gameObject.SetActive(false);
+			vRunAlive(1, null);
+			Assert.Same(poThing, Recycler.poGetObject("Thing"));
+			Assert.Equal(new Vector3(1.0f, 2.0f, 0.0f), poThing.position);
+			Assert.Null(Recycler.poGetObject("Nothing"));
+			Assert.Equal(0, Engine.s_nExceptionCount);
+		}
+
+		// The Gameplay scene unloaded and loaded again: its level is laid afresh and its pool hands out live objects.
+		[Fact]
+		public void AReloadedGameplaySceneLaysItsLevelAndFillsItsPoolAfresh()
+		{
+			vStartRun(5);
+			vRunAlive(30, null);
+			BLSEnvironmentManager poOldLevel = BLSEnvironmentManager.poGetInstance();
+			SceneManager.UnloadScene("Gameplay");
+			Host.vRunFrames(1);
+			SceneManager.LoadScene("Gameplay");
+			Host.vRunFrames(120);
+			Assert.NotSame(poOldLevel, BLSEnvironmentManager.poGetInstance());
+			Assert.True(BLSEnvironmentManager.bReady());
+			Assert.True(Recycler.poGetObject("Coin", Vector3.zero, Quaternion.identity, null));
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 

@@ -136,6 +136,27 @@ namespace Tests
 			Assert.Equal(0, Engine.s_nExceptionCount);
 		}
 
+		// AudioHelper's containers on a voice of their own: one of the default priority, 0, plays on the idle voice; one
+		// that must not repeat its last clip but holds no other plays it again rather than look for another for ever.
+		[Fact]
+		public void AContainerPlaysOnAnIdleVoiceAndRepeatsAClipItHasNoOtherFor()
+		{
+			TestGame.vStartFresh(1);
+			AudioHelper.AudioSourceContainer poVoice = new AudioHelper.AudioSourceContainer();
+			poVoice.m_AudioSource = new GameObject("Voice").AddComponent<AudioSource>();
+			AudioClip poShout = new AudioClip("Shout", 0.1f);
+			AudioHelper.AudioClipContainer poShouts = new AudioHelper.AudioClipContainer();
+			poShouts.m_audioClips = new AudioClip[] { poShout, poShout };
+			poShouts.doNotRepeatLastClip = true;
+			poVoice.vPlaySoundFromContainer(poShouts);
+			Assert.True(poVoice.m_AudioSource.isPlaying);
+			Host.vRunFrames(10);
+			Assert.False(poVoice.m_AudioSource.isPlaying);
+			Assert.True(System.Threading.Tasks.Task.Run(() => poVoice.vPlaySoundFromContainer(poShouts)).Wait(5000));
+			Assert.True(poVoice.m_AudioSource.isPlaying);
+			Assert.Same(poShout, poVoice.m_AudioSource.clip);
+		}
+
 		[Fact]
 		public void AARCountsTheRunsCoinsWhileItsLoopTicks()
 		{
