@@ -76,6 +76,7 @@ public class BLSEnvironmentManager : MonoBehaviour
 
 		if ( m_EnvironmentOrder.Contains( poEnvironment ) )
 		{
+			m_TotalWidth -= poEnvironment.m_Width;
 			s_poSingleton.vDestroyEnvironment( poEnvironment );			
 		}
 	}
