@@ -34,19 +34,19 @@ public class AchievementListItem : MonoBehaviour
 	{
 		// The object's name replaces "*", so an item named "X" uses key "X", then "X_pre_earned"
 		// or "X_post_earned".
-		this.SetName("*".Replace("*", base.name));
-		AchievementDefinition achievementDefinition = SocialManager.poGetAchievementDefinition(this.m_Achievement);
-		double num = PersistentData.m_AchievementProgress[(int)this.m_Achievement];
+		this.SetName(c_textName.Replace("*", base.name));
+		AchievementDefinition poAchievementDefinition = SocialManager.poGetAchievementDefinition(this.m_Achievement);
+		double fProgress = PersistentData.m_AchievementProgress[(int)this.m_Achievement];
 		// The progress is a percentage toward the goal: 30 is shown as "30%", 100 as "Earned".
-		float num2 = (float)(num / AchievementDefinition.c_fAchievementMaxValue);
-		if (num < AchievementDefinition.c_fAchievementMaxValue)
+		float fRatio = (float)(fProgress / AchievementDefinition.c_fAchievementMaxValue);
+		if (fProgress < AchievementDefinition.c_fAchievementMaxValue)
 		{
-			this.SetDescription("*_pre_earned".Replace("*", base.name));
-			this.SetProgress(Mathf.RoundToInt(num2 * 100f));
+			this.SetDescription(c_textDescriptionPre.Replace("*", base.name));
+			this.SetProgress(Mathf.RoundToInt(fRatio * 100f));
 		}
 		else
 		{
-			this.SetDescription("*_post_earned".Replace("*", base.name));
+			this.SetDescription(c_textDescriptionPost.Replace("*", base.name));
 			this.SetProgress("Earned");
 		}
 	}
@@ -55,12 +55,12 @@ public class AchievementListItem : MonoBehaviour
 	{
 		if (this.m_name)
 		{
-			UILocalize component;
+			UILocalize poLocalize;
 			// With a UILocalize present the string is a key to look up; otherwise it is shown as
 			// literal text.
-			if (component = this.m_name.GetComponent<UILocalize>())
+			if (poLocalize = this.m_name.GetComponent<UILocalize>())
 			{
-				component.key = name;
+				poLocalize.key = name;
 			}
 			else
 			{
@@ -74,10 +74,10 @@ public class AchievementListItem : MonoBehaviour
 	{
 		if (this.m_description)
 		{
-			UILocalize component;
-			if (component = this.m_description.GetComponent<UILocalize>())
+			UILocalize poLocalize;
+			if (poLocalize = this.m_description.GetComponent<UILocalize>())
 			{
-				component.key = desc;
+				poLocalize.key = desc;
 			}
 			else
 			{

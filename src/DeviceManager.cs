@@ -105,18 +105,18 @@ public class DeviceManager : MonoBehaviour
 	/// </summary>
 	public static int ManualHeightToUse()
 	{
-		float num = (float)DeviceManager.m_DefaultManualWidth / (float)DeviceManager.m_DefaultManualHeight;
-		float num2 = (float)Screen.width / (float)Screen.height;
-		int result;
-		if (num > num2)
+		float fDefaultAspect = (float)DeviceManager.m_DefaultManualWidth / (float)DeviceManager.m_DefaultManualHeight;
+		float fScreenAspect = (float)Screen.width / (float)Screen.height;
+		int nHeight;
+		if (fDefaultAspect > fScreenAspect)
 		{
-			result = Mathf.RoundToInt((float)DeviceManager.m_DefaultManualHeight * (num / num2));
+			nHeight = Mathf.RoundToInt((float)DeviceManager.m_DefaultManualHeight * (fDefaultAspect / fScreenAspect));
 		}
 		else
 		{
-			result = DeviceManager.m_DefaultManualHeight;
+			nHeight = DeviceManager.m_DefaultManualHeight;
 		}
-		return result;
+		return nHeight;
 	}
 
 	private void Awake()
@@ -229,12 +229,12 @@ public class DeviceManager : MonoBehaviour
 	/// </summary>
 	public static string szGetDevice()
 	{
-		string text = SystemInfo.deviceModel.ToString();
-		int num = text.IndexOf(',');
-		if (num >= 0)
+		string szDevice = SystemInfo.deviceModel.ToString();
+		int nComma = szDevice.IndexOf(',');
+		if (nComma >= 0)
 		{
-			text = text.Substring(0, num);
+			szDevice = szDevice.Substring(0, nComma);
 		}
-		return text;
+		return szDevice;
 	}
 }

@@ -39,14 +39,12 @@ public class RankManager : MonoBehaviour
 		/// </summary>
 		public int nGetRequirement()
 		{
-			int num = 0;
-			int[] missionValues = this.m_MissionValues;
-			for (int i = 0; i < missionValues.Length; i++)
+			int nRequirement = 0;
+			for (int i = 0; i < this.m_MissionValues.Length; i++)
 			{
-				int num2 = missionValues[i];
-				num += num2;
+				nRequirement += this.m_MissionValues[i];
 			}
-			return num;
+			return nRequirement;
 		}
 
 		public int nGetNextMissionValue()
@@ -89,12 +87,12 @@ public class RankManager : MonoBehaviour
 	{
 		PersistentData.m_RankManagerRank = 0;
 		PersistentData.m_RankManagerPoints = 0;
-		int num = RankManager.s_poSingleton.m_Ranks.Length;
+		int nRanks = RankManager.s_poSingleton.m_Ranks.Length;
 		if (PersistentData.m_RankManagerRankValueIndex == null)
 		{
-			PersistentData.m_RankManagerRankValueIndex = new int[num];
+			PersistentData.m_RankManagerRankValueIndex = new int[nRanks];
 		}
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < nRanks; i++)
 		{
 			PersistentData.m_RankManagerRankValueIndex[i] = 0;
 		}
@@ -124,29 +122,27 @@ public class RankManager : MonoBehaviour
 	public static void vAddPoints(int nPoints)
 	{
 		PersistentData.m_RankManagerPoints += Mathf.Max(0, nPoints);
-		RankManager.Rank rank;
+		RankManager.Rank poRank;
 		while (true)
 		{
-			rank = RankManager.poGetRank(PersistentData.m_RankManagerRank);
-			if (rank == null)
+			poRank = RankManager.poGetRank(PersistentData.m_RankManagerRank);
+			if (poRank == null)
 			{
 				break;
 			}
-			int num = rank.nGetRequirement();
-			if (PersistentData.m_RankManagerPoints < num)
+			int nRequirement = poRank.nGetRequirement();
+			if (PersistentData.m_RankManagerPoints < nRequirement)
 			{
 				break;
 			}
-			PersistentData.m_RankManagerPoints -= num;
+			PersistentData.m_RankManagerPoints -= nRequirement;
 			PersistentData.m_RankManagerRank++;
 			// Clears the mission progress of the rank just left, so it starts again when ranks
 			// wrap around.
-			rank.vReset();
-			FlurryAgent instance = FlurryAgent.Instance;
-			string eventName = "RankIncreased";
-			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			dictionary.Add("Rank", PersistentData.m_RankManagerRank.ToString());
-			instance.logEvent(eventName, dictionary);
+			poRank.vReset();
+			Dictionary<string, string> dictParameters = new Dictionary<string, string>();
+			dictParameters.Add("Rank", PersistentData.m_RankManagerRank.ToString());
+			FlurryAgent.Instance.logEvent("RankIncreased", dictParameters);
 		}
 	}
 
@@ -175,16 +171,16 @@ public class RankManager : MonoBehaviour
 
 	public static string szGetRank(int nRank)
 	{
-		RankManager.Rank rank = RankManager.poGetRank(nRank);
-		if (rank == null)
+		RankManager.Rank poRank = RankManager.poGetRank(nRank);
+		if (poRank == null)
 		{
 			return string.Empty;
 		}
 		if (!Localization.instance)
 		{
-			return rank.m_Lookup;
+			return poRank.m_Lookup;
 		}
-		return Localization.instance.Get(rank.m_Lookup);
+		return Localization.instance.Get(poRank.m_Lookup);
 	}
 
 	public static int nGetPoints()
@@ -197,32 +193,32 @@ public class RankManager : MonoBehaviour
 	/// </summary>
 	public static int nGetPointsRequiredForRank(int nRank)
 	{
-		RankManager.Rank rank = RankManager.poGetRank(PersistentData.m_RankManagerRank);
-		if (rank == null)
+		RankManager.Rank poRank = RankManager.poGetRank(PersistentData.m_RankManagerRank);
+		if (poRank == null)
 		{
 			return 0;
 		}
-		return rank.nGetRequirement();
+		return poRank.nGetRequirement();
 	}
 
 	public static int nGetRewardForCurrentRank()
 	{
-		RankManager.Rank rank = RankManager.poGetRank(PersistentData.m_RankManagerRank);
-		if (rank == null)
+		RankManager.Rank poRank = RankManager.poGetRank(PersistentData.m_RankManagerRank);
+		if (poRank == null)
 		{
 			return 0;
 		}
-		return rank.m_Reward;
+		return poRank.m_Reward;
 	}
 
 	public static int nGetRewardForRank(int nRank)
 	{
-		RankManager.Rank rank = RankManager.poGetRank(nRank);
-		if (rank == null)
+		RankManager.Rank poRank = RankManager.poGetRank(nRank);
+		if (poRank == null)
 		{
 			return 0;
 		}
-		return rank.m_Reward;
+		return poRank.m_Reward;
 	}
 
 	public static int nGetNextMissionValue()
@@ -231,15 +227,15 @@ public class RankManager : MonoBehaviour
 		{
 			return 0;
 		}
-		int num = RankManager.s_poSingleton.m_Ranks.Length;
+		int nRanks = RankManager.s_poSingleton.m_Ranks.Length;
 		// Looks from the current rank's slot to the end of the table for the first rank with a
 		// mission left; earlier slots are not checked.
-		for (int i = PersistentData.m_RankManagerRank % num; i < num; i++)
+		for (int i = PersistentData.m_RankManagerRank % nRanks; i < nRanks; i++)
 		{
-			int num2 = RankManager.s_poSingleton.m_Ranks[i].nGetNextMissionValue();
-			if (num2 > 0)
+			int nMissionValue = RankManager.s_poSingleton.m_Ranks[i].nGetNextMissionValue();
+			if (nMissionValue > 0)
 			{
-				return num2;
+				return nMissionValue;
 			}
 		}
 		return 0;
@@ -251,11 +247,11 @@ public class RankManager : MonoBehaviour
 		{
 			return;
 		}
-		int num = RankManager.s_poSingleton.m_Ranks.Length;
-		for (int i = PersistentData.m_RankManagerRank % num; i < num; i++)
+		int nRanks = RankManager.s_poSingleton.m_Ranks.Length;
+		for (int i = PersistentData.m_RankManagerRank % nRanks; i < nRanks; i++)
 		{
-			int num2 = RankManager.s_poSingleton.m_Ranks[i].nGetNextMissionValue();
-			if (num2 > 0)
+			int nMissionValue = RankManager.s_poSingleton.m_Ranks[i].nGetNextMissionValue();
+			if (nMissionValue > 0)
 			{
 				RankManager.s_poSingleton.m_Ranks[i].vAdvanceMission();
 				return;

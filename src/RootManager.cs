@@ -24,10 +24,10 @@ public class RootManager : MonoBehaviour
 
 	private void MarkAsDontDestroyOnLoad(string strName)
 	{
-		GameObject gameObject = GameObject.Find(strName);
-		if (gameObject != null)
+		GameObject poObject = GameObject.Find(strName);
+		if (poObject != null)
 		{
-			UnityEngine.Object.DontDestroyOnLoad(gameObject);
+			UnityEngine.Object.DontDestroyOnLoad(poObject);
 		}
 	}
 
@@ -51,13 +51,12 @@ public class RootManager : MonoBehaviour
 		else if (this != SceneManager.poGetPrimaryRootManager())
 		{
 		}
-		string[] scenesToLoadOnStartup = this.m_ScenesToLoadOnStartup;
-		for (int i = 0; i < scenesToLoadOnStartup.Length; i++)
+		for (int i = 0; i < this.m_ScenesToLoadOnStartup.Length; i++)
 		{
-			string sceneName = scenesToLoadOnStartup[i];
-			if (!SceneManager.isSceneLoaded(sceneName))
+			string szScene = this.m_ScenesToLoadOnStartup[i];
+			if (!SceneManager.isSceneLoaded(szScene))
 			{
-				SceneManager.LoadScene(sceneName);
+				SceneManager.LoadScene(szScene);
 			}
 		}
 		// Only non-primary roots can disable themselves after a delay; the primary root stays
@@ -102,13 +101,12 @@ public class RootManager : MonoBehaviour
 
 	private void OnDisable()
 	{
-		string[] scenesToDisableOnDisable = this.m_ScenesToDisableOnDisable;
-		for (int i = 0; i < scenesToDisableOnDisable.Length; i++)
+		for (int i = 0; i < this.m_ScenesToDisableOnDisable.Length; i++)
 		{
-			string name = scenesToDisableOnDisable[i];
-			if (SceneManager.isSceneLoaded(name))
+			string szScene = this.m_ScenesToDisableOnDisable[i];
+			if (SceneManager.isSceneLoaded(szScene))
 			{
-				SceneManager.DisableScene(name);
+				SceneManager.DisableScene(szScene);
 			}
 		}
 	}
