@@ -61,8 +61,8 @@ namespace TelreDor
 		
 		void EncodeChunk(byte[] oChunk)
 		{
-			byte[] nSize = FNV_Hash(oChunk);
-			int nHashSizeOfChunk = System.BitConverter.ToInt32(nSize, 0);
+			byte[] oChunkHash = FNV_Hash(oChunk);
+			int nHashSizeOfChunk = System.BitConverter.ToInt32(oChunkHash, 0);
 			
 			// pseudorandom key xor'ing for every 4 bytes
 			byte[] key = FNV_Hash(m_oKeyBytes);
@@ -90,9 +90,9 @@ namespace TelreDor
 				oChunk[i] ^= (byte)(key[i] ^ iFirstByteValue);
 			}
 			
-			byte[] nSize = FNV_Hash(oChunk);
+			byte[] oChunkHash = FNV_Hash(oChunk);
 			
-			int nHashSizeOfChunk = BitConverter.ToInt32(nSize, 0);
+			int nHashSizeOfChunk = BitConverter.ToInt32(oChunkHash, 0);
 			m_nCurrentChunk += nHashSizeOfChunk;
 		}
 		

@@ -39,7 +39,7 @@ public class MarshallFile
         }
         if( oEncryptKey != null )
         {
-            m_bEncoder = new MarshallEncrypt( oEncryptKey );
+            m_oEncoder = new MarshallEncrypt( oEncryptKey );
         }
 
         // For writing, Create truncates an existing file at once, before any data is marshalled.
@@ -66,9 +66,9 @@ public class MarshallFile
 
             // Decryption must run before the hash check because the hash was taken over the plain
             // bytes before encoding.
-            if( m_bEncoder != null )
+            if( m_oEncoder != null )
             {
-                m_bEncoder.DecodeBytes( oFileBytes );
+                m_oEncoder.DecodeBytes( oFileBytes );
             }
 
             m_oData.AddRange( oFileBytes );
@@ -141,9 +141,9 @@ public class MarshallFile
             m_oData.InsertRange( 0, oDataHash );
             byte[] oData = m_oData.ToArray();
 
-            if( m_bEncoder != null )
+            if( m_oEncoder != null )
             {
-                m_bEncoder.EncodeBytes( oData );
+                m_oEncoder.EncodeBytes( oData );
             }
 
             m_oFile.Write( oData, 0, oData.Length );
@@ -322,7 +322,7 @@ public class MarshallFile
 
         BindingFlags allBindings = BindingFlags.FlattenHierarchy | BindingFlags.Public | BindingFlags.NonPublic |
                                     BindingFlags.Instance | BindingFlags.Static;
-        List<FieldInfo> unMarshallableFields = new List<FieldInfo>();
+        List<FieldInfo> oMarshallableFields = new List<FieldInfo>();
         string sTypeSignature = type.Name + ":";
         string sTypeIdentifier = string.Empty;
         // Field order from GetFields sets both the signature and the value order. Adding,
@@ -341,12 +341,12 @@ public class MarshallFile
 
                 sTypeSignature += c;
                 sTypeIdentifier += field.Name;
-                unMarshallableFields.Add( field );
+                oMarshallableFields.Add( field );
             }
         }
 
         // No supported fields is still a success, and only the 0 status byte is written.
-        if( unMarshallableFields.Count == 0 )
+        if( oMarshallableFields.Count == 0 )
         {
             DebugPrint( "No fields to marshall in class " + type.Name );
             Append( bStatus );
@@ -370,95 +370,95 @@ public class MarshallFile
         oSignatureBytes = FNV_Hash( oSignatureBytes );
         Append( oSignatureBytes );
 
-        foreach( FieldInfo field in unMarshallableFields ) 
+        foreach( FieldInfo field in oMarshallableFields ) 
         {
-            string objIdentifier = field.Name;
-            object val = field.GetValue( field.IsStatic ? null : obj );
-            // valString collects a readable form of each value but is never output.
-            string valString = objIdentifier + ": ";
+            string sFieldName = field.Name;
+            object oValue = field.GetValue( field.IsStatic ? null : obj );
+            // sValueText collects a readable form of each value but is never output.
+            string sValueText = sFieldName + ": ";
             byte[] oByteArray = null;
 
             switch( Type.GetTypeCode(field.FieldType) )
             {
                 case TypeCode.Boolean :
-                    valString += "BO: " + val.ToString();
-                    oByteArray = BitConverter.GetBytes( (Boolean)val );
+                    sValueText += "BO: " + oValue.ToString();
+                    oByteArray = BitConverter.GetBytes( (Boolean)oValue );
                     break;
                 case TypeCode.Byte :
-                    valString += "UB: " + val.ToString();
-                    oByteArray = new byte[] { (byte)val };
+                    sValueText += "UB: " + oValue.ToString();
+                    oByteArray = new byte[] { (byte)oValue };
                     break;
                 case TypeCode.Char :
-                    valString += "CH: " + val.ToString();
-                    oByteArray = BitConverter.GetBytes( (Char)val );
+                    sValueText += "CH: " + oValue.ToString();
+                    oByteArray = BitConverter.GetBytes( (Char)oValue );
                     break;
                 case TypeCode.Double :
-                    valString += "DO: " + val.ToString();
-                    oByteArray = BitConverter.GetBytes( (Double)val );
+                    sValueText += "DO: " + oValue.ToString();
+                    oByteArray = BitConverter.GetBytes( (Double)oValue );
                     break;
                 case TypeCode.Int16 :
-                    valString += "SS: " + val.ToString();
-                    oByteArray = BitConverter.GetBytes( (Int16)val );
+                    sValueText += "SS: " + oValue.ToString();
+                    oByteArray = BitConverter.GetBytes( (Int16)oValue );
                     break;
                 case TypeCode.Int32 :
-                    valString += "SI: " + val.ToString();
-                    oByteArray = BitConverter.GetBytes( (Int32)val );
+                    sValueText += "SI: " + oValue.ToString();
+                    oByteArray = BitConverter.GetBytes( (Int32)oValue );
                     break;
                 case TypeCode.Int64 :
-                    valString += "SL: " + val.ToString();
-                    oByteArray = BitConverter.GetBytes( (Int64)val );
+                    sValueText += "SL: " + oValue.ToString();
+                    oByteArray = BitConverter.GetBytes( (Int64)oValue );
                     break;
                 case TypeCode.SByte :
-                    valString += "SB: " + val.ToString();
-                    oByteArray = new byte[] { (byte)(sbyte)val };
+                    sValueText += "SB: " + oValue.ToString();
+                    oByteArray = new byte[] { (byte)(sbyte)oValue };
                     break;
                 case TypeCode.Single :
-                    valString += "SN: " + val.ToString();
-                    oByteArray = BitConverter.GetBytes( (Single)val );
+                    sValueText += "SN: " + oValue.ToString();
+                    oByteArray = BitConverter.GetBytes( (Single)oValue );
                     break;
                 case TypeCode.UInt16 :
-                    valString += "US: " + val.ToString();
-                    oByteArray = BitConverter.GetBytes( (UInt16)val );
+                    sValueText += "US: " + oValue.ToString();
+                    oByteArray = BitConverter.GetBytes( (UInt16)oValue );
                     break;
                 case TypeCode.UInt32 :
-                    valString += "UI: " + val.ToString();
-                    oByteArray = BitConverter.GetBytes( (UInt32)val );
+                    sValueText += "UI: " + oValue.ToString();
+                    oByteArray = BitConverter.GetBytes( (UInt32)oValue );
                     break;
                 case TypeCode.UInt64 :
-                    valString += "UL: " + val.ToString();
-                    oByteArray = BitConverter.GetBytes( (UInt64)val );
+                    sValueText += "UL: " + oValue.ToString();
+                    oByteArray = BitConverter.GetBytes( (UInt64)oValue );
                     break;
                 case TypeCode.String :
-                    valString += "SZ: " + (string)val;
-                    AppendString( (string)val );
+                    sValueText += "SZ: " + (string)oValue;
+                    AppendString( (string)oValue );
                     break;
                 default :
                     if( field.FieldType == typeof( bool[] ) )
-                        vMarshallArray<bool>( val, TypeCode.Boolean );
+                        vMarshallArray<bool>( oValue, TypeCode.Boolean );
                     else if( field.FieldType == typeof( byte[] ) )
-                        vMarshallArray<byte>( val, TypeCode.Byte );
+                        vMarshallArray<byte>( oValue, TypeCode.Byte );
                     else if( field.FieldType == typeof( char[] ) )
-                        vMarshallArray<char>( val, TypeCode.Char );
+                        vMarshallArray<char>( oValue, TypeCode.Char );
                     else if( field.FieldType == typeof( double[] ) )
-                        vMarshallArray<double>( val, TypeCode.Double );
+                        vMarshallArray<double>( oValue, TypeCode.Double );
                     else if( field.FieldType == typeof( short[] ) )
-                        vMarshallArray<short>( val, TypeCode.Int16 );
+                        vMarshallArray<short>( oValue, TypeCode.Int16 );
                     else if( field.FieldType == typeof( int[] ) )
-                        vMarshallArray<int>( val, TypeCode.Int32 );
+                        vMarshallArray<int>( oValue, TypeCode.Int32 );
                     else if( field.FieldType == typeof( long[] ) )
-                        vMarshallArray<long>( val, TypeCode.Int64 );
+                        vMarshallArray<long>( oValue, TypeCode.Int64 );
                     else if( field.FieldType == typeof( sbyte[] ) )
-                        vMarshallArray<sbyte>( val, TypeCode.SByte );
+                        vMarshallArray<sbyte>( oValue, TypeCode.SByte );
                     else if( field.FieldType == typeof( float[] ) )
-                        vMarshallArray<float>( val, TypeCode.Single );
+                        vMarshallArray<float>( oValue, TypeCode.Single );
                     else if( field.FieldType == typeof( ushort[] ) )
-                        vMarshallArray<ushort>( val, TypeCode.UInt16 );
+                        vMarshallArray<ushort>( oValue, TypeCode.UInt16 );
                     else if( field.FieldType == typeof( uint[] ) )
-                        vMarshallArray<uint>( val, TypeCode.UInt32 );
+                        vMarshallArray<uint>( oValue, TypeCode.UInt32 );
                     else if( field.FieldType == typeof( ulong[] ) )
-                        vMarshallArray<ulong>( val, TypeCode.UInt64 );
+                        vMarshallArray<ulong>( oValue, TypeCode.UInt64 );
                     else if( field.FieldType == typeof( string[] ) )
-                        vMarshallArray<string>( val, TypeCode.String );
+                        vMarshallArray<string>( oValue, TypeCode.String );
                     break;
             }
 
@@ -564,7 +564,7 @@ public class MarshallFile
 
         BindingFlags allBindings = BindingFlags.FlattenHierarchy | BindingFlags.Public | BindingFlags.NonPublic |
                                     BindingFlags.Instance | BindingFlags.Static;
-        List<FieldInfo> unMarshallableFields = new List<FieldInfo>();
+        List<FieldInfo> oMarshallableFields = new List<FieldInfo>();
         string sTypeSignature = type.Name + ":";
         string sTypeIdentifier = string.Empty;
         foreach( FieldInfo field in type.GetFields( allBindings ) )
@@ -580,13 +580,13 @@ public class MarshallFile
 
                 sTypeSignature += c;
                 sTypeIdentifier += field.Name;
-                unMarshallableFields.Add( field );
+                oMarshallableFields.Add( field );
             }
         }
 
         // If the type has no fields but the writer recorded status 1, the bytes that follow are
         // left unread and this returns false.
-        if( unMarshallableFields.Count == 0 )
+        if( oMarshallableFields.Count == 0 )
         {
             DebugPrint( "No fields to demarshall in class " + type.Name );
             return !bShouldUnmarshall;
@@ -618,7 +618,7 @@ public class MarshallFile
 
         // Fields set before a failed read keep their new values, so a failed load can leave the
         // object partly updated.
-        foreach( FieldInfo field in unMarshallableFields ) 
+        foreach( FieldInfo field in oMarshallableFields ) 
         {
             byte[] oValueByteArray = null;
             object oObj = field.IsStatic ? null : obj;
@@ -787,11 +787,11 @@ public class MarshallFile
     /// </summary>
     public bool bUnMarshallArray<T>( FieldInfo oFieldInfo, object wObj, int nSizeOfType )
     {
-        byte[] sNumElementInArray = Read(4);
-        if( sNumElementInArray == null )
+        byte[] oNumElementBytes = Read(4);
+        if( oNumElementBytes == null )
             return false;
 
-        int nNumElementInArray = BitConverter.ToInt32( sNumElementInArray, 0 );
+        int nNumElementInArray = BitConverter.ToInt32( oNumElementBytes, 0 );
 
         Type type = typeof(T);
         if( type == typeof(string) )
@@ -890,6 +890,6 @@ public class MarshallFile
     private List<byte> m_oData = new List<byte>();
     private StreamType m_eStreamType;
     private int m_nReadOffset = 4;
-    private MarshallEncrypt m_bEncoder = null;
+    private MarshallEncrypt m_oEncoder = null;
 }
 }
