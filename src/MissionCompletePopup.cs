@@ -24,11 +24,11 @@ public class MissionCompletePopup : IgnoreTimeScale
 	private void Start()
 	{
 		this.m_tweenPos = base.GetComponentInChildren<TweenPosition>();
-		if ((bool)this.m_tweenPos)
+		if (this.m_tweenPos)
 		{
 			this.m_tweenPos.enabled = false;
 		}
-		if ((bool)this.m_missionDetails)
+		if (this.m_missionDetails)
 		{
 			if (this.m_missionDetails.GetComponent<UIButton>())
 			{

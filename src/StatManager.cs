@@ -189,7 +189,7 @@ public class StatManager : MonoBehaviour
 	void 
 	Awake()
 	{
-		if ((bool)s_poSingleton)
+		if (s_poSingleton)
 		{
 			// Only the component is destroyed, not its GameObject, so other components there
 			// survive.
