@@ -438,16 +438,16 @@ public class SocialManager : MonoBehaviour
         poAchievementDefinition.vSetProgress(fOldProgress + (fPercent * 100.0));
 
         // Clamp Progress to 100
-        if (poAchievementDefinition.fGetProgress() > 100.0)
+        if (poAchievementDefinition.fGetProgress() > AchievementDefinition.c_fAchievementMaxValue)
         {
-            poAchievementDefinition.vSetProgress(100.0);
+            poAchievementDefinition.vSetProgress(AchievementDefinition.c_fAchievementMaxValue);
         }
 
         double fNewProgress = poAchievementDefinition.fGetProgress();
 
         // The analytics event fires only on the call that crosses 100. Later calls on a finished
         // achievement do not log it again.
-        if (fOldProgress < 100.0 && fNewProgress >= 100.0)
+        if (fOldProgress < AchievementDefinition.c_fAchievementMaxValue && fNewProgress >= AchievementDefinition.c_fAchievementMaxValue)
         {
 
             FlurryAgent.Instance.logEvent("AchievementUnlocked.2", new Dictionary<string, string>() { { "Achievement", poAchievementDefinition.m_AchievementEnum.ToString() } });
@@ -460,7 +460,7 @@ public class SocialManager : MonoBehaviour
             switch (ePlatform)
             {
                 case ESocialPlatform.GooglePlay:
-                    if (fNewProgress >= 100.0)
+                    if (fNewProgress >= AchievementDefinition.c_fAchievementMaxValue)
                     {
                         PlayGameServices.unlockAchievement(poAchievementDefinition.m_GooglePlayID, true);
                     }
