@@ -18,14 +18,14 @@ public class BatsRecycleNewObjects : MonoBehaviour, ITriggerListener {
         // Found once and shared statically. The paths assume the gameplay scene root is named
         // Root_Gameplay.
         if(m_SpawnManagerBackground == null) {
-            GameObject obj = GameObject.Find("/Root_Gameplay/GameplayAnchor/SpawnManagerBackground");
-            m_SpawnManagerBackground = obj ? obj.GetComponent<SpawnManager>() : null;
+            GameObject poManagerObject = GameObject.Find("/Root_Gameplay/GameplayAnchor/SpawnManagerBackground");
+            m_SpawnManagerBackground = poManagerObject ? poManagerObject.GetComponent<SpawnManager>() : null;
 
-            obj = GameObject.Find("/Root_Gameplay/GameplayAnchor/SpawnManagerForeground");
-            m_SpawnManagerForeground = obj ? obj.GetComponent<SpawnManager>() : null;
+            poManagerObject = GameObject.Find("/Root_Gameplay/GameplayAnchor/SpawnManagerForeground");
+            m_SpawnManagerForeground = poManagerObject ? poManagerObject.GetComponent<SpawnManager>() : null;
 
-            obj = GameObject.Find("/Root_Gameplay/GameplayAnchor/SpawnManagerPowerUps");
-            m_SpawnManagerPowerUps = obj ? obj.GetComponent<SpawnManager>() : null;
+            poManagerObject = GameObject.Find("/Root_Gameplay/GameplayAnchor/SpawnManagerPowerUps");
+            m_SpawnManagerPowerUps = poManagerObject ? poManagerObject.GetComponent<SpawnManager>() : null;
         }
     }
     

@@ -64,46 +64,46 @@ public class Bucket : MonoBehaviour
 		if( !SessionData.bGameReady( ) )
 			return;
 		
-		float val = SessionData.fGetDifficulty( );
+		float fDifficulty = SessionData.fGetDifficulty( );
 		
-		float minVal = Mathf.Lerp( m_MinValueEasy, m_MinValueHard, val );
-		float maxVal = Mathf.Lerp( m_MaxValueEasy, m_MaxValueHard, val );
-		float fillRate = Mathf.Lerp( m_FillRateEasy, m_FillRateHard, val );
+		float fMinValue = Mathf.Lerp( m_MinValueEasy, m_MinValueHard, fDifficulty );
+		float fMaxValue = Mathf.Lerp( m_MaxValueEasy, m_MaxValueHard, fDifficulty );
+		float fFillRate = Mathf.Lerp( m_FillRateEasy, m_FillRateHard, fDifficulty );
 
-		float deltaTime = Time.deltaTime;
+		float fDeltaTime = Time.deltaTime;
 		
 		if( m_UseTotalGameWorldTime )
 		{
-			float gameTime = SessionData.fGetTotalGameWorldTime( );
-			deltaTime = gameTime - m_LastGameWorldTime;
-			m_LastGameWorldTime = gameTime;
+			float fGameTime = SessionData.fGetTotalGameWorldTime( );
+			fDeltaTime = fGameTime - m_LastGameWorldTime;
+			m_LastGameWorldTime = fGameTime;
 		}
 
-		m_Value = Mathf.Clamp( m_Value + fillRate*deltaTime, minVal, maxVal );
+		m_Value = Mathf.Clamp( m_Value + fFillRate*fDeltaTime, fMinValue, fMaxValue );
 
 	}
 	
 	public void vDump( )
 	{
-		float val = SessionData.fGetDifficulty( );
+		float fDifficulty = SessionData.fGetDifficulty( );
 		
-		float minVal = Mathf.Lerp( m_MinValueEasy, m_MinValueHard, val );
-		float maxVal = Mathf.Lerp( m_MaxValueEasy, m_MaxValueHard, val );
-		float decVal = Mathf.Lerp( m_DecrementEasy, m_DecrementHard, val );
+		float fMinValue = Mathf.Lerp( m_MinValueEasy, m_MinValueHard, fDifficulty );
+		float fMaxValue = Mathf.Lerp( m_MaxValueEasy, m_MaxValueHard, fDifficulty );
+		float fDecrement = Mathf.Lerp( m_DecrementEasy, m_DecrementHard, fDifficulty );
 
 		m_ValueBeforeDump = m_Value;
-		m_Value = Mathf.Clamp( m_Value - decVal, minVal, maxVal );
+		m_Value = Mathf.Clamp( m_Value - fDecrement, fMinValue, fMaxValue );
 
 	}
 
 	public void vUnDump( )
 	{
-		float val = SessionData.fGetDifficulty( );
+		float fDifficulty = SessionData.fGetDifficulty( );
 		
-		float minVal = Mathf.Lerp( m_MinValueEasy, m_MinValueHard, val );
-		float maxVal = Mathf.Lerp( m_MaxValueEasy, m_MaxValueHard, val );
+		float fMinValue = Mathf.Lerp( m_MinValueEasy, m_MinValueHard, fDifficulty );
+		float fMaxValue = Mathf.Lerp( m_MaxValueEasy, m_MaxValueHard, fDifficulty );
 
-		m_Value = Mathf.Clamp( m_ValueBeforeDump, minVal, maxVal );
+		m_Value = Mathf.Clamp( m_ValueBeforeDump, fMinValue, fMaxValue );
 
 	}
 

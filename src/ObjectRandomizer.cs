@@ -25,25 +25,23 @@ public class ObjectRandomizer : MonoBehaviour
 			UnityEngine.Object.Destroy(this);
 			return;
 		}
-		int num = this.m_GameObjects.Length;
-		this.m_Buckets = new Bucket[num];
-		int num2 = 0;
-		GameObject[] gameObjects = this.m_GameObjects;
-		for (int i = 0; i < gameObjects.Length; i++)
+		int nNumObjects = this.m_GameObjects.Length;
+		this.m_Buckets = new Bucket[nNumObjects];
+		int nNumBuckets = 0;
+		for (int i = 0; i < this.m_GameObjects.Length; i++)
 		{
-			GameObject gameObject = gameObjects[i];
-			Bucket component = gameObject.GetComponent<Bucket>();
-			if (component)
+			Bucket poBucket = this.m_GameObjects[i].GetComponent<Bucket>();
+			if (poBucket)
 			{
-				this.m_Buckets[num2++] = component;
+				this.m_Buckets[nNumBuckets++] = poBucket;
 			}
 		}
-		if (num2 <= 0)
+		if (nNumBuckets <= 0)
 		{
 			UnityEngine.Object.Destroy(this);
 			return;
 		}
-		this.m_TempBuckets = new Bucket[num];
+		this.m_TempBuckets = new Bucket[nNumObjects];
 		if (this.m_DefaultObject)
 		{
 			this.m_DefaultBucket = this.m_DefaultObject.GetComponent<Bucket>();
@@ -70,45 +68,43 @@ public class ObjectRandomizer : MonoBehaviour
 			yield return true;
 		}
 		yield return true;
-		Bucket[] array = this.m_Buckets;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.m_Buckets.Length; i++)
 		{
-			Bucket bucket = array[i];
-			if (bucket)
+			Bucket poBucket = this.m_Buckets[i];
+			if (poBucket)
 			{
-				if (!bucket.bInitialized())
+				if (!poBucket.bInitialized())
 				{
-					bucket.vInit();
+					poBucket.vInit();
 				}
 				// Buckets that use total game world time are updated once here so their state is
 				// current before the pick.
-				if (bucket.m_UseTotalGameWorldTime)
+				if (poBucket.m_UseTotalGameWorldTime)
 				{
-					bucket.Update();
+					poBucket.Update();
 				}
 			}
 		}
 		// If nothing is picked, the default bucket is used; after that only the chosen object
 		// stays active.
-		Bucket bucket2 = Bucket.poPickBucket(this.m_Buckets, this.m_TempBuckets, true);
-		if (!bucket2)
+		Bucket poPickedBucket = Bucket.poPickBucket(this.m_Buckets, this.m_TempBuckets, true);
+		if (!poPickedBucket)
 		{
-			bucket2 = this.m_DefaultBucket;
+			poPickedBucket = this.m_DefaultBucket;
 		}
-		if (bucket2)
+		if (poPickedBucket)
 		{
-			bucket2.vDump();
-			bucket2.gameObject.SetActive(true);
-			Bucket[] array2 = this.m_Buckets;
-			for (int j = 0; j < array2.Length; j++)
+			poPickedBucket.vDump();
+			poPickedBucket.gameObject.SetActive(true);
+			for (int j = 0; j < this.m_Buckets.Length; j++)
 			{
-				Bucket bucket3 = array2[j];
-				if (bucket3 && bucket3 != bucket2)
+				Bucket poBucket = this.m_Buckets[j];
+				if (poBucket && poBucket != poPickedBucket)
 				{
-					bucket3.gameObject.SetActive(false);
+					poBucket.gameObject.SetActive(false);
 				}
 			}
-			if (this.m_DefaultObject && this.m_DefaultObject != bucket2.gameObject)
+			if (this.m_DefaultObject && this.m_DefaultObject != poPickedBucket.gameObject)
 			{
 				this.m_DefaultObject.SetActive(false);
 			}
@@ -125,13 +121,12 @@ public class ObjectRandomizer : MonoBehaviour
 	{
 		if (this.m_Buckets != null)
 		{
-			Bucket[] array = this.m_Buckets;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < this.m_Buckets.Length; i++)
 			{
-				Bucket bucket = array[i];
-				if (bucket)
+				Bucket poBucket = this.m_Buckets[i];
+				if (poBucket)
 				{
-					bucket.gameObject.SetActive(false);
+					poBucket.gameObject.SetActive(false);
 				}
 			}
 			if (this.m_DefaultObject)
