@@ -145,7 +145,7 @@ public class Bucket : MonoBehaviour
 		//
 		// pick one based on value
 		
-		float	fPickValue = (float)Random.value * fTotalValue;
+		float	fPickValue = Random.value * fTotalValue;
 		
 		Bucket	oPickBucket = null;
 		

@@ -59,10 +59,10 @@ public class DistanceSign : MonoBehaviour {
 			m_Passed = false;
 			m_Renderer.enabled = true;
 			m_LastDistance += m_DistanceBetween;
-			Vector3 poPosition = m_Transform.position;
+			Vector3 vecPosition = m_Transform.position;
 			// The sign is never moved backwards; it stays put if already beyond the next mark.
-			poPosition.x = Mathf.Max(poPosition.x, m_LastDistance);
-			m_Transform.position = poPosition;
+			vecPosition.x = Mathf.Max(vecPosition.x, m_LastDistance);
+			m_Transform.position = vecPosition;
 			SnapToGround.bSnapToGround(m_Transform, m_RaycastLayerMask);
 			if (m_UILabel) {
 				if (m_LastDistance < 1000) {

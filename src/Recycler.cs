@@ -339,10 +339,10 @@ public class Recycler : MonoBehaviour
 	/// </summary>
 	/// <param name="szName"> Name of Object - IMPORTANT! must match prefab name in resources or spawn array </param>
 	/// <param name="vecWorldPos"> World position to apply </param>
-	/// <param name="vecWorldRotation"> World rotation to apply </param>
+	/// <param name="oWorldRotation"> World rotation to apply </param>
 	/// <param name="poParentTransform"> Parent transform. Can be null </param>
 	/// <returns> Transform of object spawned. Null if failed </returns>
-	public static Transform poGetObject( string szName, Vector3 vecWorldPos, Quaternion vecWorldRotation, Transform poParentTransform )
+	public static Transform poGetObject( string szName, Vector3 vecWorldPos, Quaternion oWorldRotation, Transform poParentTransform )
 	{
 		Transform poTransform = poGetGameObject(szName);		
 		if( ! poTransform)
@@ -358,9 +358,9 @@ public class Recycler : MonoBehaviour
 		
 		poTransform.position = vecWorldPos;
 		
-		if( poTransform.rotation != vecWorldRotation)
+		if( poTransform.rotation != oWorldRotation)
 		{
-			poTransform.rotation = vecWorldRotation;
+			poTransform.rotation = oWorldRotation;
 		}
 		
 		poTransform.gameObject.SetActive(true);

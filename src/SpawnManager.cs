@@ -87,16 +87,16 @@ public class SpawnManager : MonoBehaviour {
     
     // adjust timer by difficulty
     void vResetSpawnTimer() {
-        float fDiff = SessionData.fGetDifficulty();
+        float fDifficulty = SessionData.fGetDifficulty();
         
         // Difficulty 0 gives the easy time and 1 gives the hard time. For example, with easy 4,
         // hard 2 and difficulty 0.5, the result is 3.
-        float fTimeRetrySpeedup = Mathf.Lerp(m_SpawnTimeEasy, m_SpawnTimeHard, fDiff);
+        float fSpawnTime = Mathf.Lerp(m_SpawnTimeEasy, m_SpawnTimeHard, fDifficulty);
         
         float fSinusoidal = (Mathf.Sin(Time.time) * m_SpawnTimeVariance);
         float fRandom = Random.Range(-m_SpawnTimeRandom, m_SpawnTimeRandom);
         
-        float fTime = fTimeRetrySpeedup + fSinusoidal + fRandom;
+        float fTime = fSpawnTime + fSinusoidal + fRandom;
         
         // The leftover is added so overshoot carries forward. For example, with -0.1 left and 3
         // added, the timer is 2.9, floored at m_SpawnTimeMin.

@@ -476,15 +476,15 @@ void Awake()
 		                                        (vecPixelFingerPosition.y/Screen.height) );
 		GameObject oGameObject = null;
 		Transform oTransform = null;
-		ITouchable imVerboten = null;
+		ITouchable poTouchable = null;
 		if( nTouchable >= 0 && nTouchable < poFingerData.m_MaxTouchables )
 		{
 			oGameObject = poFingerData.m_TouchableData[ nTouchable ].m_GameObject;
 			oTransform = poFingerData.m_TouchableData[ nTouchable ].m_Transform;
-			imVerboten = poFingerData.m_TouchableData[ nTouchable ].m_Touchable;
+			poTouchable = poFingerData.m_TouchableData[ nTouchable ].m_Touchable;
 		}
 
-		if( imVerboten == null )
+		if( poTouchable == null )
 		{
 			nTouchable = -1;
 
@@ -493,12 +493,12 @@ void Awake()
 			// higher in the hierarchy.
 			while( oTransform != null )
 			{
-				imVerboten = oTransform.GetComponent(typeof(ITouchable)) as ITouchable;
-				if( imVerboten != null )
+				poTouchable = oTransform.GetComponent(typeof(ITouchable)) as ITouchable;
+				if( poTouchable != null )
 					break;
 				oTransform = oTransform.parent;
 			}
-			if( imVerboten == null )
+			if( poTouchable == null )
 			{
 				return;
 			}
@@ -517,7 +517,7 @@ void Awake()
 				nFirstOpen = nObject;
 			}
 			
-			if( oTouchable.m_Touchable != imVerboten )
+			if( oTouchable.m_Touchable != poTouchable )
 			{
 				continue;
 			}
@@ -575,18 +575,18 @@ void Awake()
 		poFingerData.m_TouchableData[ nFirstOpen ] = oNewTouchable;
 		oNewTouchable.m_GameObject = oGameObject;
 		oNewTouchable.m_Transform = oTransform;
-		oNewTouchable.m_Touchable = imVerboten;
+		oNewTouchable.m_Touchable = poTouchable;
 		oNewTouchable.m_EnterPosition = poFingerData.m_ScreenPosition;
 		oNewTouchable.m_HoldTime += Time.deltaTime;
 		oNewTouchable.m_CollidedThisFrame = true;
 
-		imVerboten.vOnFingerEnter(poRaycastHit);
+		poTouchable.vOnFingerEnter(poRaycastHit);
 		
 		// Press is sent only on the first down frame; sliding onto an object later gives enter
 		// without press.
 		if( !poFingerData.m_PreviousFingerDown )
 		{
-			imVerboten.vOnFingerPress(poRaycastHit);
+			poTouchable.vOnFingerPress(poRaycastHit);
 		}
 
 		fNewTime = Time.realtimeSinceStartup;

@@ -140,9 +140,9 @@ public class Treadmill : MonoBehaviour
 		
 		if (SessionData.poGetInstance().m_MoveTreadmill)
 		{
-			for (int nChild = m_Transform.childCount, index = 0; index < nChild; index++)
+			for (int nChildren = m_Transform.childCount, nChild = 0; nChild < nChildren; nChild++)
 			{
-				m_Transform.GetChild(index).position += vecMovement;
+				m_Transform.GetChild(nChild).position += vecMovement;
 			}
 		}
 		else
@@ -216,10 +216,10 @@ public class Treadmill : MonoBehaviour
 		}
 		else
 		{
-			float score = 100.0f;
+			float fCompleteProgress = 100.0f;
 
 			SocialManager.vGetAchievementDefinition(ref m_AchievementLetsBeFranc, EAchievement.LetsBeFranc);
-			if (m_AchievementLetsBeFranc.bCompleted() == false || m_AchievementLetsBeFranc.fGetProgress() < (float)score)
+			if (m_AchievementLetsBeFranc.bCompleted() == false || m_AchievementLetsBeFranc.fGetProgress() < fCompleteProgress)
 			{
 				SocialManager.vEarnAchievement(ref m_AchievementLetsBeFranc, EAchievement.LetsBeFranc);
 			}
