@@ -114,7 +114,7 @@ public class Recycled : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Calls vQeueRecycle when object gets disabled
+	/// Calls vQueueRecycle when object gets disabled
 	/// </summary>
 	void OnDisable()
 	{

@@ -134,7 +134,7 @@ public class Recycler : MonoBehaviour
 		
 		foreach( SpawnData poSpawnData in papoSpawnList )
 		{
-			// Spaces out each prefab's batch, and line 296 spaces out each instance, to spread
+			// Spaces out each prefab's batch, and the yield in the loop below spaces out each instance, to spread
 			// instantiation cost over frames.
 			yield return new WaitForSeconds(0.25f);
 			
