@@ -33,10 +33,10 @@ class ClovisStateMachine : StateMachine
     static int[] s_anFunctionRepeatCountStart = new int[c_nEvents] // [nEvent]
     {
         0,                              // 0: Done
-        15 / 2,                              // 1: Yank
-        18 / 2,                              // 2: Hypnosis
-        24 / 2,                              // 3: Attack
-        30 / 2                              // 4: Drown
+        7,                              // 1: Yank
+        9,                              // 2: Hypnosis
+        12,                             // 3: Attack
+        15                              // 4: Drown
     };
     // Number of consecutive states that share one function index, per event.
     static int[] s_anFunctionRepeatCount = new int[c_nFunctionRepeatCountArraySize] // [nIndex]

@@ -47,12 +47,12 @@ internal class DonutPileStateMachine : StateMachine
 	protected override void Awake()
 	{
 		base.Awake();
-		this.m_nStates = 3;
+		this.m_nStates = c_nStates;
 		this.m_aeState = DonutPileStateMachine.s_aeState;
-		this.m_nEvents = 2;
+		this.m_nEvents = c_nEvents;
 		this.m_aeEvent = DonutPileStateMachine.s_aeEvent;
 		this.m_anFunctionRepeatCountStart = DonutPileStateMachine.s_anFunctionRepeatCountStart;
-		this.m_nFunctionRepeatCountArraySize = 5;
+		this.m_nFunctionRepeatCountArraySize = c_nFunctionRepeatCountArraySize;
 		this.m_anFunctionRepeatCount = DonutPileStateMachine.s_anFunctionRepeatCount;
 		this.m_anFunctionIndex = DonutPileStateMachine.s_anFunctionIndex;
 	}

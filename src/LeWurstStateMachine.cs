@@ -68,12 +68,12 @@ internal class LeWurstStateMachine : StateMachine
 	protected override void Awake()
 	{
 		base.Awake();
-		this.m_nStates = 10;
+		this.m_nStates = c_nStates;
 		this.m_aeState = LeWurstStateMachine.s_aeState;
-		this.m_nEvents = 7;
+		this.m_nEvents = c_nEvents;
 		this.m_aeEvent = LeWurstStateMachine.s_aeEvent;
 		this.m_anFunctionRepeatCountStart = LeWurstStateMachine.s_anFunctionRepeatCountStart;
-		this.m_nFunctionRepeatCountArraySize = 35;
+		this.m_nFunctionRepeatCountArraySize = c_nFunctionRepeatCountArraySize;
 		this.m_anFunctionRepeatCount = LeWurstStateMachine.s_anFunctionRepeatCount;
 		this.m_anFunctionIndex = LeWurstStateMachine.s_anFunctionIndex;
 	}
