@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [RequireComponent(typeof(DonutPileStateMachine))]
