@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Table-driven states. Each state index in s_aeState selects a run of entries in the repeat and
+/// Table-driven states. Each event in s_aeEvent selects a run of entries in the repeat and
 /// function tables.
 /// </summary>
 internal class PigStateMachine : StateMachine
@@ -35,19 +35,19 @@ internal class PigStateMachine : StateMachine
     };
 
     /// <summary>
-    /// Start offset of each state's slice in s_anFunctionRepeatCount, in s_aeState order. Each
+    /// Start offset of each event's slice in s_anFunctionRepeatCount, in s_aeEvent order. Each
     /// slice runs to the next start or to the table end at 24.
     /// </summary>
     static int[] s_anFunctionRepeatCountStart =
     {
-        0, // Idle
-        5, // Hypnosis
-        7, // Flee
-        10, // Flick
-        14, // Land
+        0, // Done
+        5, // Flee
+        7, // Idle
+        10, // Hypnosis
+        14, // Flick
         16, // Eat
-        18, // Explode
-        21, // Drown
+        18, // Drown
+        21, // Die
 
     };
 

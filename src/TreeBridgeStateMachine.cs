@@ -33,8 +33,8 @@ internal class TreeBridgeStateMachine : StateMachine
     };
     
     /// <summary>
-    /// Read in pairs with s_anFunctionIndex at the same position, where -1 appears to mark a block
-    /// header rather than a function. Its length must equal c_nFunctionRepeatCountArraySize.
+    /// Read in pairs with s_anFunctionIndex at the same position: a run of this many states shares
+    /// that function, and -1 ignores the event. Its length must equal c_nFunctionRepeatCountArraySize.
     /// </summary>
     private static int[] s_anFunctionRepeatCount = new int[]
     {
