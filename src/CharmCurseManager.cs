@@ -287,19 +287,19 @@ public class CharmCurseManager : MonoBehaviour
 	/// <returns>A dictionary of charms and curses with a non-zero count, and their counts.</returns>
 	public static Dictionary<ECharmCurse, int> dictGetCharmCurseCount()
 	{
-		Dictionary<ECharmCurse, int> charms = new Dictionary<ECharmCurse, int>();
+		Dictionary<ECharmCurse, int> dictCharmCurseCounts = new Dictionary<ECharmCurse, int>();
 		for (int i = 0; i < (int) ECharmCurse.Num; ++i) {
-			ECharmCurse ecc = (ECharmCurse) i;
+			ECharmCurse eCharmCurse = (ECharmCurse) i;
 			// Exclude rejuv.
-			if (ecc == ECharmCurse.Rejuvenation) {
+			if (eCharmCurse == ECharmCurse.Rejuvenation) {
 				continue;
 			}
-			int count = nGetCount (ecc);
-			if (count != 0) {
-				charms.Add (ecc, count);
+			int nCount = nGetCount (eCharmCurse);
+			if (nCount != 0) {
+				dictCharmCurseCounts.Add (eCharmCurse, nCount);
 			}
 		}
 
-		return charms;
+		return dictCharmCurseCounts;
 	}
 }

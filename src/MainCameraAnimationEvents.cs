@@ -37,12 +37,12 @@ public class MainCameraAnimationEvents : MonoBehaviour
 		if (RootManager.bStartupExists())
 		{
 			CameraManager.Instance().SetActiveCamera("Gameplay Camera");
-			BatsGameplayCamera component = CameraManager.Instance().GetActiveCamera().GetComponent<BatsGameplayCamera>();
-			if (component)
+			BatsGameplayCamera poGameplayCamera = CameraManager.Instance().GetActiveCamera().GetComponent<BatsGameplayCamera>();
+			if (poGameplayCamera)
 			{
 				// Sets a short 0.3 second smoothing time right after the handover from the intro
 				// animation.
-				component.vSetDesiredSmoothTime(0.3f);
+				poGameplayCamera.vSetDesiredSmoothTime(0.3f);
 			}
 		}
 		LeVamp.vIntroComplete();
