@@ -40,7 +40,7 @@ public class AnimationEventList : MonoBehaviour
 		m_FirstFrameOfNewClip = true;
 	}	
 	public AnimationClip
-	vGetPrimaryAnimationClip()
+	poGetPrimaryAnimationClip()
 	{
 		return m_PrimaryAnimationClip;
 	}	
