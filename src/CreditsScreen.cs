@@ -101,35 +101,35 @@ public class CreditsScreen : MonoBehaviour
 			localizedCreditsFile = this.m_creditsFiles[0];
 		}
 		ByteReader byteReader = new ByteReader(localizedCreditsFile);
-		string text = byteReader.ReadLine();
-		while (text != null)
+		string szLine = byteReader.ReadLine();
+		while (szLine != null)
 		{
-			UILabel uILabel = this.m_normalLabelPrefab;
+			UILabel poLabelPrefab = this.m_normalLabelPrefab;
 			// Lines starting with "/" are skipped; "+" marks a heading, and a leading "." line has
 			// every "." replaced by a space.
-			if (text.StartsWith("/"))
+			if (szLine.StartsWith("/"))
 			{
-				text = byteReader.ReadLine();
+				szLine = byteReader.ReadLine();
 			}
 			else
 			{
-				if (text.StartsWith("+"))
+				if (szLine.StartsWith("+"))
 				{
-					text = text.Substring(1);
-					uILabel = this.m_headingLabelPrefab;
+					szLine = szLine.Substring(1);
+					poLabelPrefab = this.m_headingLabelPrefab;
 				}
-				else if (text.StartsWith("."))
+				else if (szLine.StartsWith("."))
 				{
-					text = text.Replace(".", " ");
+					szLine = szLine.Replace(".", " ");
 				}
-				Vector2 vector;
-				vector = uILabel.font.CalculatePrintedSize(text, false, UIFont.SymbolStyle.None);
+				Vector2 vecPrintedSize;
+				vecPrintedSize = poLabelPrefab.font.CalculatePrintedSize(szLine, false, UIFont.SymbolStyle.None);
 				// Height is accumulated per line as scaled glyph height plus table padding,
 				// floored.
-				float num = vector.y * uILabel.cachedTransform.localScale.y + this.m_table.padding.y;
-				this.m_totalCreditsHeightInPixels += (float)Mathf.FloorToInt(num);
-				this.CreateNewLabel(uILabel.gameObject, text);
-				text = byteReader.ReadLine();
+				float fLineHeight = vecPrintedSize.y * poLabelPrefab.cachedTransform.localScale.y + this.m_table.padding.y;
+				this.m_totalCreditsHeightInPixels += (float)Mathf.FloorToInt(fLineHeight);
+				this.CreateNewLabel(poLabelPrefab.gameObject, szLine);
+				szLine = byteReader.ReadLine();
 			}
 		}
 		// The prefabs are hidden so only the generated copies render.
@@ -137,48 +137,46 @@ public class CreditsScreen : MonoBehaviour
 		this.m_normalLabelPrefab.GetComponent<UILabel>().enabled = false;
 	}
 
-	private bool CreateNewLabel(GameObject prefab, string text)
+	private bool CreateNewLabel(GameObject prefab, string szText)
 	{
-		GameObject gameObject = null;
+		GameObject goLabel = null;
 		if (this.m_table && prefab)
 		{
-			gameObject = NGUITools.AddChild(this.m_table.gameObject, prefab);
-			if (gameObject)
+			goLabel = NGUITools.AddChild(this.m_table.gameObject, prefab);
+			if (goLabel)
 			{
-				int sortIndex;
-				this.m_sortIndex = (sortIndex = this.m_sortIndex) + 1;
-				gameObject.name = sortIndex.ToString();
-				UILabel component = gameObject.GetComponent<UILabel>();
-				if (component)
+				goLabel.name = (this.m_sortIndex++).ToString();
+				UILabel poLabel = goLabel.GetComponent<UILabel>();
+				if (poLabel)
 				{
-					component.cachedTransform.localPosition = prefab.transform.localPosition;
-					UILocalize component2 = gameObject.GetComponent<UILocalize>();
-					if (component2)
+					poLabel.cachedTransform.localPosition = prefab.transform.localPosition;
+					UILocalize poLocalize = goLabel.GetComponent<UILocalize>();
+					if (poLocalize)
 					{
-						component2.key = text;
-						component2.Localize();
+						poLocalize.key = szText;
+						poLocalize.Localize();
 					}
 					else
 					{
-						component.text = text;
+						poLabel.text = szText;
 					}
 					if (this.m_clippingPanel != null)
 					{
-						float num = this.m_clippingPanel.clipRange.z;
-						float softness = this.m_clippingPanel.clipSoftness.x;
+						float fClipWidth = this.m_clippingPanel.clipRange.z;
+						float fSoftness = this.m_clippingPanel.clipSoftness.x;
 						// Width is the clip width minus softness on both sides, less 1%; for width
 						// 400 and softness 10, floor(380 * 0.99) = 376.
-						component.lineWidth = Mathf.FloorToInt((num - 2f * softness) * 0.99f);
+						poLabel.lineWidth = Mathf.FloorToInt((fClipWidth - 2f * fSoftness) * 0.99f);
 					}
-					component.MakePixelPerfect();
-					Vector3 localScale = component.cachedTransform.localScale;
+					poLabel.MakePixelPerfect();
+					Vector3 localScale = poLabel.cachedTransform.localScale;
 					localScale.x *= this.m_fontScaleFactor;
 					localScale.y *= this.m_fontScaleFactor;
-					component.cachedTransform.localScale = localScale;
+					poLabel.cachedTransform.localScale = localScale;
 				}
 			}
 		}
-		return gameObject != null;
+		return goLabel != null;
 	}
 
 	private void InitializeAnimationClip()
@@ -188,23 +186,23 @@ public class CreditsScreen : MonoBehaviour
 			// Repositioning first makes the measured table bounds reflect all labels.
 			this.m_table.Reposition();
 			Vector4 clipRange = this.m_clippingPanel.clipRange;
-			float num = clipRange.w - clipRange.y;
-			float num2 = num / -2f;
+			float fClipHeight = clipRange.w - clipRange.y;
+			float fStartPos = fClipHeight / -2f;
 			Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(this.m_table.transform);
-			float y = bounds.size.y;
+			float fTableHeight = bounds.size.y;
 			AnimationClip animationClip = new AnimationClip();
 			// The table moves from half the clip height below centre up by its own full height
 			// over the set duration.
-			AnimationCurve curve = AnimationCurve.Linear(0f, num2, this.m_creditsAnimationDuration, y);
-			animationClip.SetCurve(string.Empty, typeof(Transform), "localPosition.y", curve);
-			num2 = clipRange.z / -2f;
+			AnimationCurve curveY = AnimationCurve.Linear(0f, fStartPos, this.m_creditsAnimationDuration, fTableHeight);
+			animationClip.SetCurve(string.Empty, typeof(Transform), "localPosition.y", curveY);
+			fStartPos = clipRange.z / -2f;
 			// x stays fixed at minus half the clip width for the whole clip.
-			AnimationCurve curve2 = AnimationCurve.Linear(0f, num2, this.m_creditsAnimationDuration, num2);
-			animationClip.SetCurve(string.Empty, typeof(Transform), "localPosition.x", curve2);
-			if (!string.IsNullOrEmpty("CreditsScroll") && this.m_anim != null)
+			AnimationCurve curveX = AnimationCurve.Linear(0f, fStartPos, this.m_creditsAnimationDuration, fStartPos);
+			animationClip.SetCurve(string.Empty, typeof(Transform), "localPosition.x", curveX);
+			if (!string.IsNullOrEmpty(c_animClipName) && this.m_anim != null)
 			{
-				this.m_anim.AddClip(animationClip, "CreditsScroll");
-				this.m_animState = this.m_anim["CreditsScroll"];
+				this.m_anim.AddClip(animationClip, c_animClipName);
+				this.m_animState = this.m_anim[c_animClipName];
 				if (this.m_animState)
 				{
 					this.m_animClipInitialNormalizedSpeed = this.m_animState.normalizedSpeed;
@@ -255,23 +253,22 @@ public class CreditsScreen : MonoBehaviour
 
 	private void OnDrag()
 	{
-		float num = UICamera.lastTouchPosition.y - this.m_pressPos.y;
+		float fDeltaY = UICamera.lastTouchPosition.y - this.m_pressPos.y;
 		// Finger movement is scaled to a normalized-time step; upward movement adds time, downward
 		// subtracts.
-		float num2 = Mathf.Abs(num * this.m_normalizedTimeDragFactor);
-		if (num > 0f)
+		float fTimeStep = Mathf.Abs(fDeltaY * this.m_normalizedTimeDragFactor);
+		if (fDeltaY > 0f)
 		{
-			num2 *= -1f;
+			fTimeStep *= -1f;
 		}
-		AnimationState animState = this.m_animState;
-		animState.normalizedTime -= num2;
+		this.m_animState.normalizedTime -= fTimeStep;
 		// Baseline is updated so each drag applies only the movement since the last call.
 		this.m_pressPos.y = UICamera.lastTouchPosition.y;
 	}
 
 	public void ResetCreditsAnimation()
 	{
-		this.m_activeAnimation = ActiveAnimation.Play(this.m_anim, "CreditsScroll", AnimationOrTween.Direction.Forward);
+		this.m_activeAnimation = ActiveAnimation.Play(this.m_anim, c_animClipName, AnimationOrTween.Direction.Forward);
 		if (this.m_activeAnimation != null)
 		{
 			this.m_activeAnimation.Reset();
