@@ -394,10 +394,10 @@ public class HUD : MonoBehaviour
 		
 		if (!m_jitterbeanPickupShouldBeVisible)
 		{
-			UITweener obj = go as UITweener;
-			if (obj)
+			UITweener poTweener = go as UITweener;
+			if (poTweener)
 			{
-				obj.gameObject.SetActive(false);
+				poTweener.gameObject.SetActive(false);
 			}
 		}
 	}
@@ -460,7 +460,7 @@ public class HUD : MonoBehaviour
 	{
 		CharmCurseManager.vResetLevel();
 		
-		System.Collections.Generic.Dictionary<ECharmCurse, int> dictDictionary = CharmCurseManager.dictGetCharmCurseCount();
+		System.Collections.Generic.Dictionary<ECharmCurse, int> dictCharmCurseCount = CharmCurseManager.dictGetCharmCurseCount();
 		// Counts how many items are offered this run; used for the grid width and by the close
 		// coroutine.
 		m_nCCCount = 0;
@@ -468,7 +468,7 @@ public class HUD : MonoBehaviour
 		// do it. Toggle it
 		foreach(CharmCurseItem item in CharmCurseItems)
 		{
-			if(dictDictionary.ContainsKey(item.CharmCurseType))
+			if(dictCharmCurseCount.ContainsKey(item.CharmCurseType))
 			{
 				m_nCCCount++;
 				item.gameObject.SetActive(true);
@@ -492,25 +492,25 @@ public class HUD : MonoBehaviour
 	
 	private void ActivateCharmCurse(GameObject t_goSender)
 	{
-		CharmCurseItem component = t_goSender.GetComponent<CharmCurseItem>();
+		CharmCurseItem poItem = t_goSender.GetComponent<CharmCurseItem>();
 		// bEnableItem must succeed before the item is locked, so a failed pick leaves it
 		// clickable.
-		if(component && CharmCurseManager.bEnableItem(component.CharmCurseType, true))
+		if(poItem && CharmCurseManager.bEnableItem(poItem.CharmCurseType, true))
 		{
-			component.collider.enabled = false;
-			component.vShowVFX();
-			component.vHideIcon();
+			poItem.collider.enabled = false;
+			poItem.vShowVFX();
+			poItem.vHideIcon();
 			
-			if(component.CharmCurseType == ECharmCurse.LivreFree)
+			if(poItem.CharmCurseType == ECharmCurse.LivreFree)
 			{
 				// Set the flash to be on
 				LivreFreeFlash.alpha = 1.0f;
 				LivreFreeFlash.enabled = false;
 			}
 			
-			// Enum values below 4 count as charms, the rest as curses, and each group gets its own
-			// sound.
-			if((int)component.CharmCurseType < 4)
+			// Enum values below NumCurses count as charms, the rest as curses, and each group gets its
+			// own sound.
+			if((int)poItem.CharmCurseType < (int)ECharmCurse.NumCurses)
 			{
 				// CHARM
 				AudioManager.vPlayUISound(CharmSFX, 1.0f, 1.0f);
