@@ -100,19 +100,15 @@ public class AARLeaderboard : MonoBehaviour {
 		UILabel oLabel = m_LoadingScoresEntry.GetComponentInChildren<UILabel>();
 		oLabel.text = Localization.instance.Get("elipsis");
 		Vector2 anchoredSize = oLabel.font.CalculatePrintedSize(oLabel.text, true, UIFont.SymbolStyle.Uncolored);
-		float width = anchoredSize.x;
-		Vector3 localScale = oLabel.cachedTransform.localScale;
 		// Gutter is the ellipsis width in scaled pixels, reserved when a name has to be trimmed.
-		iGutterSpacing = Mathf.FloorToInt(width * localScale.x);
+		iGutterSpacing = Mathf.FloorToInt(anchoredSize.x * oLabel.cachedTransform.localScale.x);
 
 		// Find the lengths that we need to have for each of the data type columns.
 		foreach(ScoreInfo score in scores)
 		{
 			oLabel.text = score.value.ToString();
-			Vector2 printedSize = oLabel.font.CalculatePrintedSize(oLabel.text, true, UIFont.SymbolStyle.Uncolored);
-			float width2 = printedSize.x;
-			Vector3 localScale2 = oLabel.cachedTransform.localScale;
-			iPixelsPerCharacter = Mathf.FloorToInt(width2 * localScale2.x);
+			Vector2 printedScoreSize = oLabel.font.CalculatePrintedSize(oLabel.text, true, UIFont.SymbolStyle.Uncolored);
+			iPixelsPerCharacter = Mathf.FloorToInt(printedScoreSize.x * oLabel.cachedTransform.localScale.x);
 			if(iScoreLengthNeeded < iPixelsPerCharacter)
 				iScoreLengthNeeded = iPixelsPerCharacter;
 
@@ -120,10 +116,8 @@ public class AARLeaderboard : MonoBehaviour {
 				oLabel.text = score.rank.ToString();
 			else
 				oLabel.text = Localization.instance.Get("AAR_unranked");
-			Vector2 printedSize2 = oLabel.font.CalculatePrintedSize(oLabel.text, true, UIFont.SymbolStyle.Uncolored);
-			float width3 = printedSize2.x;
-			Vector3 localScale3 = oLabel.cachedTransform.localScale;
-			iPixelsPerCharacter = Mathf.FloorToInt(width3 * localScale3.x);
+			Vector2 printedRankSize = oLabel.font.CalculatePrintedSize(oLabel.text, true, UIFont.SymbolStyle.Uncolored);
+			iPixelsPerCharacter = Mathf.FloorToInt(printedRankSize.x * oLabel.cachedTransform.localScale.x);
 			if(iRankLengthNeeded < iPixelsPerCharacter)
 				iRankLengthNeeded = iPixelsPerCharacter;
 		}
@@ -137,7 +131,7 @@ public class AARLeaderboard : MonoBehaviour {
 			- (iScoreLengthNeeded + iRankLengthNeeded + Mathf.FloorToInt(m_oTable.padding.x) * 4);
 		for(int i = 0; i < scores.Count; i++)
 		{
-			ScoreInfo oScore = scores[i] as ScoreInfo;
+			ScoreInfo oScore = scores[i];
 			// The displayed rank is the position in the sorted list (1 to 5), not the rank the
 			// service returned.
 			oScore.rank = i + 1;

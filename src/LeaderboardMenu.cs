@@ -77,21 +77,21 @@ public class LeaderboardMenu : MonoBehaviour
             
             foreach (IScore score in p_aScores)
             {
-                GameObject go_nItem = (GameObject)Instantiate(m_goTemplate);
-                go_nItem.SetActive(true);
-                go_nItem.transform.parent = m_itemTable.transform;
-                go_nItem.transform.localScale = new Vector3(1, 1, 1);
+                GameObject goItem = (GameObject)Instantiate(m_goTemplate);
+                goItem.SetActive(true);
+                goItem.transform.parent = m_itemTable.transform;
+                goItem.transform.localScale = new Vector3(1, 1, 1);
                 // Zero-padded so name order matches rank order: rank 7 becomes "0007" and sorts
                 // before "0012". Ranks of five digits or more are not shortened.
-                go_nItem.name = score.rank.ToString().PadLeft(4, '0');
-                LeaderboardListItem go_nComponent = go_nItem.GetComponent<LeaderboardListItem>();
+                goItem.name = score.rank.ToString().PadLeft(4, '0');
+                LeaderboardListItem poListItem = goItem.GetComponent<LeaderboardListItem>();
 
-                go_nComponent.SetRank(score.rank);
-                go_nComponent.SetName(score.userID);
-                go_nComponent.SetDate(score.date);
-                go_nComponent.SetScore(score.value);
+                poListItem.SetRank(score.rank);
+                poListItem.SetName(score.userID);
+                poListItem.SetDate(score.date);
+                poListItem.SetScore(score.value);
 
-                m_lstEntries.Add(go_nComponent);
+                m_lstEntries.Add(poListItem);
             }
 
             // Laid out once, after all rows are parented.
