@@ -370,39 +370,39 @@ public class GeneralStore : MonoBehaviour
 		// Rows 0..Charm_MAX-1 are singles and rows Charm_MAX..2*Charm_MAX-1 are x5 packs of the
 		// same charm. PurchaseItem depends on this offset.
 		int nCharmCount = (int)ECharmCurse.Charm_MAX;
-		int nStat = 0;
+		int nListIndex = 0;
 		for( int i = 0; i < nCharmCount; ++i )
 		{
-			nStat = i;
+			nListIndex = i;
 			ECharmCurse eCharmCurse = (ECharmCurse)i;
-			vAddStoreListItem( nStat );
-			m_listItems[ nStat ].SetListIndex( nStat );
+			vAddStoreListItem( nListIndex );
+			m_listItems[ nListIndex ].SetListIndex( nListIndex );
 
 			// A charm that is maxed shows as purchased, which blocks buying it.
-			m_listItems[ nStat ].SetPurchased( CharmCurseManager.bItemMaxed( eCharmCurse ) );
-			m_listItems[ nStat ].SetName( CharmCurseManager.strGetName( eCharmCurse ) );
-			m_listItems[ nStat ].SetDescription( CharmCurseManager.strGetDesc( eCharmCurse ) );
-			m_listItems[ nStat ].SetCount( CharmCurseManager.nGetCount( eCharmCurse ) );
-			m_listItems[ nStat ].SetPrice( m_CharmCursePrices[ nStat ] );
-			m_listItems[ nStat ].SetIcon( m_CharmCurseIcons[ nStat ] );
+			m_listItems[ nListIndex ].SetPurchased( CharmCurseManager.bItemMaxed( eCharmCurse ) );
+			m_listItems[ nListIndex ].SetName( CharmCurseManager.strGetName( eCharmCurse ) );
+			m_listItems[ nListIndex ].SetDescription( CharmCurseManager.strGetDesc( eCharmCurse ) );
+			m_listItems[ nListIndex ].SetCount( CharmCurseManager.nGetCount( eCharmCurse ) );
+			m_listItems[ nListIndex ].SetPrice( m_CharmCursePrices[ nListIndex ] );
+			m_listItems[ nListIndex ].SetIcon( m_CharmCurseIcons[ nListIndex ] );
 		}
 
 		// Charms and Curse Multi-Packs
 		int nPackCount = nCharmCount;
 		for( int i = 0; i < nPackCount; ++i )
 		{
-			nStat = i + nCharmCount;
+			nListIndex = i + nCharmCount;
 			ECharmCurse eCharmCurse = (ECharmCurse)i;
-			vAddStoreListItem( nStat );
-			m_listItems[ nStat ].SetListIndex( nStat );
+			vAddStoreListItem( nListIndex );
+			m_listItems[ nListIndex ].SetListIndex( nListIndex );
 
-			m_listItems[ nStat ].SetPurchased( CharmCurseManager.bItemMaxed( eCharmCurse ) );
-			m_listItems[ nStat ].SetName( CharmCurseManager.strGetName( eCharmCurse ) + " x5" );
-			m_listItems[ nStat ].SetDescription( CharmCurseManager.strGetDesc( eCharmCurse ) );
-			m_listItems[ nStat ].SetCount( CharmCurseManager.nGetCount( eCharmCurse ) );
-			m_listItems[ nStat ].SetPrice( m_CharmCursePrices[ nStat ] );
+			m_listItems[ nListIndex ].SetPurchased( CharmCurseManager.bItemMaxed( eCharmCurse ) );
+			m_listItems[ nListIndex ].SetName( CharmCurseManager.strGetName( eCharmCurse ) + " x5" );
+			m_listItems[ nListIndex ].SetDescription( CharmCurseManager.strGetDesc( eCharmCurse ) );
+			m_listItems[ nListIndex ].SetCount( CharmCurseManager.nGetCount( eCharmCurse ) );
+			m_listItems[ nListIndex ].SetPrice( m_CharmCursePrices[ nListIndex ] );
 			// The pack uses the single item's icon, so only Charm_MAX icons are needed.
-			m_listItems[ nStat ].SetIcon( m_CharmCurseIcons[ i ] );
+			m_listItems[ nListIndex ].SetIcon( m_CharmCurseIcons[ i ] );
 		}
 	}
 
@@ -556,8 +556,8 @@ public class GeneralStore : MonoBehaviour
 				// PurchaseItem passes it to poGetUpgrade.
 				m_listItems[ nListCounter ].SetListIndex( i );
 
-				bool is_locked = UpgradeManager.bUpgradeLocked( uUpgrade );
-				m_listItems[ nListCounter ].SetLocked( is_locked );
+				bool bLocked = UpgradeManager.bUpgradeLocked( uUpgrade );
+				m_listItems[ nListCounter ].SetLocked( bLocked );
 
 				string strStatNameText = UpgradeManager.szGetUpgradeNameText( uUpgrade );
 				m_listItems[ nListCounter ].SetName( strStatNameText );
@@ -971,16 +971,16 @@ public class GeneralStore : MonoBehaviour
 				EHatType eType = (EHatType)i;
 				// Hats occupy rows 0..HatCount-1, so the enum value and the row number are the
 				// same.
-				StoreListItem eStoreItem = m_listItems[ i ];
+				StoreListItem poStoreItem = m_listItems[ i ];
 				if( eType == p_eEquipped )
 				{
-					eStoreItem.SetEquipped( true );
-					eStoreItem.SetEquippable( false );
+					poStoreItem.SetEquipped( true );
+					poStoreItem.SetEquippable( false );
 				}
 				else
 				{
-					eStoreItem.SetEquipped( false );
-					eStoreItem.SetEquippable( ClothingManager.fIsUnlocked( eType ) );
+					poStoreItem.SetEquipped( false );
+					poStoreItem.SetEquippable( ClothingManager.fIsUnlocked( eType ) );
 				}
 			}
 		}
@@ -1007,16 +1007,16 @@ public class GeneralStore : MonoBehaviour
 			{
 				EClothesColor eType = (EClothesColor)i;
 				// Clothes colors start right after the hats and are never skipped.
-				StoreListItem eStoreItem = m_listItems[ ClothingManager.HatCount + nListCounter ];
+				StoreListItem poStoreItem = m_listItems[ ClothingManager.HatCount + nListCounter ];
 				if( eType == p_eEquipped )
 				{
-					eStoreItem.SetEquipped( true );
-					eStoreItem.SetEquippable( false );
+					poStoreItem.SetEquipped( true );
+					poStoreItem.SetEquippable( false );
 				}
 				else
 				{
-					eStoreItem.SetEquipped( false );
-					eStoreItem.SetEquippable( ClothingManager.fIsUnlocked( eType ) );
+					poStoreItem.SetEquipped( false );
+					poStoreItem.SetEquippable( ClothingManager.fIsUnlocked( eType ) );
 				}
 
 				nListCounter++;
@@ -1052,16 +1052,16 @@ public class GeneralStore : MonoBehaviour
 
 				// This row uses the enum value. Because Black has no row, skins after Black reach
 				// the row one past their own and can run off the end of the list.
-				StoreListItem eStoreItem = m_listItems[ ClothingManager.HatCount + ClothingManager.ClothesColorCount + i ];
+				StoreListItem poStoreItem = m_listItems[ ClothingManager.HatCount + ClothingManager.ClothesColorCount + i ];
 				if( eType == p_eEquipped )
 				{
-					eStoreItem.SetEquipped( true );
-					eStoreItem.SetEquippable( false );
+					poStoreItem.SetEquipped( true );
+					poStoreItem.SetEquippable( false );
 				}
 				else
 				{
-					eStoreItem.SetEquipped( false );
-					eStoreItem.SetEquippable( ClothingManager.fIsUnlocked( eType ) );
+					poStoreItem.SetEquipped( false );
+					poStoreItem.SetEquippable( ClothingManager.fIsUnlocked( eType ) );
 				}
 			}
 		}
@@ -1173,13 +1173,13 @@ public class GeneralStore : MonoBehaviour
 		{
 			if( m_listItemTemplate )
 			{
-				GameObject ggoInst = NGUITools.AddChild( m_itemTable.gameObject, m_listItemTemplate.gameObject );
-				if( ggoInst )
+				GameObject goInstance = NGUITools.AddChild( m_itemTable.gameObject, m_listItemTemplate.gameObject );
+				if( goInstance )
 				{
 					// set unique name, or NGUI will complain and screw up
-					ggoInst.name = ( i + 10 ).ToString();
+					goInstance.name = ( i + 10 ).ToString();
 
-					StoreListItem listItem = ggoInst.GetComponent<StoreListItem>();
+					StoreListItem listItem = goInstance.GetComponent<StoreListItem>();
 					if( listItem )
 					{
 						m_listItems.Add( listItem );
