@@ -64,7 +64,7 @@ public class MissionManager : MonoBehaviour
 
         s_poSingleton = this;
 
-        // Set m_nIndex for PersistentData retrieval.
+        // Set m_PersistentIndex for PersistentData retrieval.
         for (int i = (m_Missions.Length - 1); i >= 0; --i)
         {
             m_Missions[i].vSetPersistentIndex(i);
